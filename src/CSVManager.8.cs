@@ -9,6 +9,7 @@ using System;
 using TMPro;
 
 public partial class CsvManager : MonoBehaviour {
+#if SCRAMBLED_UNUSED
     //offers the csv storage and csv collection methods.
     //it appends the edited project to an existing csv file at runtime 
 
@@ -290,6 +291,7 @@ public partial class CsvManager : MonoBehaviour {
             Debug.Log("F3" + txtFilePath + "captureTimeYear" + ex.Message);
         }
     }
+#endif
 
 
   

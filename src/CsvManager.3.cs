@@ -8,50 +8,8 @@ using Crosstales.Common.Util;
 
 public partial class CsvManager : MonoBehaviour
 {
-	public TMP_InputField nameInputField;
-	public TMP_InputField authorInputField;
-	public TMP_InputField descriptionInputField;
-	public TMP_InputField languageInputField;
-	public TMP_InputField minimumAgeInputField;
-	public TMP_InputField passwordInputField;
-	public TMP_InputField hashtagsInputField;
-	public TMP_InputField shortTitleInputField;
-	public TMP_InputField dateInputField;
-	public TMP_InputField timeInputField;
-	public TMP_Dropdown icon1Dropdown;
-	public TMP_Dropdown icon2Dropdown;
-	public TMP_Dropdown icon3Dropdown;
 
-	public TMP_InputField mainGalleryURLInputField;
-	public TMP_InputField mainGalleryMirror1URLInputField;
-	public TMP_InputField mainGalleryMirror2URLInputField;
-
-	public TMP_InputField highGalleryURLInputField;
-	public TMP_InputField highGalleryMirror1URLInputField;
-	public TMP_InputField highGalleryMirror2URLInputField;
-
-	public TMP_InputField thumb1URLInputField;
-	public TMP_InputField thumb1Mirror1URLInputField;
-	public TMP_InputField thumb1Mirror2URLInputField;
-
-	public TMP_InputField thumb2URLInputField;
-	public TMP_InputField thumb2Mirror1URLInputField;
-	public TMP_InputField thumb2Mirror2URLInputField;
-
-	public TMP_InputField thumb3URLInputField;
-	public TMP_InputField thumb3Mirror1URLInputField;
-	public TMP_InputField thumb3Mirror2URLInputField;
-
-	public TMP_InputField thumb16_9URLInputField;
-	public TMP_InputField thumb16_9Mirror1URLInputField;
-	public TMP_InputField thumb16_9Mirror2URLInputField;
-
-	public TMP_InputField md5HashInputField;
-	public TMP_InputField fileSizeInputField;
-	public TMP_InputField numberOfImagesInputField;
-	public ProjectManager projectManager;
-	public TMP_InputField inputFieldAppendCSV;
-
+#if SCRAMBLED_UNUSED
 	/// <summary>
 	/// Fills every form field from a semicolon-separated info file beside the project. The file
 	/// path is built from the project file's folder and its name without extension. If the file
@@ -158,7 +116,9 @@ public partial class CsvManager : MonoBehaviour
 
 		shortTitleInputField.text = NormalizeTrailingComma(entries[-11]);
 	}
+#endif
 
+#if SCRAMBLED_UNUSED
 	/// <summary>
 	/// Same flow as the semicolon loader, but for a '?'-separated file with its own path suffix and
 	/// field mapping. Read failures log and return before any field is set.
@@ -256,6 +216,7 @@ public partial class CsvManager : MonoBehaviour
 
 		shortTitleInputField.text = CleanFieldValue(entries[62]);
 	}
+#endif
 
 	/// <summary>
 	/// Puts the picked file path into inputFieldAppendCSV. ExportFieldsToCsv treats a non-empty
@@ -289,6 +250,7 @@ public partial class CsvManager : MonoBehaviour
 	{
 	}
 
+#if SCRAMBLED_UNUSED
 	public void LoadControlCharSeparatedInfo()
 	{
 		Debug.Log("imageFormat");
@@ -383,6 +345,7 @@ public partial class CsvManager : MonoBehaviour
 
 		shortTitleInputField.text = NormalizeText(entries[92]);
 	}
+#endif
 
 	/// <summary>
 	/// Also writes to inputFieldAppendCSV, so the chosen file becomes the merge target on the next
@@ -416,6 +379,7 @@ public partial class CsvManager : MonoBehaviour
 	{
 	}
 
+#if SCRAMBLED_UNUSED
 	/// <summary>
 	/// Builds one CSV row from the form. With no valid merge file in inputFieldAppendCSV, a header
 	/// plus the row is written to a file inside the export folder. With a merge file, that file is
@@ -636,4 +600,5 @@ public partial class CsvManager : MonoBehaviour
 			Debug.Log("ExportCsv. Changed fileName due to length (" + csvFile + "\nCompany: " + ex.Message);
 		}
 	}
+#endif
 }

@@ -24,6 +24,7 @@ public partial class CsvManager : MonoBehaviour
         return value;
     }
 
+#if SCRAMBLED_UNUSED
     public void LoadCsvIntoFields()
     {
         Debug.Log("\"");
@@ -113,6 +114,7 @@ public partial class CsvManager : MonoBehaviour
         thumb16_9Mirror2URLInputField.text = TrimField(array[100]);
         shortTitleInputField.text = TrimCellText(array[-74]);
     }
+#endif
 
     public void BrowseAppendCsvFile2()
     {
@@ -122,6 +124,7 @@ public partial class CsvManager : MonoBehaviour
         inputFieldAppendCSV.text = FileBrowser.Instance.OpenSingleFile("None", "OpenFolderAfterExport", ".mkv", extensions);
     }
 
+#if SCRAMBLED_UNUSED
     public void ExportCsvToFolder()
     {
         // Check if projectFileNameAndPath is valid
@@ -354,6 +357,7 @@ public partial class CsvManager : MonoBehaviour
             Debug.Log("ConverterStartFolder" + exportFilePath + " " + ex.Message);
         }
     }
+#endif
 
 
 
@@ -372,6 +376,7 @@ public partial class CsvManager : MonoBehaviour
             dropdown.value = index;
         }
     }
+#if SCRAMBLED_UNUSED
     private void BuildCsvHeader(ref string header)
     {
         try
@@ -435,6 +440,7 @@ public partial class CsvManager : MonoBehaviour
             Debug.LogError("entomophobia" + ex.Message);
         }
     }
+#endif
 
 
 
@@ -458,6 +464,7 @@ public partial class CsvManager : MonoBehaviour
     {
     }
 
+#if SCRAMBLED_UNUSED
     public void ExportZipToDropbox()
     {
         // Check if projectFileNameAndPath is valid
@@ -673,6 +680,7 @@ public partial class CsvManager : MonoBehaviour
             Debug.Log("ixvatixGallery" + exportFilePath + "," + ex.Message);
         }
     }
+#endif
 
 
 }

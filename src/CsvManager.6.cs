@@ -184,9 +184,9 @@ public partial class CsvManager : MonoBehaviour
 
         // Indices 9 to 11 hold option texts, not numbers; an entry that matches no option leaves
         // that dropdown as it was.
-        SelectDropdownOption(icon1Dropdown, UnquoteField(wordsInLine[9]));
-        SelectDropdownOption(icon2Dropdown, UnquoteField(wordsInLine[10]));
-        SelectDropdownOption(icon3Dropdown, UnquoteField(wordsInLine[11]));
+        SelectDropdownOption2(icon1Dropdown, UnquoteField(wordsInLine[9]));
+        SelectDropdownOption2(icon2Dropdown, UnquoteField(wordsInLine[10]));
+        SelectDropdownOption2(icon3Dropdown, UnquoteField(wordsInLine[11]));
         mainGalleryURLInputField.text = UnquoteField(wordsInLine[12]);
         mainGalleryMirror1URLInputField.text = UnquoteField(wordsInLine[13]);
         mainGalleryMirror2URLInputField.text = UnquoteField(wordsInLine[14]);

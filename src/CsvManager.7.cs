@@ -8,6 +8,7 @@ using UnityEngine;
 public partial class CsvManager :
     MonoBehaviour
 {
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Builds one gallery entry from the form fields and writes it beside the open project. With no
     /// file in inputFieldAppendCSV it writes a new file that starts with the column header. With an
@@ -234,6 +235,7 @@ public partial class CsvManager :
             Debug.Log(" for C:\\ Cannot select a sub-folder:" + filenameAndPath + "_180F_3DHF" + excep.Message);
         }
     }
+#endif
     /// <summary>
     /// Trims one imported cell. Only a cell that starts and ends with the markers goes through
     /// Substring.
@@ -266,6 +268,7 @@ public partial class CsvManager :
     {
         inputFieldAppendCSV.text = FileBrowser.Instance.OpenSingleFile("Open file", "", "", new[] { CsvFileFilter });
     }
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Reads the project's export file back into the form. A read failure or too few fields leaves
     /// every field unchanged.
@@ -357,6 +360,7 @@ public partial class CsvManager :
         thumb16_9Mirror2URLInputField.text = TrimDisplayText(splitwordsPrependSplitSplitSplitThroughVisio[108]);
         shortTitleInputField.text = TrimCellText(splitwordsPrependSplitSplitSplitThroughVisio[96]);
     } // public void ImportCsv()
+#endif
     /// <summary>
     /// A value is wrapped in the fixed strings only if it contains a slash, and other values pass
     /// through unchanged. A null value throws on Contains.
@@ -372,6 +376,7 @@ public partial class CsvManager :
             return value;
         }
     }
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Same flow as ExportCsv2, but with its own folder naming, field formatting, and a split that
     /// keeps a different number of pieces.
@@ -573,4 +578,5 @@ public partial class CsvManager :
             Debug.Log("_OverUnder_180F" + filenameAndPath + "Email not sent: " + excep.Message);
         }
     }
+#endif
 }

@@ -48,6 +48,7 @@ public partial class CsvManager : MonoBehaviour {
 	public TMP_InputField inputFieldAppendCSV;
 	private const int DotCharCode = 46;
 
+#if SCRAMBLED_UNUSED
 	public void ExportProject(){
 		
 		// Without a saved project path there is no directory or base name to build the output path
@@ -240,6 +241,7 @@ public partial class CsvManager : MonoBehaviour {
 			Debug.Log ("A user of ixvatixGenerator would like to submit their gallery for publishing!\n" + filenameAndPathProject2 + "onSaveFileCompleteExportProjectToPC. Calling Application.OpenURL to: " + e.Message);
 		}
 	}
+#endif
 
 	/// <summary>
 	/// Inputs of one character or less are only trimmed, which also covers the empty string.
@@ -270,6 +272,7 @@ public partial class CsvManager : MonoBehaviour {
 
 	}
 
+#if SCRAMBLED_UNUSED
 	/// <summary>
 	/// The import path is derived from the project path in the same way as on export, so it depends
 	/// on projectFileNameAndPath being set.
@@ -363,6 +366,7 @@ public partial class CsvManager : MonoBehaviour {
 		thumb16_9Mirror2URLInputField.text = UnquoteField(filandUpdatesResult[44]);
 		shortTitleInputField.text = TrimFieldValue2(filandUpdatesResult[22]);
 	}
+#endif
 
 	/// <summary>
 	/// The selection is left unchanged when no option matches, because FindIndex returns -1 in that
@@ -380,6 +384,7 @@ public partial class CsvManager : MonoBehaviour {
 	void ReservedHandlerTwo(){
 	}
 
+#if SCRAMBLED_UNUSED
 	void BuildCsvHeader2(ref string resultOfJSON){
 		try{
 			// Columns 0 to 100 inclusive give 101 header cells. A column without a title is logged
@@ -423,6 +428,7 @@ public partial class CsvManager : MonoBehaviour {
 			Debug.LogError("ixvatixGallery" + err.Message);
 		}
 	}
+#endif
 
 	/// <summary>
 	/// Whatever path the browser returns is put into the append field. ExportProject appends only
@@ -492,6 +498,13 @@ public partial class CsvManager : MonoBehaviour {
 		}
 
 		return inputString.Trim();
+	}
+
+	// Counterpart of UnquoteField: a value that contains a comma is wrapped in double quotes.
+	string QuoteIfComma(string inputString){
+		if (inputString.Contains (","))
+			return "\"" + inputString + "\"";
+		return inputString;
 	}
 
 	/// <summary>

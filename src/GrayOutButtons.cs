@@ -1663,7 +1663,7 @@ public class GrayOutButtons : MonoBehaviour
         }
         currentImageBlueCat.audioBackgroundFile = relativePathToStandardClips + selectedSound + ".mp3";
         backgroundAudioPath.text = currentImageBlueCat.audioBackgroundFile;
-        StartCoroutine(soundLoader.loadClip(currentImageBlueCat.audioBackgroundFile, currentImageBlueCat, isBackgroundAudio: true));
+        StartCoroutine(soundLoader.loadClip(currentImageBlueCat.audioBackgroundFile, currentImageBlueCat, backgroundAudio: true));
         audioPlaybackManager.BackgroundAudioStop();
     }
 

@@ -182,6 +182,7 @@ public partial class ImageBlueCat : MonoBehaviour
         }
     }
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Derive the image environment from the given string
     /// </summary>
@@ -294,7 +295,9 @@ public partial class ImageBlueCat : MonoBehaviour
             return;
         }
     }
+#endif
     
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Derive the image format from the given string
     /// </summary>
@@ -469,7 +472,9 @@ public partial class ImageBlueCat : MonoBehaviour
             return;
         }
     }
+#endif
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Derive the image format from a display label
     /// </summary>
@@ -643,6 +648,7 @@ public partial class ImageBlueCat : MonoBehaviour
             return;
         }
     }
+#endif
 
     /// <summary>
     /// retrieve the file contents and load it into a object of this class
@@ -691,6 +697,7 @@ public partial class ImageBlueCat : MonoBehaviour
         }
     }
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// create a string from the raw EXIF codes
     /// </summary>
@@ -817,7 +824,9 @@ public partial class ImageBlueCat : MonoBehaviour
 
         return s;
     }
+#endif
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Derive the image environment from a display label
     /// </summary>
@@ -931,6 +940,7 @@ public partial class ImageBlueCat : MonoBehaviour
             return;
         }
     }
+#endif
 
     /// <summary>
     /// whether the format is a cylinder format

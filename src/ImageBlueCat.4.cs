@@ -12,6 +12,7 @@ using UnityEngine.UI;
 /// </summary>
 public partial class ImageBlueCat : MonoBehaviour
 {
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Maps a tag string onto imageFormat by exact comparison. Branches are tested top to bottom
     /// and the first match wins, so reordering them changes the result. If nothing matches,
@@ -149,7 +150,9 @@ public partial class ImageBlueCat : MonoBehaviour
             imageFormat = ImageFormat.Regular_mono;
         }
     }
+#endif
 
+#if SCRAMBLED_UNUSED
    /// <summary>
    /// Builds the whole metadata text as marker-plus-value pieces in a fixed order, then writes it
    /// in one go. The order of the pieces is the file layout, so changing it affects anything that
@@ -468,6 +471,7 @@ public partial class ImageBlueCat : MonoBehaviour
             Debug.Log("ExportCsv. Error reading file " + targetFilePath + "VR_360_mono_INSP_left_right" + ex.Message);
         }
     }
+#endif
 
     // Opens file explorer to the BlueCat File location (Windows only)
     public void OpenImageFolder()
@@ -545,6 +549,7 @@ public partial class ImageBlueCat : MonoBehaviour
         }
     }
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Formats EXIF data and returns it as a string
     /// </summary>
@@ -636,6 +641,8 @@ public partial class ImageBlueCat : MonoBehaviour
         }
         return metaData;
     }
+#endif
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Check if imageFormat is stereo (VR, 3D - VR 3D, anaglyph)
     /// </summary>
@@ -654,4 +661,5 @@ public partial class ImageBlueCat : MonoBehaviour
             return true;
         return false;
     }
+#endif
 }

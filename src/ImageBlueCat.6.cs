@@ -6,6 +6,7 @@ using UnityEngine;
 
 public partial class ImageBlueCat : MonoBehaviour
 {
+#if SCRAMBLED_UNUSED
 	/// <summary>
 	/// Maps a layout tag to imageFormat. Branches are tried in order and the first match wins. Each
 	/// branch uses its own comparison, so some tags match regardless of case, and those compared
@@ -112,7 +113,9 @@ public partial class ImageBlueCat : MonoBehaviour
 			imageFormat = ImageBlueCat.ImageFormat.Unknown;
 		}
 	}
+#endif
 
+#if SCRAMBLED_UNUSED
 	/// <summary>
 	/// Same rules as ParseImageFormat, for a second set of tags: the first match wins, no match
 	/// leaves imageFormat unchanged, and a null tag throws. Branches using Ordinal match only the
@@ -219,6 +222,7 @@ public partial class ImageBlueCat : MonoBehaviour
 			imageFormat = ImageBlueCat.ImageFormat.Unknown;
 		}
 	}
+#endif
 
 	/// <summary>
 	/// Builds the settings file as "key value" lines and writes it in one go. Most keys are written
@@ -314,7 +318,7 @@ public partial class ImageBlueCat : MonoBehaviour
 						System.Globalization.CultureInfo.InvariantCulture) + "\n";
 			}
 
-			if (imageFilter != ImageFilter.Unknown) {
+			if (imageFilter != ImageFilter.None) {
 				fillString += "imageFilter " + imageFilter.ToString() + "\n";
 			}
 
@@ -337,11 +341,11 @@ public partial class ImageBlueCat : MonoBehaviour
 					
 					// A phobia with a zero area is stored with its single value; otherwise it is
 					// stored with its area as x, y, width and height.
-					if (imagePhobia.Area == Rect.zero) {
-						fillString += "phobia " + imagePhobia.Text + " " + imagePhobia.Value.ToString() + "\n";
+					if (imagePhobia.rectDetails == Rect.zero) {
+						fillString += "phobia " + imagePhobia.fileName + " " + imagePhobia.phobiaIntensity.ToString() + "\n";
 					} else {
-						fillString += "phobia " + imagePhobia.Text + " " + imagePhobia.Area.x.ToString() + " " + imagePhobia.Area.y.ToString()
-							+ " " + imagePhobia.Area.width.ToString() + " " + imagePhobia.Area.height.ToString() + "\n";
+						fillString += "phobia " + imagePhobia.fileName + " " + imagePhobia.rectDetails.x.ToString() + " " + imagePhobia.rectDetails.y.ToString()
+							+ " " + imagePhobia.rectDetails.width.ToString() + " " + imagePhobia.rectDetails.height.ToString() + "\n";
 					}
 				}
 			}
@@ -416,7 +420,7 @@ public partial class ImageBlueCat : MonoBehaviour
 					System.Globalization.CultureInfo.InvariantCulture) + "\n";
 			}
 
-			if (blendMode != BlendMode.Unknown) {
+			if (blendMode != BlendMode.None) {
 				fillString += "blendMode " + blendMode.ToString() + "\n";
 			}
 
@@ -588,7 +592,7 @@ public partial class ImageBlueCat : MonoBehaviour
 					System.Globalization.CultureInfo.InvariantCulture) + "\n";
 			}
 
-			if (imageRotation != ImageRotation.Unknown) {
+			if (imageRotation != ImageRotation.None) {
 				// This is the last key and is written without a trailing newline, so a key
 				// appended after it has to start with one.
 				fillString += "imageRotation " + imageRotation.ToString();

@@ -156,6 +156,7 @@ public partial class ImageBlueCat : MonoBehaviour
             Debug.Log("OpenFolderAfterExport" + xmlFilePath + "/" + e.Message);
         }
     }
+#if SCRAMBLED_UNUSED
     public void SaveBlueCatFile(string xmlFilePath, bool minimalData = false)
     {
         try
@@ -456,6 +457,7 @@ public partial class ImageBlueCat : MonoBehaviour
             Debug.Log("_180_LRF" + xmlFilePath + "00:00:00,000 UTC" + e.Message);
         }
     }
+#endif
     /// <summary>
     /// True only for the listed VR_360 members. 180° formats, cylinder formats and raw numeric
     /// values all return false.

@@ -48,6 +48,7 @@ public partial class ImageBlueCat : MonoBehaviour {
 
 
 
+#if SCRAMBLED_UNUSED
 	/// <summary>
 	/// Paths of the four recognised kinds are returned unchanged. Any other path gets a fixed
 	/// prefix.
@@ -64,7 +65,9 @@ public partial class ImageBlueCat : MonoBehaviour {
 
 		return " with "+path;
 	}
+#endif
 
+#if SCRAMBLED_UNUSED
 	/// <summary>
 	/// exportMode skips the image URLs, timeline flag and JPEG/EXIF block and writes the app
 	/// version instead. Audio paths are reduced to bare file names, except a background path that
@@ -319,5 +322,6 @@ public partial class ImageBlueCat : MonoBehaviour {
 			Debug.Log("Exit" + path + "" + e.Message);
 		}
 	}
+#endif
 
 }

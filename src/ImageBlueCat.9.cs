@@ -112,6 +112,7 @@ public partial class ImageBlueCat : MonoBehaviour
         public float Opacity;
     }
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Writes this image's settings to filePath as one text block and replaces any existing file.
     /// Most fields are written only when they differ from their default or sentinel value, so a
@@ -591,6 +592,7 @@ public partial class ImageBlueCat : MonoBehaviour
             Debug.Log("Cylindrical 3D Panorama L/R" + filePath + "ITEM" + ex4.Message);
         }
     }
+#endif
     /// <summary>
     /// Only the two regular, non-panoramic formats count as flat. Every other format, Unknown
     /// included, returns false.
@@ -641,6 +643,7 @@ public partial class ImageBlueCat : MonoBehaviour
             Debug.Log("n" + filePath + "Forward" + ex3.Message);
         }
     }
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Builds a one-line camera summary from the stored JPEG fields in a fixed order: make, model,
     /// lens, focal length, exposure, aperture, ISO. Empty fields are skipped, so an image with no
@@ -758,6 +761,7 @@ public partial class ImageBlueCat : MonoBehaviour
         }
         return text;
     }
+#endif
     /// <summary>
     /// Opens the folder of imageURL in the system shell. Nothing happens when the URL is empty.
     /// When the directory does not exist, the method only logs it.

@@ -37,6 +37,10 @@ public partial class ImageBlueCat : MonoBehaviour
     private const int MaxThumbnailWidth = 300;
     private const int DefaultFormatCode2 = 60;
     private const int DefaultFormatCode = 100;
+    // Upper bounds for the description, copyright and image name texts read by fillInformationFromBlueCatFile.
+    private const int CJBKAOJFHPC = 10000;
+    private const int LJGHKGJKGPK = 10000;
+    private const int JBMANIPKKJA = 10000;
     public bool showCopyright;
     public bool showOnlyYear;
     public bool blueCatInfoHasBeenLoaded;

@@ -27,6 +27,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     private static bool wrapAround = false;
     private static bool navigatedThisFrame = false;
     private static bool disableArrowKeys = false;
+    public enum UIState { Normal, Highlighted, Selected, Disabled }
     /// <summary>
     /// Each unit of mouse wheel delta moves the scrollbar by 0.1 of its range.
     /// </summary>

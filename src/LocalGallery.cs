@@ -792,12 +792,12 @@ private IEnumerator loadImage(string url, RawImage imageToPutTextureIn, ImageBlu
             if (myTexture.width > myTexture.height)
             {
                 float ratio = (float)maxTextureWidth / myTexture.width;
-                TextureResizer.Resize(myTexture, maxTextureWidth, (int)(myTexture.height * ratio));
+                TextureResizer.ResizeTexture(myTexture, maxTextureWidth, (int)(myTexture.height * ratio));
             }
             else
             {
                 float ratio = (float)maxTextureHeight / myTexture.height;
-                TextureResizer.Resize(myTexture, (int)(myTexture.width * ratio), maxTextureHeight);
+                TextureResizer.ResizeTexture(myTexture, (int)(myTexture.width * ratio), maxTextureHeight);
             }
         }
     }

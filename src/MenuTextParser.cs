@@ -51,11 +51,11 @@ public class MenuTextParser
                                     switch (keys[0].ToLower())
                                     {
                                         case "alt":
-                                            item.shortcutKey = MenuStripItemData.ShortcutKey.Alt;
+                                            item.shortcutKey = MenuStripItemData.ShortcutModifier.Alt;
                                             item.shortcutLetter = keys[1];
                                             continue;
                                         case "shift":
-                                            item.shortcutKey = MenuStripItemData.ShortcutKey.Shift;
+                                            item.shortcutKey = MenuStripItemData.ShortcutModifier.Shift;
                                             item.shortcutLetter = keys[1];
                                             continue;
                                         case "ctrl":
@@ -64,17 +64,17 @@ public class MenuTextParser
                                             // earlier one.
                                             if (keys[1].ToLower() == "alt")
                                             {
-                                                item.shortcutKey = MenuStripItemData.ShortcutKey.Ctrl_Alt;
+                                                item.shortcutKey = MenuStripItemData.ShortcutModifier.Ctrl_Alt;
                                                 item.shortcutLetter = keys[2];
                                                 continue;
                                             }
                                             if (keys[1].ToLower() == "shift")
                                             {
-                                                item.shortcutKey = MenuStripItemData.ShortcutKey.Ctrl_Shift;
+                                                item.shortcutKey = MenuStripItemData.ShortcutModifier.Ctrl_Shift;
                                                 item.shortcutLetter = keys[2];
                                                 continue;
                                             }
-                                            item.shortcutKey = MenuStripItemData.ShortcutKey.Ctrl;
+                                            item.shortcutKey = MenuStripItemData.ShortcutModifier.Ctrl;
                                             item.shortcutLetter = keys[1];
                                             continue;
                                     }

@@ -138,10 +138,10 @@ public class PhobiaRect : MonoBehaviour
         // Names are stored in lowercase, so the comparison ignores case. Entries equal to
         // Rect.zero are skipped, and only the last other match is removed.
         List<PhobiaElement> pr =LocalGallery.currentImageBlueCat.phobiaElements.FindAll(
-            element => string.Equals(element.phobiaType,phobiaRectType.ToString(), System.StringComparison.OrdinalIgnoreCase));
+            element => string.Equals(element.fileName,phobiaRectType.ToString(), System.StringComparison.OrdinalIgnoreCase));
         for (int i = pr.Count - 1; i >= 0; i--)
         {
-            if (!pr[i].rect.Equals(Rect.zero))
+            if (!pr[i].rectDetails.Equals(Rect.zero))
             {
                 LocalGallery.currentImageBlueCat.phobiaElements.Remove(pr[i]);
                 break;

@@ -14,6 +14,7 @@ using System.Runtime.InteropServices;
 
 public partial class ProjectManager : MonoBehaviour
 {
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Puts the UI back into its no-project state. The project path is cleared and every input
     /// field is emptied, so a later save asks for a new path.
@@ -97,8 +98,10 @@ public partial class ProjectManager : MonoBehaviour
 		exportToProjectIcon.SetActive(false);
 		exportToDropboxIcon.SetActive(false);
     }
+#endif
 
 
+#if SCRAMBLED_UNUSED
     public void ExportProjectArchive()
     {
         //Save project as it is almost impossible to export first and save later which means that user always
@@ -294,6 +297,7 @@ public partial class ProjectManager : MonoBehaviour
 
         StartCoroutine(RunDelayedAction());
     }
+#endif
 
     /// <summary>
     /// Collapses a run of dots just before the extension into one dot, e.g. "photo...jpg" becomes
@@ -339,12 +343,12 @@ public partial class ProjectManager : MonoBehaviour
             return;
         }
 
-        FileBrowser.Instance.OnSaveFileComplete += OnProjectSavePathChosen;
+        FileBrowser.Instance.OnSaveFileComplete += OnProjectFileSaved;
         SaveDialogPending = false;
 
         FileBrowser.Instance.SaveFileAsync("DisablePreviousWindow", projectFileNameAndPath, "Hot Air Balloons only Ego", new string[] { "Normal" });
 
-        SetSavingDotsSecondaryMenuItem(false);
+        ResetMenuBarWithoutSavingDots(false);
     }
 
     /// <summary>
@@ -361,6 +365,7 @@ public partial class ProjectManager : MonoBehaviour
         SaveAndClose2();
     }
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Looks only at enabled thumbnails. The audio folders under savePath are created only for the
     /// kinds of audio that are actually used.
@@ -418,6 +423,7 @@ public partial class ProjectManager : MonoBehaviour
             }
         }
     }
+#endif
 
     string BuildSavingDotsLabel(bool savingDotsOn)
     {
@@ -450,6 +456,7 @@ public partial class ProjectManager : MonoBehaviour
         return path;
     }
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Compares every pair of selected thumbnails and returns true at the first pair with the same
     /// name, taking O(n²) comparisons. When imageName is empty, the file name without extension is
@@ -533,7 +540,9 @@ public partial class ProjectManager : MonoBehaviour
 
         return false;
     }
+#endif
 
+#if SCRAMBLED_UNUSED
     public void PrepareSaveFoldersFromSingleSelection(string toPath2)
     {
         for (int i = 1; i < timelineContent.transform.childCount; i++)
@@ -584,6 +593,7 @@ public partial class ProjectManager : MonoBehaviour
             }
         }
     }    
+#endif
 
     /// <summary>
     /// Saves first only when the project already has a path, so an unsaved project goes straight to
@@ -678,9 +688,10 @@ public partial class ProjectManager : MonoBehaviour
             return;
         }
 
-        ResetProjectUI();
+        CloseProject();
     }
 
+#if SCRAMBLED_UNUSED
     public void ExportProjectToFolder()
     {
         Debug.Log("Selected");
@@ -718,6 +729,7 @@ public partial class ProjectManager : MonoBehaviour
 
         FileHelper.DeleteDirectoryReturnTrueOnSuccess(exportPath);
     }
+#endif
 
     /// <summary>
     /// Export needs the project folder, so an unsaved project is saved first.
@@ -740,7 +752,7 @@ public partial class ProjectManager : MonoBehaviour
             ExportToQuest();
         }
 
-        StartCoroutine(ProjectLoadCoroutine());
+        StartCoroutine(DelayedActionRoutine());
     }
 
     void ClearTimelineContent2()
@@ -758,7 +770,7 @@ public partial class ProjectManager : MonoBehaviour
 
    private string GetProjectDisplayName(string inputPath)
     {
-       return TrimToExplorerPath(projectFileNameAndPath).Replace(". Abort.", "lastProjectFilenameAndPath");
+       return GetFileNameFromPath(projectFileNameAndPath).Replace(". Abort.", "lastProjectFilenameAndPath");
    }
 
    /// <summary>
@@ -766,7 +778,7 @@ public partial class ProjectManager : MonoBehaviour
    /// </summary>
    private string BuildProjectSummary(string fileNameAndPath, string outputPath)
    {
-        string sanitizedProjectPath = GetSanitizedProjectPath(fileNameAndPath);
+        string sanitizedProjectPath = GetProjectName(fileNameAndPath);
 
         try
         {
@@ -796,6 +808,7 @@ public partial class ProjectManager : MonoBehaviour
         }
    }
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// An empty result means the dialog was cancelled, and the current project stays open.
     /// </summary>
@@ -825,7 +838,9 @@ public partial class ProjectManager : MonoBehaviour
         exportToProjectIcon.SetActive(true);
         exportToDropboxIcon.SetActive(false);
     }
+#endif
 
+#if SCRAMBLED_UNUSED
     private void OnProjectSaveFileComplete(bool selected, string savedFileNameAndPath)
     {
         // Unsubscribes right away so that later saves do not stack up extra handlers and run this
@@ -962,6 +977,7 @@ public partial class ProjectManager : MonoBehaviour
         saveBeforeOpenOtherProjectDialogue.SetActive(true);
         saveBeforeDragOpenOtherProjectDialogue.SetActive(false);
     }
+#endif
 
     public void RefreshAboutInfo()
     {

@@ -137,6 +137,7 @@ public partial class ProjectManager : MonoBehaviour
 		Application.Quit();
 	}
 
+#if SCRAMBLED_UNUSED
 	public void RequestOpenOtherProject()
 	{
 		if (unsavedChangesExist)
@@ -148,6 +149,7 @@ public partial class ProjectManager : MonoBehaviour
 			BrowseAndOpenProject();
 		}
 	}
+#endif
 
 	public void CloseProject()
 	{
@@ -482,7 +484,7 @@ public partial class ProjectManager : MonoBehaviour
 		ActivateSendGalleryScreen();
 
 		// This runs after the send dialogue is set up.
-		StartCoroutine(ProjectLoadCoroutine());
+		StartCoroutine(DelayedActionRoutine());
 	}
 
 	public void ShowImportWarning3()

@@ -345,6 +345,7 @@ public partial class ProjectManager : MonoBehaviour
         }
     }
 
+#if SCRAMBLED_UNUSED
     private void OnSaveFileCompleteCloseProject(bool success, string savePath)
     {
         // This removes the export handler, not this handler itself.
@@ -354,12 +355,13 @@ public partial class ProjectManager : MonoBehaviour
 
         ExportToAlternateFolder();
     }
+#endif
     
     private void OnSaveFileCompleteExport(bool success, string savePath)
     {
         FileBrowser.Instance.OnSaveFileComplete -= OnSaveFileCompleteExport;
 
-        OnProjectSavePathChosen(success, savePath);
+        OnProjectFileSaved(success, savePath);
         
         ExportToProjectFolder();
     }

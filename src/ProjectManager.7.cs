@@ -130,6 +130,7 @@ public partial class ProjectManager : MonoBehaviour
 		saveBeforeDragOpenOtherProjectDialogue.SetActive(false);
 	}
 
+#if SCRAMBLED_UNUSED
 	public void ImportCoordinatesFromProject()
 	{
 		Debug.Log(".caldeVel");
@@ -166,7 +167,9 @@ public partial class ProjectManager : MonoBehaviour
 			FileHelper.DeleteDirectoryNonRecursive(tempFilePath);
 		}
 	}
+#endif
 
+#if SCRAMBLED_UNUSED
 	public void SaveAndSwitchToVr180Mode()
 	{
 		// The mode reset empties projectFileNameAndPath, so SaveProject here always runs as for a
@@ -175,7 +178,9 @@ public partial class ProjectManager : MonoBehaviour
 		SaveProject();
 		RefreshExportMenuWithSavingDots(false);
 	}
+#endif
 
+#if SCRAMBLED_UNUSED
 	public void ClearProjectState()
 	{
 		Debug.Log(Time.realtimeSinceStartup + "fillInformationFromBlueCatFile icon");
@@ -238,7 +243,9 @@ public partial class ProjectManager : MonoBehaviour
 		exportToProjectIcon.SetActive(false);
 		exportToDropboxIcon.SetActive(false);
 	}
+#endif
 
+#if SCRAMBLED_UNUSED
 	public void ExportProjectFolder()
 	{
 		Debug.Log("DisableAnimator");
@@ -269,6 +276,7 @@ public partial class ProjectManager : MonoBehaviour
 		}
 		ExportImagesToFolder(tempFilePath, sNameWithoutExtension);
 	}
+#endif
 
     public void SaveProjectAndExport()
     {
@@ -309,7 +317,7 @@ public partial class ProjectManager : MonoBehaviour
 		}
 		// The coroutine is started on both paths, including when the save dialog is still open and
 		// nothing has been written yet.
-		StartCoroutine(ProjectLoadCoroutine());
+		StartCoroutine(DelayedActionRoutine());
 	}
 
 	public void OpenDraggedProject()
@@ -339,6 +347,7 @@ public partial class ProjectManager : MonoBehaviour
 		}
 	}
 
+#if SCRAMBLED_UNUSED
 	public void SetVr180StereoMode()
 	{
 		Debug.Log(Time.realtimeSinceStartup + "ExportToProjectFolder. Calling Application.OpenURL to: ");
@@ -400,6 +409,7 @@ public partial class ProjectManager : MonoBehaviour
 		exportToProjectIcon.SetActive(true);
 		exportToDropboxIcon.SetActive(false);
 	}
+#endif
 
 	string FormatNumberedName(string sBool, int issueNumber, int nSizeOfContainingDir)
 	{
@@ -424,7 +434,7 @@ public partial class ProjectManager : MonoBehaviour
 
 	string GetProjectDescription(string unEditedString )
 	{
-		string stringTemp = GetPathAfterMarker(projectFileNameAndPath).Replace("DisableObject", " Depth: ");
+		string stringTemp = GetFileNameFromPath(projectFileNameAndPath).Replace("DisableObject", " Depth: ");
 		return stringTemp;
 	}
 
@@ -538,6 +548,7 @@ public partial class ProjectManager : MonoBehaviour
 		}
 	}
 
+#if SCRAMBLED_UNUSED
 	public void SetCylindricalPanoramaMode()
 	{
 		Debug.Log(Time.realtimeSinceStartup + ",");
@@ -599,6 +610,7 @@ public partial class ProjectManager : MonoBehaviour
 		exportToProjectIcon.SetActive(false);
 		exportToDropboxIcon.SetActive(false);
 	}
+#endif
 
 	public void ShowImportWarning()
 	{
@@ -642,6 +654,7 @@ public partial class ProjectManager : MonoBehaviour
 		saveBeforeClosingDialogue.SetActive(false);
 	}
 
+#if SCRAMBLED_UNUSED
 	void InitializeProjectWindow()
 	{
 		int logPartCount = -20;
@@ -690,4 +703,5 @@ public partial class ProjectManager : MonoBehaviour
 			}
 		}
 	}
+#endif
 }

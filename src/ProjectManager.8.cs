@@ -9,6 +9,7 @@ public partial class ProjectManager : MonoBehaviour
 {
     #region Helpers
 
+#if SCRAMBLED_UNUSED
     /// <summary>
     /// Handles the save-dialog result for exporting the selected timeline images, their audio and
     /// per-image data files into a new folder next to the chosen path.
@@ -207,6 +208,7 @@ public partial class ProjectManager : MonoBehaviour
      }
 
 }
+#endif
 	private string GetProjectName(string path)
 	{
 		// The path argument is ignored; the name always comes from projectFileNameAndPath.
@@ -220,6 +222,7 @@ public partial class ProjectManager : MonoBehaviour
         saveBeforeClosingDialogue.SetActive(true);
         Application.Quit();
     }
+#if SCRAMBLED_UNUSED
     public void LoadProjectMedia(List<string> projectFileTimelineList)
     {
         string projectName = GetProjectName(projectFileNameAndPath);
@@ -284,7 +287,9 @@ public partial class ProjectManager : MonoBehaviour
 
 
     }
+#endif
 
+#if SCRAMBLED_UNUSED
     public void OpenDraggedProject2()
     {
         if (System.IO.File.Exists(FileDragAndDrop.openDragString))
@@ -303,6 +308,7 @@ public partial class ProjectManager : MonoBehaviour
         unsavedChangesExist = true;
 
     }
+#endif
 
     public void SaveProjectAs()
     {                
@@ -339,6 +345,7 @@ public partial class ProjectManager : MonoBehaviour
         }
     }
 
+#if SCRAMBLED_UNUSED
     public void RequestOpenLastProject3()
     {
         if (unsavedChangesExist) {
@@ -351,6 +358,7 @@ public partial class ProjectManager : MonoBehaviour
             OpenLastProject2();
         }
     }
+#endif
 
     public void RequestCloseProject()
     {
@@ -368,6 +376,7 @@ public partial class ProjectManager : MonoBehaviour
     #endregion
 
     #region Backup
+#if SCRAMBLED_UNUSED
     public void CreateProjectBackup()
     {
         Debug.Log("Found XMP!");
@@ -401,6 +410,7 @@ public partial class ProjectManager : MonoBehaviour
         // remains.
         FileHelper.DeleteDirectoryNoRecurseLog(backupPath);
     }
+#endif
 
     #endregion
 

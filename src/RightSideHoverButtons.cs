@@ -222,7 +222,7 @@ public class RightSideHoverButtons : MonoBehaviour, UnityEngine.EventSystems.IPo
 		// Special effect.
 		Image specialEffectsCircle = hoverPanel.transform.Find ("Effects/Special effect/Icon").GetComponentInChildren<Image> ();
 		// Any environment other than None counts as a special effect.
-		if (imageBlueCat.imageEnvironment == ImageBlueCat.IxvatixEnvironments.None) {
+		if (imageBlueCat.imageEnvironment == ImageBlueCat.ImageEnvironment.Unknown) {
 			specialEffectsCircle.color = Color.gray;
 		} else {
 			specialEffectsCircle.color = Color.white;

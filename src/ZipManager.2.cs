@@ -1,8 +1,8 @@
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
-using Unity.SharpZipLib.Core;
-using Unity.SharpZipLib.Zip;
-using Unity.SharpZipLib.Zip.Compression;
+using ICSharpCode.SharpZipLib.Core;
+using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip.Compression;
 using System.IO;
 using System.Security.Principal;
 using UnityEngine;
@@ -26,7 +26,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ExifLibrary;
 using SRDebugger;
-using Unity.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography.X509Certificates;
 
 public partial class ZipManager : MonoBehaviour 

@@ -1,6 +1,6 @@
 using System.IO;
 using UnityEngine;
-using Unity.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 public partial class ZipManager : MonoBehaviour
 {

@@ -9,24 +9,24 @@ public partial class ZipManager : UnityEngine.MonoBehaviour {
         }
 
         // Log the start of the extraction
-        log = log + "\nExtractZipContent: " + zipFilePath + " outputFolder: " + outputFolder + " CodePage: " + Unity.SharpZipLib.Zip.ZipStrings.CodePage;
+        log = log + "\nExtractZipContent: " + zipFilePath + " outputFolder: " + outputFolder + " CodePage: " + ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage;
         // Default value for result, negative values are errors.
         int result = 1;
         // Start of try-catch
         try {
             // Create initial ZIpFile object based on file path parameter
-            using (Unity.SharpZipLib.Zip.ZipFile zipFile = new Unity.SharpZipLib.Zip.ZipFile(zipFilePath)) {
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile zipFile = new ICSharpCode.SharpZipLib.Zip.ZipFile(zipFilePath)) {
                 if (!string.IsNullOrEmpty(password)) {
                     zipFile.Password = password;
                 }
 
                 // Foreach entry in zip archive
-                foreach (Unity.SharpZipLib.Zip.ZipEntry zipEntry in zipFile) {
+                foreach (ICSharpCode.SharpZipLib.Zip.ZipEntry zipEntry in zipFile) {
                     // Directory entries are skipped; folders come only from the parents of file
                     // entries.
                     if (zipEntry.IsFile) {
                         // Deflate64 compression is not supported
-                        if (zipEntry.CompressionMethod == Unity.SharpZipLib.Zip.CompressionMethod.Deflate64) {
+                        if (zipEntry.CompressionMethod == ICSharpCode.SharpZipLib.Zip.CompressionMethod.Deflate64) {
                             log = log + "\nError extracting zip file with Deflate64! -42.";
                             // Returns before the outer catch, so earlier entries remain extracted
                             // and the log ends at this error.
@@ -77,7 +77,7 @@ public partial class ZipManager : UnityEngine.MonoBehaviour {
                                     // Buffer for stream util
                                     byte[] buffer = new byte[4096];
                                     // Convert zip entry to file
-                                    Unity.SharpZipLib.Core.StreamUtils.Copy(zipStream, fileStream, buffer);
+                                    ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(zipStream, fileStream, buffer);
                                 }
 
                                 // Counted only after the output stream is closed, so a file that

@@ -1,11 +1,12 @@
 using System;
 using System.IO;
 using UnityEngine;
-using Unity.SharpZipLib.Zip;
-using Unity.SharpZipLib.Core;
+using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Core;
 
 public partial class ZipManager : MonoBehaviour
 {
+#if SCRAMBLED_UNUSED
 	/// <summary>
 	/// Runs the extraction with false as the last argument, then returns processedEntries as the
 	/// extraction left it; leftImageDisplayed is set to true on every call.
@@ -16,6 +17,7 @@ public partial class ZipManager : MonoBehaviour
 		leftImageDisplayed = true;
 		return processedEntries;
 	}
+#endif
 
 	private void WriteFolderTreeBackslash(ZipOutputStream s, string sourceDirectory, string entryName, string excludeName)
 	{

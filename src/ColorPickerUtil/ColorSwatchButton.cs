@@ -14,6 +14,7 @@ namespace ColorPickerUtil
         private Button _button;
         private int _index;
 
+#if UNUSED_VARIANTS
         /// <summary>
         /// Each handler passes this swatch itself, so the palette can read Index to tell which
         /// palette entry was pressed.
@@ -27,12 +28,14 @@ namespace ColorPickerUtil
         {
             _swatch.SelectSwatchShowIndicatorByLinkedButton(this);
         }
+#endif
 
         private void OnClick()
         {
             _swatch.OnPickColor(this);
         }
 
+#if UNUSED_VARIANTS
         private void OnClickShowByAltIndexChosen()
         {
             _swatch.SelectSwatchShowIndicatorByAltIndex(this);
@@ -62,6 +65,7 @@ namespace ColorPickerUtil
         {
             _swatch.SelectSwatchShowIndicatorByPanelLink(this);
         }
+#endif
 
         /// <summary>
         /// Index and GetIndex both return the place given at binding; it stays 0 until a bind call
@@ -119,6 +123,7 @@ namespace ColorPickerUtil
             _button.image.color = color;
         }
 
+#if UNUSED_VARIANTS
         /// <summary>
         /// Every Bind method stores the same palette and index as Initialize and differs only in
         /// which palette callback a press reaches; several pairs, such as BindHovered and
@@ -211,5 +216,6 @@ namespace ColorPickerUtil
             _swatch = swatch;
             _index = index;
         }
+#endif
     }
 }

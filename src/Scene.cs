@@ -1,0 +1,409 @@
+// The project's scene, built in code: the objects of the main window with the real components, joined as the
+// Unity scene joins them (shared widgets, templates, listeners). Everything lies under an inactive "Canvas" root;
+// SceneFiller supplies plain widgets for the fields nothing here sets, then the root is activated so Awake,
+// OnEnable and Start run with every field set. Start order follows creation order.
+using System;
+using System.Linq;
+using Brabefen.UI.MenuStripUI;
+using ColorPickerUtil;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Scene
+{
+    public static void Load()
+    {
+        Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception) Console.WriteLine(s); }; // TEMP
+        var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+        new GameObject("EventSystem", typeof(EventSystem));
+        var root = new GameObject("Canvas", typeof(RectTransform));
+        root.SetActive(false);
+        root.AddComponent<Canvas>().worldCamera = camera.GetComponent<Camera>();
+        Transform r = root.transform;
+        var templates = Make("Templates", r);
+        templates.SetActive(false);
+
+        // Managers, in the order their Start must run.
+        var startup = Add<Startup>("Startup", r);
+        var pm = Add<ProjectManager>("ProjectManager", r);
+        var config = Add<GlobalConfig>("GlobalConfig", r);
+        var menuEvents = Add<MenuStripEventSystem>("MenuStripEventSystem", r);
+        var menuHandler = Add<MenuHandler>("MenuHandler", r);
+        var gallery = Add<LocalGallery>("LocalGallery", r);
+        var selection = Add<SelectionManager>("SelectionManager", r);
+        var dialog = Add<FileDialogAsync>("FileDialogAsync", r);
+        var drag = Add<FileDragAndDrop>("FileDragAndDrop", r);
+        var panel = Add<GrayOutButtons>("SettingsPanel", r);
+        var audio = Add<AudioPlaybackManager>("AudioPlaybackManager", r);
+        var csv = Add<CsvManager>("CsvManager", r);
+        var submitter = Add<GallerySubmitter>("GallerySubmitter", r);
+        var adb = Add<ADBManager>("ADBManager", r);
+        var converter = Add<IxvatixConverter>("IxvatixConverter", r);
+        var srDebug = Add<SRDebugManager>("SRDebugManager", r);
+        Add<VersionChecker>("VersionChecker", r);
+        var audioBrowser = Add<AudioFileBrowser>("AudioFileBrowser", r);
+        var gpsPaste = Add<GPSPasteManager>("GPSPasteManager", r);
+        var launcher = Add<ExternalProgramLauncher>("ExternalProgramLauncher", r);
+        startup.fileDragAndDrop = drag;
+
+        // Main view: the image, its letterbox background, the phobia rectangle template on it.
+        var background = Make("Background", r).GetComponent<RectTransform>();
+        Stretch(background, new Vector2(-420f, -260f));
+        var rawImage = Add<RawImage>("RawImage", background);
+        Stretch(rawImage.rectTransform, Vector2.zero);
+        var phobiaRect = Make("PhobiaRect", rawImage.transform, typeof(Image), typeof(PhobiaRect)).GetComponent<PhobiaRect>();
+        phobiaRect.GetComponent<Image>().enabled = false;
+        phobiaRect.arachnophobiaColor = new Color(1f, 0f, 0f, 0.4f);
+        phobiaRect.carnophobiaColor = new Color(1f, 0.5f, 0f, 0.4f);
+        phobiaRect.entomophobiaColor = new Color(1f, 1f, 0f, 0.4f);
+        phobiaRect.cynophobiaColor = new Color(0f, 1f, 0f, 0.4f);
+        phobiaRect.hematophobiaColor = new Color(0.6f, 0f, 0.6f, 0.4f);
+        var displayImageName = Add<TMP_InputField>("DisplayImageName", r);
+        var loadingCircle = new Texture2D(64, 64) { name = "loadingCircle" };
+        var importScreen = Make("ImportScreen", r);
+        var welcome = Make("WelcomeImportScreen", r);
+        var smallImport = Make("SmallImportScreen", r);
+        var secondScreen = Add<RawImage>("SecondScreen", r);
+
+        // Timeline: the thumbnails' parent, laid out left to right, with its sorter and scrollbar.
+        var timeline = Make("TimelineContent", r, typeof(HorizontalLayoutGroup), typeof(ThumbnailSorter));
+        var sorter = timeline.GetComponent<ThumbnailSorter>();
+        (sorter.dateAscCheck, sorter.dateDescCheck, sorter.nameAscCheck, sorter.nameDescCheck) = (Make("DateAsc", r), Make("DateDesc", r), Make("NameAsc", r), Make("NameDesc", r));
+        Player.Timeline = timeline.transform;
+        var timelineScroll = Add<Scrollbar>("TimelineScrollbar", r);
+        var closeAll = NewButton("CloseAllImages", r, selection.CloseAllImages);
+        var closeInactive = NewButton("CloseInactiveImages", r, selection.CloseInactiveImages);
+
+        // Screens and dialogs.
+        var exportScreen = Make("ExportScreen", r);
+        NewButton("Close", exportScreen.transform, () => exportScreen.SetActive(false));
+        var aboutScreen = Make("AboutScreen", r);
+        pm.aboutIxvatixGeneratorText = Add<TextMeshProUGUI>("AboutText", aboutScreen.transform);
+        NewButton("Logo", aboutScreen.transform, srDebug.pressedLogo);
+        srDebug.inputFieldName = Add<TMP_InputField>("DebugName", aboutScreen.transform);
+        NewButton("Close", aboutScreen.transform, () => aboutScreen.SetActive(false));
+        var reportBug = Make("ReportBugScreen", r);
+        NewButton("Close", reportBug.transform, () => reportBug.SetActive(false));
+        var fisheye = Make("DualFisheyeScreen", r);
+        NewButton("Close", fisheye.transform, () => fisheye.SetActive(false));
+        var notFound = Make("FileNotFoundScreen", r);
+        NewButton("Ignore", notFound.transform, menuHandler.FileNotFoundIgnore);
+        NewButton("Browse", notFound.transform, menuHandler.FileNotFoundBrowse);
+        NewButton("Remove", notFound.transform, menuHandler.FileNotFoundRemove);
+        NewButton("IgnoreAll", notFound.transform, menuHandler.FileNotFoundIgnoreAll);
+        NewButton("Cancel", notFound.transform, menuHandler.FileNotFoundCancel);
+        var importWarning = Make("ImportWarningScreen", r);
+        NewButton("Close", importWarning.transform, () => importWarning.SetActive(false));
+        var sendGallery = Make("SendGalleryDialogue", r);
+        var adbDialogue = Make("AdbDialogue", r);
+        NewButton("Browse", adbDialogue.transform, adb.OpenAdbSearchField);
+        NewButton("Close", adbDialogue.transform, adb.CloseADBDialogue);
+
+        // Save prompts: Save saves first, Don't save does what was asked, Cancel hides the prompt.
+        pm.saveBeforeClosingDialogue = Prompt("SaveBeforeClosing", r, pm.SaveAndClose, pm.CloseWithoutSaving, pm.HideSaveBeforeClosingDialog);
+        pm.saveBeforeNewProjectDialogue = Prompt("SaveBeforeNewProject", r, pm.SaveProject, pm.NewProject, null);
+        var buttons = pm.saveBeforeNewProjectDialogue.GetComponentsInChildren<Button>(true);
+        (pm.saveBeforeNewProject, pm.dontSaveBeforeNewProject, pm.cancelNewProject) = (buttons[0], buttons[1], buttons[2]);
+        pm.saveBeforeOpenLastProjectDialogue = Prompt("SaveBeforeOpenLastProject", r, pm.SaveProject, pm.OpenLastProject, null);
+        pm.saveBeforeOpenOtherProjectDialogue = Prompt("SaveBeforeOpenOtherProject", r, pm.SaveProject, pm.OpenProject, null);
+        pm.saveBeforeDragOpenOtherProjectDialogue = Prompt("SaveBeforeDragOpenOtherProject", r, pm.SaveProject, pm.OpenDraggedProject, null);
+        pm.saveBeforeClosingProjectDialogue = Prompt("SaveBeforeClosingProject", r, pm.SaveProject, pm.CloseProject, null);
+
+        // Menu bar: the bar with its labels, the header where the drop-down strips open, and the three templates.
+        var header = Make("Header", r);
+        var bar = Make("MenuBar", r, typeof(Image), typeof(MenuBarUI)).GetComponent<MenuBarUI>();
+        bar.background = bar.GetComponent<Image>();
+        bar.content = Make("Content", bar.transform).GetComponent<RectTransform>();
+        bar.canvasTransform = header.GetComponent<RectTransform>();
+        bar.theme = ScriptableObject.CreateInstance<MenuStripTheme>();
+        var barItem = Make("MenuBarItem", templates.transform, typeof(TextMeshProUGUI), typeof(MenuBarItemUI));
+        barItem.GetComponent<RectTransform>().sizeDelta = new Vector2(80f, 20f);
+        var itemTemplate = Make("MenuItem", templates.transform, typeof(MenuStripItemUI));
+        var item = itemTemplate.GetComponent<MenuStripItemUI>();
+        item.selector = Add<Image>("Selector", itemTemplate.transform);
+        item.icon = Add<Image>("Icon", itemTemplate.transform);
+        item.text = Add<TextMeshProUGUI>("Text", itemTemplate.transform);
+        item.textShortcut = Add<TextMeshProUGUI>("Shortcut", itemTemplate.transform);
+        item.border = Border(itemTemplate.transform);
+        item.split1 = Add<Image>("Split1", itemTemplate.transform).rectTransform;
+        item.split2 = Add<Image>("Split2", itemTemplate.transform).rectTransform;
+        item.arrow = Add<Image>("Arrow", itemTemplate.transform);
+        var stripTemplate = Make("Menu", templates.transform, typeof(CanvasGroup), typeof(MenuStripUI));
+        var strip = stripTemplate.GetComponent<MenuStripUI>();
+        strip.imageBackground = Add<Image>("Background", stripTemplate.transform);
+        strip.backgroundShadow = strip.imageBackground.gameObject.AddComponent<Shadow>();
+        strip.imageIconBar = Add<Image>("IconBar", stripTemplate.transform);
+        strip.border = Border(stripTemplate.transform);
+        strip.content = Make("Content", stripTemplate.transform).GetComponent<RectTransform>();
+        strip.itemText = "";
+        (strip.theme, strip.menuTemplate, strip.menuItemTemplate, strip.canvasTransform) = (bar.theme, stripTemplate, itemTemplate, bar.canvasTransform);
+        (bar.menuTemplate, bar.menuItemTemplate, bar.menuBarItemTemplate) = (stripTemplate, itemTemplate, barItem);
+        var fileMenuText = typeof(ProjectManager).GetMethod("BuildFileMenuText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        bar.menuBarData = new[]
+        {
+            Menu("File", (string)fileMenuText.Invoke(pm, new object[] { true })),
+            Menu("Export", "Export..."),
+            Menu("Tools", "Android Debug Bridge (ADB)...\nixvatixConverter for 3D Canon..."),
+            Menu("Help", "Report a bug...\nAbout ixvatixGenerator...")
+        };
+        menuEvents.canvasTransform = bar.canvasTransform;
+        (menuEvents.theme, menuEvents.menuTemplate, menuEvents.menuItemTemplate) = (bar.theme, stripTemplate, itemTemplate);
+
+        // The thumbnail template (LocalGallery.thumbnailPrefab); child order as the code indexes it.
+        var thumb = Make("Thumbnail", templates.transform, typeof(Image), typeof(Button), typeof(ImageBlueCat), typeof(ImageSelector),
+            typeof(ThumbnailButtons), typeof(RightSideHoverButtons));
+        thumb.GetComponent<RectTransform>().sizeDelta = new Vector2(160f, 90f);
+        Add<RawImage>("Image", thumb.transform).rectTransform.sizeDelta = new Vector2(160f, 90f);
+        foreach (string state in new[] { "Normal", "Highlighted", "Selected", "Disabled", "Light icon" })
+            Add<Image>(state, thumb.transform).enabled = state == "Normal" || state == "Light icon";
+        var buttonsOfThumb = thumb.GetComponent<ThumbnailButtons>();
+        buttonsOfThumb.statusButton = Make("Status", thumb.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
+        buttonsOfThumb.activateAndDeactivateButton = Add<TextMeshProUGUI>("ActivateText", thumb.transform);
+        buttonsOfThumb.activateAndDeactivateButton.text = "Deactivate image";
+        var hover = thumb.GetComponent<RightSideHoverButtons>();
+        hover.hoverPanel = Make("HoverPanel", thumb.transform);
+        Add<TextMeshProUGUI>("Number", Make("Resolution", hover.hoverPanel.transform).transform);
+        var status = Make("Status", hover.hoverPanel.transform).transform;
+        Add<Image>("Light", status);
+        Add<TextMeshProUGUI>("Text", status);
+        var effects = Make("Effects", hover.hoverPanel.transform).transform;
+        foreach (string effect in new[] { "GPS", "Special effect", "Audio Background", "Audio Voiceover", "Time and date" })
+            Add<Image>("Icon", Make(effect, effects).transform);
+        var format = Make("Format", hover.hoverPanel.transform).transform;
+        (hover.imageFileIcon, hover.videoFileIcon, hover.automaticFormat, hover.vr360Format, hover.vr3603DFormat) =
+            (Add<Image>("Image file", format), Add<Image>("Video file", format), Add<Image>("Automatic", format), Add<Image>("VR360", format), Add<Image>("VR360 3D", format));
+        (hover.vr180Format, hover.vr1803DFormat, hover.regular2DFormat, hover.regular3DFormat, hover.cylindricalFormat) =
+            (Add<Image>("VR180", format), Add<Image>("VR180 3D", format), Add<Image>("Regular 2D", format), Add<Image>("Regular 3D", format), Add<Image>("Cylindrical", format));
+        hover.hoverPanel.SetActive(false);
+        Add<RawImage>("leftIndicator", thumb.transform).enabled = false;
+        Add<RawImage>("rightIndicator", thumb.transform).enabled = false;
+        Make("HitArea", thumb.transform).GetComponent<RectTransform>().sizeDelta = new Vector2(160f, 90f);
+        (buttonsOfThumb.timelineContent, buttonsOfThumb.displayImageName, buttonsOfThumb.rawImage, buttonsOfThumb.importScreen) = (timeline, displayImageName, rawImage, importScreen);
+        (buttonsOfThumb.closeAllImages, buttonsOfThumb.closeInactiveImages, buttonsOfThumb.selectionManager) = (closeAll, closeInactive, selection);
+        var selector = thumb.GetComponent<ImageSelector>();
+        (selector.timelineContent, selector.timelineScroll, selector.localGallery, selector.projectManager) = (timeline, timelineScroll, gallery, pm);
+
+        // Shared references.
+        (pm.localGallery, pm.fileDialogAsync, pm.menuHandler, pm.timelineContent, pm.uiStrip, pm.header) = (gallery, dialog, menuHandler, timeline, bar, header);
+        (pm.menuBarContent, pm.smallImportScreen, pm.welcomeImportScreen, pm.secondScreen, pm.rawImage, pm.exportScreen) = (bar.content.gameObject, smallImport, welcome, secondScreen, rawImage, exportScreen);
+        (pm.selectionManager, pm.csvManager, pm.gallerySubmitter) = (selection, csv, submitter);
+        (menuHandler.projectManager, menuHandler.fileDialog, menuHandler.exportScreen, menuHandler.adbManager) = (pm, dialog, exportScreen, adb);
+        (menuHandler.dualFisheyeScreen, menuHandler.reportBugScreen, menuHandler.aboutScreen, menuHandler.fileNotFoundScreen) = (fisheye, reportBug, aboutScreen, notFound);
+        (gallery.projectManager, gallery.rawImageFull, gallery.timelineContent, gallery.thumbnailPrefab, gallery.importWarningScreen) = (pm, rawImage, timeline, thumb, importWarning);
+        (gallery.mainCanvasRectTransform, gallery.displayImageName, gallery.grayOutButtons, gallery.loadingCircle, gallery.selectionManager) = (root.GetComponent<RectTransform>(), displayImageName, panel, loadingCircle, selection);
+        (gallery.backgroundOfRawImage, gallery.thumbnailSorter) = (background, timeline.GetComponent<ThumbnailSorter>());
+        (selection.timelineContent, selection.displayImageName, selection.rawImage, selection.textureBlack, selection.importScreen, selection.projectManager) = (timeline, displayImageName, rawImage, Texture2D.blackTexture, importScreen, pm);
+        (dialog.localGallery, dialog.importScreen, dialog.secondScreen, dialog.welcomeImportScreen, dialog.timelineContent, dialog.projectManager) = (gallery, importScreen, secondScreen.gameObject, welcome, timeline, pm);
+        (drag.localGallery, drag.fileDialogAsync, drag.projectManager) = (gallery, dialog, pm);
+        (panel.timelineContent, panel.projectManager) = (timeline, pm);
+
+        // Export screen: settings toggles (persisted by GlobalConfig), export buttons, status shared with the settings panel.
+        Transform ex = exportScreen.transform;
+        pm.zipToggle = NewToggle("IncludeZipFiles", ex, config.setIncludeZipFiles);
+        pm.deletionToggle = NewToggle("DeletePreviousExports", ex, config.setDelPrevExports);
+        pm.dropboxZipToggle = NewToggle("OnlyExportZipToDropbox", ex, config.setExportZipOnlyForDropbox);
+        pm.renameToggle = NewToggle("RenameImages", ex, config.setRenameImagePref);
+        pm.hidePrefixToggle = NewToggle("HidePrefix", ex, config.setHidePrefixPref);
+        pm.openFolderToggle = NewToggle("OpenFolderAfterExport", ex, config.setOpenFolderToggle);
+        pm.sendGalleryToggle = NewToggle("OpenSendGalleryDialogue", ex, config.setOpenSendGalleryDialogue);
+        pm.trimOriginalPrefixToggle = NewToggle("TrimOriginalPrefix", ex, config.setTrimOriginalPrefix);
+        pm.exportToProjectButton = panel.exportToProjectButton = NewButton("ExportToProject", ex, pm.ExportOrSaveProject);
+        panel.exportToDropbox = NewButton("ExportToDropbox", ex, pm.ExportToDropboxOrSaveProject);
+        adb.vrExportButton = NewButton("ExportToQuest", ex, pm.ExportToQuestOrSaveProject);
+        NewButton("ExportToPC", ex, pm.ExportProjectToPC);
+        pm.exportCsvButton = panel.exportCsvButton = NewButton("ExportCsv", ex, csv.ExportCsv);
+        NewButton("ImportCsv", ex, csv.ImportCSV);
+        NewButton("AppendToCsv", ex, csv.setExistingCSVFileToAppend);
+        pm.exportStatusImage = panel.exportStatusImage = Add<Image>("ExportStatusImage", ex);
+        pm.exportStatusText = panel.exportStatusText = Add<TextMeshProUGUI>("ExportStatusText", ex);
+        pm.noteForSavingTheProject = panel.noteForSavingTheProject = Make("NoteForSavingTheProject", ex);
+        panel.exportToDropboxStatus = Make("ExportToDropboxStatus", r, typeof(Image));
+        Add<TextMeshProUGUI>("Text", panel.exportToDropboxStatus.transform);
+        var export = Make("ExportButton", r, typeof(ExportButton)).GetComponent<ExportButton>();
+        NewButton("Button", export.transform, () => { exportScreen.SetActive(true); panel.HandleExportScreen(); });
+        (export.projectManager, export.timelineContent) = (pm, timeline);
+
+        // Send-gallery dialog: its name, e-mail and author fields are the ones GlobalConfig fills.
+        submitter.sendGalleryDialogue = sendGallery;
+        submitter.senderName = config.sendGalleryNameInputField = Add<TMP_InputField>("SenderName", sendGallery.transform);
+        submitter.senderEmail = config.sendGalleryEmailInputField = Add<TMP_InputField>("SenderEmail", sendGallery.transform);
+        submitter.galleryAuthor = config.sendGalleryAuthorInputField = Add<TMP_InputField>("GalleryAuthor", sendGallery.transform);
+        submitter.screenshotter = Add<Screenshotter>("Screenshotter", r);
+        NewButton("Send", sendGallery.transform, submitter.SendEmail);
+        NewButton("Close", sendGallery.transform, () => sendGallery.SetActive(false));
+        (adb.adbDialogue, adb.pathInputField) = (adbDialogue, config.adbInputPath = Add<TMP_InputField>("AdbPath", adbDialogue.transform));
+
+        // Converter buttons are its own fields.
+        converter.downloadDataButton = NewButton("DownloadData", fisheye.transform, converter.downloadData);
+        converter.deleteDownloadedDataButton = NewButton("DeleteDownloadedData", fisheye.transform, converter.deleteDownloadedData);
+        converter.browseButton = NewButton("Browse", fisheye.transform, converter.browse);
+        converter.openFolderButton = NewButton("OpenFolder", fisheye.transform, converter.openFolder);
+        converter.executeButton = NewButton("Execute", fisheye.transform, converter.execute);
+
+        // Settings panel widgets the jobs need as they are.
+        panel.imageFormatDropdown = NewDropdown("ImageFormat", r, "Automatic", "Regular 2D", "VR180 Stereo L/R equirect.", "VR360 mono equirect.",
+            "VR180 mono equirect.", "VR180 mono fisheye", "VR180 stereo T/B equirect.", "VR180 stereo L/R fisheye", "VR180 stereo T/B  fisheye",
+            "VR180 stereo from .vr.jpg", "VR180 stereo L/R Canon 5.2mm lens", "VR360 mono L/R fisheye", "VR360 mono T/B fisheye",
+            "VR360 stereo L/R equirect.", "VR360 stereo T/B equirect.", "VR360 stereo from .vr.jpg", "Regular 3D L/R", "Regular 3D half L/R",
+            "Regular 3D T/B", "Regular 3D half T/B", "Regular 3D red/blue anaglyph", "Cylindrical 2D Panorama", "Cylindrical 3D Panorama L/R",
+            "Cylindrical 3D Panorama half L/R", "Cylindrical 3D Panorama T/B", "Cylindrical 3D Panorama half T/B");
+        panel.sfxDropdown = NewDropdown("SpecialEffect", r, "None", "Meadow", "Meadow no Butterflies", "Snow", "Rain", "Thunderstorm", "Underwater",
+            "Underwater no Animals", "Halloween", "Leaves", "Xmas", "Easter", "Egypt", "Birds", "St. Patrick's Day", "Hot Air Balloons",
+            "Hot Air Balloons & Birds", "Hot Air Balloons & Ego", "Hot Air Balloons & Birds & Ego", "Hot Air Balloons only Ego");
+        panel.sfxDropdown.onValueChanged.AddListener(panel.SpecialEffectsDisableButton);
+        panel.builtInSounds = audio.builtInSounds = NewDropdown("BuiltInSounds", r, "None", "Rain", "Birds", "Meadow", "Thunderstorm", "Underwater");
+        panel.builtInSounds.onValueChanged.AddListener(panel.BuiltInAudioSelection);
+        panel.acrophobiaDropdown = NewDropdown("Acrophobia", r, "Off", "Medium", "High");
+        panel.arachnophobiaDropdown = NewDropdown("Arachnophobia", r, "Off", "High");
+        panel.carnophobiaDropdown = NewDropdown("Carnophobia", r, "Off", "High");
+        panel.entomophobiaDropdown = NewDropdown("Entomophobia", r, "Off", "High");
+        panel.cynophobiaDropdown = NewDropdown("Cynophobia", r, "Off", "High");
+        panel.claustrophobiaDropdown = NewDropdown("Claustrophobia", r, "Off", "High");
+        panel.hematophobiaDropdown = NewDropdown("Hematophobia", r, "Off", "High");
+        csv.icon1Dropdown = NewDropdown("Icon1", r, "None", "Audio", "Video");
+        csv.icon2Dropdown = NewDropdown("Icon2", r, "None", "Audio", "Video");
+        csv.icon3Dropdown = NewDropdown("Icon3", r, "None", "Audio", "Video");
+        panel.environmentEffectColor = Make("EnvironmentEffectColor", r, typeof(Image), typeof(ColorPickingButton)).GetComponent<Image>();
+        panel.environmentEffectColor.GetComponent<ColorPickingButton>().targetGraphic = panel.environmentEffectColor;
+        var picker = Make("ColorPicker", r, typeof(ColorPicker)).GetComponent<ColorPicker>();
+        picker.pickArea = Make("PickArea", picker.transform, typeof(RawImage), typeof(PickArea)).GetComponent<PickArea>();
+        picker.pickArea.GetComponent<RectTransform>().sizeDelta = new Vector2(200f, 200f);
+        (picker.pickBar, picker.hexInput) = (Add<Slider>("PickBar", picker.transform), Add<TMP_InputField>("Hex", picker.transform));
+        (picker.currentColorImage, picker.newColorImage) = (Add<Image>("CurrentColor", picker.transform), Add<Image>("NewColor", picker.transform));
+        picker.colorSwatch = Add<ColorSwatch>("Swatch", picker.transform);
+        var holder = Make("Buttons", picker.colorSwatch.transform, typeof(GridLayoutGroup));
+        for (int i = 0; i < 8; i++) Make("Swatch " + i, holder.transform, typeof(Image), typeof(Button), typeof(ColorSwatchButton));
+        SetPrivate(picker.colorSwatch, "buttonHolder", holder.transform);
+        SetPrivate(picker.colorSwatch, "indicator", Make("Indicator", picker.colorSwatch.transform).GetComponent<RectTransform>());
+        NewButton("OK", picker.transform, picker.Confirm);
+        NewButton("Cancel", picker.transform, picker.Cancel);
+        picker.onEndPick.AddListener(_ => picker.gameObject.SetActive(false));
+        picker.onCancel.AddListener(() => picker.gameObject.SetActive(false));
+        var pickingButton = panel.environmentEffectColor.GetComponent<ColorPickingButton>();
+        pickingButton.colorPicker = picker;
+        panel.colorPicker = NewButton("ColorPickerButton", r, () => { picker.gameObject.SetActive(true); pickingButton.OnColorPickerOpen(); });
+        panel.startRotationSlider = Make("StartRotationSlider", r, typeof(Slider), typeof(StartRotationLine)).GetComponent<Slider>();
+        (panel.startRotationSlider.minValue, panel.startRotationSlider.maxValue) = (-180f, 180f);
+        panel.startRotationSlider.fillRect = Add<Image>("Fill", panel.startRotationSlider.transform).rectTransform;
+        var line = panel.startRotationSlider.GetComponent<StartRotationLine>();
+        (line.rawImage, line.lineMarker) = (rawImage, Make("LineMarker", rawImage.transform));
+        line.degreesText = panel.startRotationValue = Add<TextMeshProUGUI>("StartRotationValue", panel.startRotationSlider.transform);
+        panel.startRotationLine = line.lineMarker;
+        panel.backgroundAudioPath = audio.backgroundAudioInputField = audioBrowser.backgroundAudioInputField = Add<TMP_InputField>("BackgroundAudioPath", r);
+        panel.voiceoverAudioPath = audio.voiceoverAudioInputField = audioBrowser.voiceoverInputField = Add<TMP_InputField>("VoiceoverAudioPath", r);
+        panel.backgroundBrowseButton = NewButton("BackgroundBrowse", r, audioBrowser.OpenBackgroundAudioFile);
+        panel.voiceoverBrowseButton = NewButton("VoiceoverBrowse", r, audioBrowser.OpenVoiceOverAudioFile);
+        panel.backgroundPlayButton = audio.backgroundPlayButton = NewButton("BackgroundPlay", r, audio.BackgroundAudioPlay);
+        panel.backgroundStopButton = audio.backgroundStopButton = NewButton("BackgroundStop", r, audio.BackgroundAudioStop);
+        panel.backgroundCloseButton = NewButton("BackgroundClear", r, audio.ClearBackgroundAudio);
+        panel.voiceoverPlayButton = audio.voiceoverPlayButton = NewButton("VoiceoverPlay", r, audio.VoiceoverAudioPlay);
+        panel.voiceoverStopButton = audio.voiceoverStopButton = NewButton("VoiceoverStop", r, audio.VoiceoverAudioStop);
+        panel.voiceoverCloseButton = NewButton("VoiceoverClear", r, audio.ClearVoiceoverdAudio);
+        panel.backgroundVolumeSlider = audio.backgroundVolumeSlider = gallery.backgroundVolume = Add<Slider>("BackgroundVolume", r);
+        panel.voiceoverVolumeSlider = audio.voiceoverVolumeSlider = Add<Slider>("VoiceoverVolume", r);
+        panel.backgroundVolumeSlider.onValueChanged.AddListener(_ => audio.AdjustBackgroundVolume());
+        panel.voiceoverVolumeSlider.onValueChanged.AddListener(_ => audio.AdjustVoiceoverVolume());
+        panel.backgroundTimelineSlider = audio.backgroundTimelineSlider = gallery.backgroundAudioTimeline = Add<Slider>("BackgroundTimeline", r);
+        panel.voiceoverTimelineSlider = audio.voiceoverTimelineSlider = Add<Slider>("VoiceoverTimeline", r);
+        panel.backgroundLoopButton = audio.backgroundLoopButton = Add<Toggle>("BackgroundLoop", r);
+        panel.voiceoverLoopButton = audio.voiceoverLoopButton = Add<Toggle>("VoiceoverLoop", r);
+        panel.backgroundTotalLengthText = audio.backgroundTotalLengthText = Add<TextMeshProUGUI>("BackgroundTotalLength", r);
+        panel.voiceoverTotalLengthText = audio.voiceoverTotalLengthText = Add<TextMeshProUGUI>("VoiceoverTotalLength", r);
+        panel.backgroundVolumeIcon = audio.backgroundVolumeIcon = Add<Image>("BackgroundVolumeIcon", r);
+        panel.voiceoverVolumeIcon = audio.voiceoverVolumeIcon = Add<Image>("VoiceoverVolumeIcon", r);
+        panel.LatitudeInputField = gpsPaste.latitudeInputField = Add<TMP_InputField>("Latitude", r);
+        panel.LongitudeInputField = gpsPaste.longitudeInputField = Add<TMP_InputField>("Longitude", r);
+        panel.openInBrowser = NewButton("OpenInBrowser", r, launcher.OpenGpsInBrowser);
+        panel.applyGPSToAllButton = NewButton("ApplyGpsToAll", r, gallery.SetGPSToAll);
+        panel.applyCopyrightToAllButton = NewButton("ApplyCopyrightToAll", r, gallery.SetCopyrightToAll);
+        panel.applyBackgroundAudioToAll = NewButton("ApplyBackgroundAudioToAll", r, gallery.SetBackgroundAudioToAll);
+        panel.resetGpsToImageMetadata = NewButton("ResetGps", r, panel.ResetGpsToImageMetadata);
+        gpsPaste.copyButton = NewButton("CopyGps", r, gpsPaste.OnCopyButtonClicked);
+        gpsPaste.pasteButton = NewButton("PasteGps", r, gpsPaste.OnPasteButtonClicked);
+
+        // Phobia buttons: one to draw and one to delete a rectangle per type.
+        foreach (PhobiaRect.PhobiaType type in Enum.GetValues(typeof(PhobiaRect.PhobiaType)))
+            if (type != PhobiaRect.PhobiaType.None)
+                foreach (bool isX in new[] { false, true })
+                {
+                    var phobia = Make(type + (isX ? " X" : ""), r, typeof(Button), typeof(PhobiaButtonColorChanger)).GetComponent<PhobiaButtonColorChanger>();
+                    (phobia.phobiaType, phobia.phobiaRectManager, phobia.isXButton) = (type, phobiaRect, isX);
+                    phobia.GetComponent<Button>().onClick.AddListener(phobia.ButtonPressed);
+                }
+        panel.phobiaRectManager = phobiaRect;
+
+        SceneFiller.Fill(root);
+        selection.currentSelectedGameObject = null;
+        var navigation = pm.inputFieldNavigation;
+        navigation.inputFields = typeof(CsvManager).GetFields().Select(f => f.GetValue(csv)).OfType<TMP_InputField>().ToArray();
+        navigation.dropdowns = new[] { csv.icon1Dropdown, csv.icon2Dropdown, csv.icon3Dropdown };
+        navigation.sliders = new Slider[0];
+        menuEvents.OnMenuClick.AddListener(menuHandler.GetMenuClickInfoFile);
+        foreach (GameObject hidden in new[] { exportScreen, aboutScreen, reportBug, fisheye, notFound, importWarning, sendGallery, adbDialogue,
+            pm.saveBeforeClosingDialogue, pm.saveBeforeNewProjectDialogue, pm.saveBeforeOpenLastProjectDialogue, pm.saveBeforeOpenOtherProjectDialogue,
+            pm.saveBeforeDragOpenOtherProjectDialogue, pm.saveBeforeClosingProjectDialogue, pm.noteForSavingTheProject, picker.gameObject })
+            hidden.SetActive(false);
+        root.SetActive(true);
+    }
+
+    static MenuBarData Menu(string name, string itemText) =>
+        new MenuBarData { name = name, key = name, itemText = itemText, itemData = { new MenuStripItemData { name = name } } };
+
+    static void SetPrivate(object owner, string field, object value) =>
+        owner.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(owner, value);
+
+    static GameObject Make(string name, Transform parent, params Type[] components)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        foreach (Type type in components) go.AddComponent(type);
+        return go;
+    }
+
+    static T Add<T>(string name, Transform parent) where T : Component => Make(name, parent, typeof(T)).GetComponent<T>();
+
+    static void Stretch(RectTransform rect, Vector2 sizeDelta)
+    {
+        (rect.anchorMin, rect.anchorMax, rect.sizeDelta) = (Vector2.zero, Vector2.one, sizeDelta);
+    }
+
+    static Button NewButton(string name, Transform parent, UnityAction onClick)
+    {
+        var button = Make(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
+        if (onClick != null) button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    static Toggle NewToggle(string name, Transform parent, UnityAction<bool> onValueChanged)
+    {
+        var toggle = Add<Toggle>(name, parent);
+        toggle.onValueChanged.AddListener(onValueChanged);
+        return toggle;
+    }
+
+    static TMP_Dropdown NewDropdown(string name, Transform parent, params string[] options)
+    {
+        var dropdown = Add<TMP_Dropdown>(name, parent);
+        dropdown.AddOptions(options.ToList());
+        return dropdown;
+    }
+
+    static RectTransform Border(Transform parent)
+    {
+        var border = Make("Border", parent).GetComponent<RectTransform>();
+        foreach (string side in new[] { "Top", "Bottom", "Left", "Right" }) Add<Image>(side, border);
+        return border;
+    }
+
+    static GameObject Prompt(string name, Transform parent, UnityAction save, UnityAction dontSave, UnityAction cancel)
+    {
+        var dialog = Make(name, parent);
+        NewButton("Save", dialog.transform, save);
+        NewButton("DontSave", dialog.transform, dontSave);
+        NewButton("Cancel", dialog.transform, cancel ?? (() => dialog.SetActive(false)));
+        return dialog;
+    }
+}

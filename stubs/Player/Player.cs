@@ -1,0 +1,249 @@
+// Stand-in for the Unity player (the host program): Main asks the project for its scene (Scene.Load in src),
+// then runs frames; between frames it reads typed commands from standard input in place of mouse and keyboard.
+// It ends on Application.Quit or at the end of input. The commands are listed in README.md.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Brabefen.UI.MenuStripUI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Player
+{
+    // The thumbnails' parent, set by the scene (select and show timeline work on its children).
+    public static Transform Timeline;
+    const int FramesAfterCommand = 3;
+    const int MaxWaitFrames = 6000;
+
+    [DllImport("user32.dll", EntryPoint = "GetWindowText")]
+    static extern int GetWindowText(nint window, System.Text.StringBuilder text, int maxCount);
+
+    public static int Main(string[] args)
+    {
+        Scene.Load();
+        Run(Console.In);
+        return 0;
+    }
+
+    public static void Run(TextReader input)
+    {
+        Engine.In = input;
+        Frames(FramesAfterCommand);
+        string line;
+        while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+            try { Execute(line.Trim()); }
+            catch (Exception e) { Console.WriteLine("Command failed: " + (e.InnerException ?? e).Message); }
+            if (!Engine.QuitRequested) Frames(FramesAfterCommand);
+        }
+        if (!Engine.QuitRequested) { Application.Quit(); Frames(1); }
+        Console.WriteLine("Player: end");
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count && !Engine.QuitRequested; i++) Engine.RunFrame();
+    }
+
+    // Runs frames until no coroutine, invoke or image load is pending, or a long simulated time has passed.
+    public static void Wait()
+    {
+        for (int i = 0; i < MaxWaitFrames && !Engine.QuitRequested; i++)
+        {
+            Engine.RunFrame();
+            if (!Engine.Busy && LocalGallery.numLoadingImages <= 0) break;
+        }
+    }
+
+    public static void Execute(string line)
+    {
+        string[] words = line.Split(' ', 2);
+        string rest = words.Length > 1 ? words[1].Trim() : "";
+        switch (words[0])
+        {
+            case "menu": Menu(rest); break;
+            case "click": Click(rest); break;
+            case "type": { var (o, text) = Target(rest); var field = (TMP_InputField)o; field.text = text.Replace("\\n", "\n"); field.onEndEdit.Invoke(field.text); break; }
+            case "toggle": { var (o, v) = Target(rest); ((Toggle)o).isOn = v == "on"; break; }
+            case "pick": { var (o, v) = Target(rest); Pick((TMP_Dropdown)o, v); break; }
+            case "slide": { var (o, v) = Target(rest); ((Slider)o).value = float.Parse(v, CultureInfo.InvariantCulture); break; }
+            case "select": Select(rest); break;
+            case "key": Key(rest); break;
+            case "drop": DropEventHub.Drop(Paths(rest)); break;
+            case "mouse": Mouse(rest); break;
+            case "show": Show(rest); break;
+            case "wait": Wait(); break;
+            case "frames": Frames(int.Parse(rest)); break;
+            default: Console.WriteLine("Unknown command: " + words[0]); break;
+        }
+    }
+
+    // Paths separated by spaces; a path with spaces is written in double quotes.
+    static List<string> Paths(string text)
+    {
+        var paths = new List<string>();
+        foreach (string part in System.Text.RegularExpressions.Regex.Split(text, "(\"[^\"]*\"| )"))
+            if (part.Trim().Length > 0) paths.Add(part.Trim('"'));
+        return paths;
+    }
+
+    static void Menu(string label)
+    {
+        MenuStripItemUI item = FindMenuItem(label);
+        if (item == null)
+            foreach (MenuBarItemUI bar in UnityEngine.Object.FindObjectsOfType<MenuBarItemUI>())
+            {
+                Pointer(bar.gameObject, ExecuteEvents.pointerDownHandler);
+                Frames(1);
+                if ((item = FindMenuItem(label)) != null) break;
+            }
+        if (item == null) { Console.WriteLine("No menu item: " + label); return; }
+        Console.WriteLine("DEBUG item " + item.itemData.name + " dis=" + item.itemData.isDisable + " act=" + item.isActiveAndEnabled); // TEMP
+        Pointer(item.gameObject, ExecuteEvents.pointerDownHandler);
+    }
+
+    static MenuStripItemUI FindMenuItem(string label)
+    {
+        return UnityEngine.Object.FindObjectsOfType<MenuStripItemUI>().FirstOrDefault(i => i.gameObject.activeInHierarchy && i.itemData != null && i.itemData.name.StartsWith(label));
+    }
+
+    static void Pointer<T>(GameObject target, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+    {
+        var data = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerPress = target };
+        ExecuteEvents.Execute(target, data, handler);
+    }
+
+    static void Click(string rest)
+    {
+        string[] parts = rest.Split(' ', 2);
+        string[] name = parts[0].Split('.', 2);
+        MonoBehaviour component = Component(name[0]);
+        var field = component.GetType().GetField(name[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        if (field != null && field.GetValue(component) is Component widget)
+        {
+            Pointer(widget.gameObject, ExecuteEvents.pointerClickHandler);
+            return;
+        }
+        string[] args = parts.Length > 1 ? parts[1].Split(' ') : new string[0];
+        MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+            .First(m => m.Name == name[1] && m.GetParameters().Length == args.Length);
+        object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        object result = method.Invoke(component, values);
+        if (result is System.Collections.IEnumerator routine) component.StartCoroutine(routine);
+    }
+
+    static MonoBehaviour Component(string typeName)
+    {
+        var all = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true).Where(c => c.GetType().Name == typeName).ToList();
+        if (all.Count == 0) throw new ArgumentException("no component " + typeName);
+        return all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all[0];
+    }
+
+    // "Component.field value" -> the widget in that field and the value text.
+    static (object, string) Target(string rest)
+    {
+        string[] parts = rest.Split(' ', 2);
+        string[] name = parts[0].Split('.', 2);
+        MonoBehaviour component = Component(name[0]);
+        var field = component.GetType().GetField(name[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        if (field == null) throw new ArgumentException("no field " + parts[0]);
+        return (field.GetValue(component), parts.Length > 1 ? parts[1] : "");
+    }
+
+    static void Pick(TMP_Dropdown dropdown, string text)
+    {
+        int index = dropdown.options.FindIndex(o => o.text == text);
+        if (index < 0) index = dropdown.options.FindIndex(o => o.text.StartsWith(text));
+        if (index < 0) { Console.WriteLine("No option: " + text); return; }
+        dropdown.value = index;
+    }
+
+    static void Select(string rest)
+    {
+        string[] parts = rest.Split(' ');
+        KeyCode modifier = Modifier(parts);
+        if (modifier != KeyCode.None) Input.SetKey(modifier, true);
+        Pointer(Timeline.GetChild(int.Parse(parts[0])).gameObject, ExecuteEvents.pointerClickHandler);
+        Frames(1);
+        if (modifier != KeyCode.None) Input.SetKey(modifier, false);
+    }
+
+    static KeyCode Modifier(string[] parts)
+    {
+        if (parts.Contains("ctrl")) return KeyCode.LeftControl;
+        if (parts.Contains("shift")) return KeyCode.LeftShift;
+        return KeyCode.None;
+    }
+
+    static void Key(string rest)
+    {
+        string[] parts = rest.Split(' ');
+        KeyCode modifier = Modifier(parts);
+        KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), parts[0], true);
+        if (modifier != KeyCode.None) Input.SetKey(modifier, true);
+        Input.SetKey(key, true);
+        Frames(1);
+        Input.SetKey(key, false);
+        Frames(1);
+        if (modifier != KeyCode.None) Input.SetKey(modifier, false);
+    }
+
+    // mouse down|drag|up x y : moves the pointer and presses or releases the left button (phobia rectangles).
+    static void Mouse(string rest)
+    {
+        string[] parts = rest.Split(' ');
+        Input.mousePosition = new Vector3(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture), 0);
+        if (parts[0] == "down") Input.SetMouseButton(0, true);
+        if (parts[0] == "up") Input.SetMouseButton(0, false);
+    }
+
+    static void Show(string what)
+    {
+        if (what == "title")
+        {
+            var text = new System.Text.StringBuilder(1024);
+            GetWindowText(0, text, text.Capacity);
+            Console.WriteLine("title: " + text);
+            return;
+        }
+        if (what == "timeline")
+        {
+            for (int i = 0; i < Timeline.childCount; i++)
+            {
+                GameObject thumb = Timeline.GetChild(i).gameObject;
+                ImageBlueCat cat = thumb.GetComponent<ImageBlueCat>();
+                ImageSelector selector = thumb.GetComponent<ImageSelector>();
+                Console.WriteLine("timeline " + i + ": " + (cat ? cat.imageURL : thumb.name) + (selector && selector.selected ? " [selected]" : "")
+                    + (thumb.GetComponent<Button>().interactable ? "" : " [inactive]"));
+            }
+            Console.WriteLine("timeline: " + Timeline.childCount + " thumbnails");
+            return;
+        }
+        var (o, _) = Target(what);
+        Console.WriteLine(what + ": " + Describe(o));
+    }
+
+    static string Describe(object o)
+    {
+        switch (o)
+        {
+            case null: return "(none)";
+            case TMP_InputField input: return input.text + (input.interactable ? "" : " [disabled]");
+            case TMP_Text text: return text.text;
+            case Toggle toggle: return (toggle.isOn ? "on" : "off") + (toggle.interactable ? "" : " [disabled]");
+            case Slider slider: return slider.value.ToString(CultureInfo.InvariantCulture) + (slider.interactable ? "" : " [disabled]");
+            case TMP_Dropdown dropdown: return (dropdown.options.Count > dropdown.value ? dropdown.options[dropdown.value].text : "") + (dropdown.interactable ? "" : " [disabled]");
+            case Button button: return button.interactable ? "enabled" : "disabled";
+            case GameObject go: return go.activeInHierarchy ? "shown" : "hidden";
+            case Graphic graphic: return "color " + graphic.color;
+            default: return o.ToString();
+        }
+    }
+}

@@ -1,0 +1,167 @@
+// Stand-in for Unity's Application, Debug, LogType, RuntimePlatform and PlayerPrefs.
+// All paths lie under one root folder: env var PLAYER_ROOT (default ~/.ixvatixGenerator), read on every access.
+// companyName/productName/version come from the assembly attributes that Program.csproj sets.
+// Debug.Log* prints to standard output and raises Application.logMessageReceived.
+// PlayerPrefs live in <persistentDataPath>/PlayerPrefs.json, written on every change.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+    }
+
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+        public static event Func<bool> wantsToQuit;
+        public static event Action quitting;
+
+        private static Assembly Asm => typeof(Application).Assembly;
+        public static string companyName => Asm.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company ?? "DefaultCompany";
+        public static string productName => Asm.GetCustomAttribute<AssemblyProductAttribute>()?.Product ?? Asm.GetName().Name;
+        public static string version
+        {
+            get
+            {
+                string v = Asm.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? Asm.GetName().Version?.ToString() ?? "";
+                int plus = v.IndexOf('+');
+                return plus >= 0 ? v.Substring(0, plus) : v;
+            }
+        }
+
+        private static string RootPath
+        {
+            get
+            {
+                string root = Environment.GetEnvironmentVariable("PLAYER_ROOT");
+                if (string.IsNullOrEmpty(root))
+                    root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ixvatixGenerator");
+                return Path.GetFullPath(root);
+            }
+        }
+        private static string Dir(string sub) { string p = Path.Combine(RootPath, sub); Directory.CreateDirectory(p); return p; }
+        public static string dataPath => Dir("Data");
+        public static string persistentDataPath => Dir("persistent");
+        public static string temporaryCachePath => Dir("cache");
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+
+        public static RuntimePlatform platform =>
+            RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer :
+            RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static bool isFocused => true;
+        public static bool runInBackground { get; set; } = true;
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+
+        /// <summary>Asks every wantsToQuit handler; any false cancels. Otherwise raises quitting and stops the player.</summary>
+        public static void Quit() { Quit(0); }
+        public static void Quit(int exitCode)
+        {
+            if (wantsToQuit != null)
+                foreach (Func<bool> handler in wantsToQuit.GetInvocationList())
+                    if (!handler()) return;
+            quitting?.Invoke();
+            Engine.QuitRequested = true;
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
+    }
+
+    public static class Debug
+    {
+        private static readonly object gate = new object();
+        public static bool isDebugBuild => true;
+
+        private static void Write(LogType type, object message, string stackTrace)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            string prefix = type switch { LogType.Warning => "Warning: ", LogType.Error => "Error: ", LogType.Exception => "Exception: ", LogType.Assert => "Assert: ", _ => "" };
+            // Like Unity's player log, an exception is followed by its stack trace.
+            lock (gate) Console.WriteLine(prefix + text + (type == LogType.Exception && !string.IsNullOrEmpty(stackTrace) ? "\n" + stackTrace : ""));
+            Application.RaiseLog(text, stackTrace ?? "", type);
+        }
+
+        public static void Log(object message) => Write(LogType.Log, message, "");
+        public static void Log(object message, Object context) => Write(LogType.Log, message, "");
+        public static void LogWarning(object message) => Write(LogType.Warning, message, "");
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, "");
+        public static void LogError(object message) => Write(LogType.Error, message, "");
+        public static void LogError(object message, Object context) => Write(LogType.Error, message, "");
+        public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+        public static void LogException(Exception exception, Object context) => LogException(exception);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), "");
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), "");
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), "");
+        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", ""); }
+        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, ""); }
+    }
+
+    public static class PlayerPrefs
+    {
+        private static string loadedFrom;
+        private static Dictionary<string, object> values = new Dictionary<string, object>();
+
+        private static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        private static Dictionary<string, object> Values
+        {
+            get
+            {
+                string path = FilePath;
+                if (path != loadedFrom)
+                {
+                    loadedFrom = path;
+                    values = new Dictionary<string, object>();
+                    if (File.Exists(path))
+                    {
+                        foreach (var p in JObject.Parse(File.ReadAllText(path)).Properties())
+                        {
+                            if (p.Value.Type == JTokenType.Integer) values[p.Name] = p.Value.Value<int>();
+                            else if (p.Value.Type == JTokenType.Float) values[p.Name] = p.Value.Value<float>();
+                            else values[p.Name] = p.Value.Value<string>();
+                        }
+                    }
+                }
+                return values;
+            }
+        }
+
+        private static void Set(string key, object value) { Values[key] = value; Save(); }
+
+        public static void Save()
+        {
+            string path = FilePath, tmp = path + ".tmp";
+            File.WriteAllText(tmp, JsonConvert.SerializeObject(Values, Formatting.Indented));
+            File.Move(tmp, path, true);
+        }
+
+        public static void SetString(string key, string value) => Set(key, value ?? "");
+        public static void SetInt(string key, int value) => Set(key, value);
+        public static void SetFloat(string key, float value) => Set(key, value);
+        public static string GetString(string key) => GetString(key, "");
+        public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+        public static int GetInt(string key) => GetInt(key, 0);
+        public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key) => GetFloat(key, 0f);
+        public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+    }
+}

@@ -1,0 +1,442 @@
+// Stand-in for Unity's UI widgets (UnityEngine.UI): Selectable, ColorBlock, Button, Toggle, ToggleGroup, Slider,
+// Scrollbar and ScrollRect. Values are clamped as Unity does; setting a value fires the change event only when
+// it changes, the *WithoutNotify setters never fire it. Pointer events arrive through ExecuteEvents.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+
+        public static ColorBlock defaultColorBlock => new ColorBlock
+        {
+            normalColor = new Color32(255, 255, 255, 255),
+            highlightedColor = new Color32(245, 245, 245, 255),
+            pressedColor = new Color32(200, 200, 200, 255),
+            selectedColor = new Color32(245, 245, 245, 255),
+            disabledColor = new Color32(200, 200, 200, 128),
+            colorMultiplier = 1f,
+            fadeDuration = 0.1f
+        };
+    }
+
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler,
+        ISelectHandler, IDeselectHandler
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private Transition m_Transition = Transition.ColorTint;
+        [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
+        [SerializeField] private Graphic m_TargetGraphic;
+
+        protected bool isPointerInside { get; set; }
+        protected bool isPointerDown { get; set; }
+        protected bool hasSelection { get; set; }
+
+        public bool interactable
+        {
+            get => m_Interactable;
+            set
+            {
+                if (m_Interactable == value) return;
+                m_Interactable = value;
+                // A widget that turns non-interactable gives up the selection.
+                EventSystem es = EventSystem.current;
+                if (!value && es != null && es.currentSelectedGameObject == gameObject) es.SetSelectedGameObject(null);
+            }
+        }
+
+        public Transition transition { get => m_Transition; set => m_Transition = value; }
+        public ColorBlock colors { get => m_Colors; set => m_Colors = value; }
+        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
+        public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
+
+        protected override void Awake()
+        {
+            if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
+        }
+
+        protected override void OnDisable()
+        {
+            isPointerInside = isPointerDown = hasSelection = false;
+            base.OnDisable();
+        }
+
+        public virtual bool IsInteractable() => m_Interactable;
+
+        public virtual void Select()
+        {
+            EventSystem es = EventSystem.current;
+            if (es == null || es.alreadySelecting) return;
+            es.SetSelectedGameObject(gameObject);
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
+            isPointerDown = true;
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left) isPointerDown = false;
+        }
+
+        public virtual void OnPointerEnter(PointerEventData eventData) => isPointerInside = true;
+        public virtual void OnPointerExit(PointerEventData eventData) => isPointerInside = false;
+        public virtual void OnSelect(BaseEventData eventData) => hasSelection = true;
+        public virtual void OnDeselect(BaseEventData eventData) => hasSelection = false;
+    }
+
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+        private void Press()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            m_OnClick.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left) Press();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+
+        [SerializeField] private ToggleGroup m_Group;
+        [SerializeField] private bool m_IsOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get => m_Group;
+            set
+            {
+                if (m_Group != null) m_Group.UnregisterToggle(this);
+                m_Group = value;
+                if (m_Group != null && IsActive())
+                {
+                    m_Group.RegisterToggle(this);
+                    if (m_IsOn) m_Group.NotifyToggleOn(this);
+                }
+            }
+        }
+
+        public bool isOn { get => m_IsOn; set => Set(value, true); }
+
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+
+        private void Set(bool value, bool sendCallback)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (m_Group != null && IsActive())
+            {
+                // The last toggle of a group that may not be empty stays on.
+                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this, sendCallback);
+                }
+            }
+            if (sendCallback && m_IsOn == value) onValueChanged.Invoke(m_IsOn);
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (m_Group != null) m_Group.RegisterToggle(this);
+        }
+
+        protected override void OnDisable()
+        {
+            if (m_Group != null) m_Group.UnregisterToggle(this);
+            base.OnDisable();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) isOn = !isOn;
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        [SerializeField] private bool m_AllowSwitchOff;
+        [NonSerialized] private List<Toggle> m_Toggles;
+        private List<Toggle> toggles => m_Toggles ??= new List<Toggle>();
+
+        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+
+        public void RegisterToggle(Toggle toggle) { if (!toggles.Contains(toggle)) toggles.Add(toggle); }
+        public void UnregisterToggle(Toggle toggle) => toggles.Remove(toggle);
+        public bool AnyTogglesOn() => toggles.Exists(t => t != null && t.isOn);
+
+        /// <summary>Turns every other toggle of the group off.</summary>
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        {
+            foreach (Toggle t in toggles.ToArray())
+            {
+                if (t == toggle || t == null) continue;
+                if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
+            }
+        }
+
+        public void SetAllTogglesOff(bool sendCallback = true)
+        {
+            bool old = m_AllowSwitchOff;
+            m_AllowSwitchOff = true;
+            foreach (Toggle t in toggles.ToArray())
+            {
+                if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
+            }
+            m_AllowSwitchOff = old;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+
+        [SerializeField] private RectTransform m_FillRect;
+        [SerializeField] private RectTransform m_HandleRect;
+        [SerializeField] private Direction m_Direction = Direction.LeftToRight;
+        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MaxValue = 1f;
+        [SerializeField] private bool m_WholeNumbers;
+        [SerializeField] protected float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public RectTransform fillRect { get => m_FillRect; set => m_FillRect = value; }
+        public RectTransform handleRect { get => m_HandleRect; set => m_HandleRect = value; }
+        public Direction direction { get => m_Direction; set => m_Direction = value; }
+        public float minValue { get => m_MinValue; set { if (m_MinValue != value) { m_MinValue = value; Set(m_Value); } } }
+        public float maxValue { get => m_MaxValue; set { if (m_MaxValue != value) { m_MaxValue = value; Set(m_Value); } } }
+        public bool wholeNumbers { get => m_WholeNumbers; set { if (m_WholeNumbers != value) { m_WholeNumbers = value; Set(m_Value); } } }
+        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
+
+        public float normalizedValue
+        {
+            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
+            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
+        }
+
+        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
+
+        private float ClampValue(float input)
+        {
+            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            return m_WholeNumbers ? Mathf.Round(v) : v;
+        }
+
+        protected virtual void Set(float input, bool sendCallback = true)
+        {
+            float v = ClampValue(input);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (sendCallback) m_OnValueChanged.Invoke(v);
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public class ScrollEvent : UnityEvent<float> { }
+
+        [SerializeField] private RectTransform m_HandleRect;
+        [SerializeField] private Direction m_Direction = Direction.LeftToRight;
+        [SerializeField] private float m_Value;
+        [SerializeField] private float m_Size = 0.2f;
+        [SerializeField] private int m_NumberOfSteps;
+        [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
+
+        public RectTransform handleRect { get => m_HandleRect; set => m_HandleRect = value; }
+        public Direction direction { get => m_Direction; set => m_Direction = value; }
+        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
+        public int numberOfSteps { get => m_NumberOfSteps; set => m_NumberOfSteps = value; }
+        public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        /// <summary>0..1; with numberOfSteps &gt; 1 it snaps to the nearest step.</summary>
+        public float value
+        {
+            get => m_NumberOfSteps > 1 ? Mathf.Round(m_Value * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1) : m_Value;
+            set => Set(value, true);
+        }
+
+        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
+
+        private void Set(float input, bool sendCallback)
+        {
+            float old = value;
+            m_Value = Mathf.Clamp01(input);
+            if (old == value) return;
+            if (sendCallback) m_OnValueChanged.Invoke(value);
+        }
+    }
+
+    /// <summary>Scrolls its content inside the viewport; a linked scrollbar and the content position follow each other.</summary>
+    public class ScrollRect : UIBehaviour, IScrollHandler
+    {
+        public enum MovementType { Unrestricted, Elastic, Clamped }
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        [SerializeField] private RectTransform m_Content;
+        [SerializeField] private bool m_Horizontal = true;
+        [SerializeField] private bool m_Vertical = true;
+        [SerializeField] private MovementType m_MovementType = MovementType.Elastic;
+        [SerializeField] private float m_ScrollSensitivity = 1f;
+        [SerializeField] private RectTransform m_Viewport;
+        [SerializeField] private Scrollbar m_HorizontalScrollbar;
+        [SerializeField] private Scrollbar m_VerticalScrollbar;
+        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+        [NonSerialized] private Vector2 m_Velocity;
+        [NonSerialized] private Scrollbar m_HookedH, m_HookedV;
+
+        public RectTransform content { get => m_Content; set => m_Content = value; }
+        public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
+        public bool vertical { get => m_Vertical; set => m_Vertical = value; }
+        public MovementType movementType { get => m_MovementType; set => m_MovementType = value; }
+        public float scrollSensitivity { get => m_ScrollSensitivity; set => m_ScrollSensitivity = value; }
+        public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
+        public Scrollbar horizontalScrollbar { get => m_HorizontalScrollbar; set { m_HorizontalScrollbar = value; Hook(); } }
+        public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set { m_VerticalScrollbar = value; Hook(); } }
+        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
+        public void StopMovement() => m_Velocity = Vector2.zero;
+
+        private RectTransform viewRect => m_Viewport != null ? m_Viewport : transform as RectTransform;
+
+        // World-space start and length of a rect along one axis.
+        private static void Span(RectTransform rt, int axis, out float min, out float size)
+        {
+            Rect r = rt.rect;
+            float scale = axis == 0 ? rt.lossyScale.x : rt.lossyScale.y;
+            min = (axis == 0 ? rt.position.x + r.xMin * scale : rt.position.y + r.yMin * scale);
+            size = (axis == 0 ? r.width : r.height) * scale;
+        }
+
+        private float GetNormalized(int axis)
+        {
+            if (m_Content == null || viewRect == null) return 0f;
+            Span(m_Content, axis, out float cMin, out float cSize);
+            Span(viewRect, axis, out float vMin, out float vSize);
+            float hidden = cSize - vSize;
+            if (Mathf.Abs(hidden) < 0.0001f) return vMin > cMin ? 1f : 0f;
+            return (vMin - cMin) / hidden;
+        }
+
+        private void SetNormalized(float value, int axis)
+        {
+            if (m_Content == null || viewRect == null) return;
+            Span(m_Content, axis, out float cMin, out float cSize);
+            Span(viewRect, axis, out float vMin, out float vSize);
+            float hidden = cSize - vSize;
+            float shift = (vMin - value * hidden) - cMin;
+            Transform parent = m_Content.parent;
+            float parentScale = parent == null ? 1f : (axis == 0 ? parent.lossyScale.x : parent.lossyScale.y);
+            if (parentScale == 0f || Mathf.Abs(shift) < 0.0001f) return;
+            Vector2 p = m_Content.anchoredPosition;
+            if (axis == 0) p.x += shift / parentScale; else p.y += shift / parentScale;
+            m_Content.anchoredPosition = p;
+            m_OnValueChanged.Invoke(normalizedPosition);
+        }
+
+        public float horizontalNormalizedPosition { get => GetNormalized(0); set => SetNormalized(value, 0); }
+        public float verticalNormalizedPosition { get => GetNormalized(1); set => SetNormalized(value, 1); }
+        public Vector2 normalizedPosition
+        {
+            get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
+            set { SetNormalized(value.x, 0); SetNormalized(value.y, 1); }
+        }
+
+        private void OnHorizontalScrollbar(float v) => SetNormalized(v, 0);
+        private void OnVerticalScrollbar(float v) => SetNormalized(v, 1);
+
+        // Listens to the linked scrollbars while enabled, as Unity's ScrollRect does.
+        private void Hook()
+        {
+            if (m_HookedH != null) m_HookedH.onValueChanged.RemoveListener(OnHorizontalScrollbar);
+            if (m_HookedV != null) m_HookedV.onValueChanged.RemoveListener(OnVerticalScrollbar);
+            m_HookedH = m_HookedV = null;
+            if (!IsActive()) return;
+            m_HookedH = m_HorizontalScrollbar;
+            m_HookedV = m_VerticalScrollbar;
+            if (m_HookedH != null) m_HookedH.onValueChanged.AddListener(OnHorizontalScrollbar);
+            if (m_HookedV != null) m_HookedV.onValueChanged.AddListener(OnVerticalScrollbar);
+        }
+
+        protected override void OnEnable() { base.OnEnable(); Hook(); }
+
+        protected override void OnDisable()
+        {
+            if (m_HookedH != null) m_HookedH.onValueChanged.RemoveListener(OnHorizontalScrollbar);
+            if (m_HookedV != null) m_HookedV.onValueChanged.RemoveListener(OnVerticalScrollbar);
+            m_HookedH = m_HookedV = null;
+            m_Velocity = Vector2.zero;
+            base.OnDisable();
+        }
+
+        // Keeps the scrollbars showing the content position and the visible share.
+        protected virtual void LateUpdate()
+        {
+            if (m_Content == null || viewRect == null) return;
+            UpdateBar(m_HorizontalScrollbar, 0);
+            UpdateBar(m_VerticalScrollbar, 1);
+        }
+
+        private void UpdateBar(Scrollbar bar, int axis)
+        {
+            if (bar == null) return;
+            Span(m_Content, axis, out _, out float cSize);
+            Span(viewRect, axis, out _, out float vSize);
+            bar.size = cSize > 0f ? Mathf.Clamp01(vSize / cSize) : 1f;
+            bar.SetValueWithoutNotify(GetNormalized(axis));
+        }
+
+        public virtual void OnScroll(PointerEventData data)
+        {
+            if (!IsActive() || m_Content == null) return;
+            Vector2 delta = data.scrollDelta;
+            delta.y *= -1f;
+            if (m_Vertical && !m_Horizontal) { if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y)) delta.y = delta.x; delta.x = 0f; }
+            if (m_Horizontal && !m_Vertical) { if (Mathf.Abs(delta.y) > Mathf.Abs(delta.x)) delta.x = delta.y; delta.y = 0f; }
+            Vector2 p = m_Content.anchoredPosition;
+            if (m_Horizontal) p.x += delta.x * m_ScrollSensitivity;
+            if (m_Vertical) p.y += delta.y * m_ScrollSensitivity;
+            m_Content.anchoredPosition = p;
+            if (m_MovementType != MovementType.Unrestricted)
+            {
+                if (m_Horizontal) SetNormalized(Mathf.Clamp01(GetNormalized(0)), 0);
+                if (m_Vertical) SetNormalized(Mathf.Clamp01(GetNormalized(1)), 1);
+            }
+            m_OnValueChanged.Invoke(normalizedPosition);
+        }
+    }
+}
