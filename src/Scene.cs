@@ -16,7 +16,6 @@ public static class Scene
 {
     public static void Load()
     {
-        Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception) Console.WriteLine(s); }; // TEMP
         var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         new GameObject("EventSystem", typeof(EventSystem));
         var root = new GameObject("Canvas", typeof(RectTransform));
@@ -43,7 +42,7 @@ public static class Scene
         var adb = Add<ADBManager>("ADBManager", r);
         var converter = Add<IxvatixConverter>("IxvatixConverter", r);
         var srDebug = Add<SRDebugManager>("SRDebugManager", r);
-        Add<VersionChecker>("VersionChecker", r);
+        var version = Add<VersionChecker>("VersionChecker", r);
         var audioBrowser = Add<AudioFileBrowser>("AudioFileBrowser", r);
         var gpsPaste = Add<GPSPasteManager>("GPSPasteManager", r);
         var launcher = Add<ExternalProgramLauncher>("ExternalProgramLauncher", r);
@@ -99,6 +98,8 @@ public static class Scene
         NewButton("Close", importWarning.transform, () => importWarning.SetActive(false));
         var sendGallery = Make("SendGalleryDialogue", r);
         var adbDialogue = Make("AdbDialogue", r);
+        version.newVersionPopUp = Make("NewVersionPopUp", r);
+        version.versionText = Add<TextMeshProUGUI>("Text", version.newVersionPopUp.transform);
         NewButton("Browse", adbDialogue.transform, adb.OpenAdbSearchField);
         NewButton("Close", adbDialogue.transform, adb.CloseADBDialogue);
 
@@ -344,7 +345,8 @@ public static class Scene
         menuEvents.OnMenuClick.AddListener(menuHandler.GetMenuClickInfoFile);
         foreach (GameObject hidden in new[] { exportScreen, aboutScreen, reportBug, fisheye, notFound, importWarning, sendGallery, adbDialogue,
             pm.saveBeforeClosingDialogue, pm.saveBeforeNewProjectDialogue, pm.saveBeforeOpenLastProjectDialogue, pm.saveBeforeOpenOtherProjectDialogue,
-            pm.saveBeforeDragOpenOtherProjectDialogue, pm.saveBeforeClosingProjectDialogue, pm.noteForSavingTheProject, picker.gameObject })
+            pm.saveBeforeDragOpenOtherProjectDialogue, pm.saveBeforeClosingProjectDialogue, pm.noteForSavingTheProject, picker.gameObject,
+            version.newVersionPopUp })
             hidden.SetActive(false);
         root.SetActive(true);
     }

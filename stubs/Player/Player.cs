@@ -105,7 +105,6 @@ public static class Player
                 if ((item = FindMenuItem(label)) != null) break;
             }
         if (item == null) { Console.WriteLine("No menu item: " + label); return; }
-        Console.WriteLine("DEBUG item " + item.itemData.name + " dis=" + item.itemData.isDisable + " act=" + item.isActiveAndEnabled); // TEMP
         Pointer(item.gameObject, ExecuteEvents.pointerDownHandler);
     }
 
