@@ -33,6 +33,14 @@ public static class Player
 
     public static void Run(TextReader input)
     {
+        Commands(input);
+        if (!Engine.QuitRequested) { Application.Quit(); Frames(1); }
+        Console.WriteLine("Player: end");
+    }
+
+    // Runs the typed commands until the end of input or Application.Quit.
+    public static void Commands(TextReader input)
+    {
         Engine.In = input;
         Frames(FramesAfterCommand);
         string line;
@@ -43,8 +51,6 @@ public static class Player
             catch (Exception e) { Console.WriteLine("Command failed: " + (e.InnerException ?? e).Message); }
             if (!Engine.QuitRequested) Frames(FramesAfterCommand);
         }
-        if (!Engine.QuitRequested) { Application.Quit(); Frames(1); }
-        Console.WriteLine("Player: end");
     }
 
     public static void Frames(int count)
@@ -70,7 +76,7 @@ public static class Player
         {
             case "menu": Menu(rest); break;
             case "click": Click(rest); break;
-            case "type": { var (o, text) = Target(rest); var field = (TMP_InputField)o; field.text = text.Replace("\\n", "\n"); field.onEndEdit.Invoke(field.text); break; }
+            case "type": { var (o, text) = Target(rest); if (!((TMP_InputField)o).TypeText(text.Replace("\\n", "\n"))) Console.WriteLine("Cannot type into " + rest.Split(' ')[0]); break; }
             case "toggle": { var (o, v) = Target(rest); ((Toggle)o).isOn = v == "on"; break; }
             case "pick": { var (o, v) = Target(rest); Pick((TMP_Dropdown)o, v); break; }
             case "slide": { var (o, v) = Target(rest); ((Slider)o).value = float.Parse(v, CultureInfo.InvariantCulture); break; }
@@ -238,7 +244,7 @@ public static class Player
             case TMP_Text text: return text.text;
             case Toggle toggle: return (toggle.isOn ? "on" : "off") + (toggle.interactable ? "" : " [disabled]");
             case Slider slider: return slider.value.ToString(CultureInfo.InvariantCulture) + (slider.interactable ? "" : " [disabled]");
-            case TMP_Dropdown dropdown: return (dropdown.options.Count > dropdown.value ? dropdown.options[dropdown.value].text : "") + (dropdown.interactable ? "" : " [disabled]");
+            case TMP_Dropdown dropdown: return (dropdown.value >= 0 && dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "") + (dropdown.interactable ? "" : " [disabled]");
             case Button button: return button.interactable ? "enabled" : "disabled";
             case GameObject go: return go.activeInHierarchy ? "shown" : "hidden";
             case Graphic graphic: return "color " + graphic.color;

@@ -66,11 +66,12 @@ public static class SceneFiller
         return Child(owner, name).gameObject.AddComponent(type);
     }
 
-    // What Unity's serializer leaves in a null serialized field of a plain type: an empty array, list or object.
+    // What Unity's serializer leaves in a null serialized field of a plain type: an empty string, array, list or object.
     static object Empty(Type type)
     {
         if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
-        if (type == typeof(string) || !type.IsClass || type.IsAbstract || !type.IsSerializable && !type.IsGenericType) return null;
+        if (type == typeof(string)) return "";
+        if ( !type.IsClass || type.IsAbstract || !type.IsSerializable && !type.IsGenericType) return null;
         if (type.IsGenericType && type.GetGenericTypeDefinition() != typeof(List<>)) return null;
         return type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null;
     }
