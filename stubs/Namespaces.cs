@@ -1,31 +1,10 @@
-namespace UnityEngine { class __ns {} }
-namespace UnityEngine.UI { class __ns {} }
-namespace UnityEngine.EventSystems { class __ns {} }
-namespace UnityEngine.Networking { class __ns {} }
-namespace UnityEngine.Events { class __ns {} }
-namespace UnityEngine.SceneManagement { class __ns {} }
-namespace UnityEngine.Scripting { class __ns {} }
-namespace UnityEngine.Rendering { class __ns {} }
-namespace UnityEngine.Animations { class __ns {} }
-namespace TMPro { class __ns {} }
-namespace Crosstales.FB { class __ns {} }
-namespace Crosstales.Common.Util { class __ns {} }
-namespace Crosstales.OnlineCheck { class __ns {} }
-namespace SRDebugger { class __ns {} }
-namespace SRDebugger.Services { class __ns {} }
-namespace SRF { class __ns {} }
-namespace SRF.UI { class __ns {} }
-namespace SRF.UI.Layout { class __ns {} }
-namespace SRF.Service { class __ns {} }
-namespace ExifLibrary { class __ns {} }
-namespace OpenCVForUnity { class __ns {} }
-namespace OpenCVForUnity.CoreModule { class __ns {} }
-namespace OpenCVForUnity.ImgprocModule { class __ns {} }
-namespace OpenCVForUnity.ImgcodecsModule { class __ns {} }
-namespace OpenCVForUnity.UnityUtils { class __ns {} }
-namespace SimpleFileBrowser { class __ns {} }
-namespace DigitalRuby.Threading { class __ns {} }
-namespace ImageVideoManip { class __ns {} }
-namespace Paroxe.SuperCalendar { class __ns {} }
-namespace ColorPickerUtil { class __ns {} }
-namespace Brabefen.Areas.ThumbnailArea { class __ns {} }
+// Namespaces that src only names in `using` lines (Unity modules and outside packages whose types it never uses).
+namespace UnityEngine.SceneManagement { }
+namespace UnityEngine.Rendering { }
+namespace UnityEngine.Animations { }
+namespace SRDebugger.Services { }
+namespace SRF.UI.Layout { }
+namespace SRF.Service { }
+namespace OpenCVForUnity { }
+namespace SimpleFileBrowser { }
+namespace ImageVideoManip { }
