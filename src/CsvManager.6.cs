@@ -155,8 +155,9 @@ public partial class CsvManager : MonoBehaviour
             return;
         }
 
-        //  remove white spaces at begin and end of string
-        var myStr = importedCSV.Trim();
+        //  remove white spaces at begin and end of string; the row is the line under the two header lines
+        string[] csvLines = importedCSV.Trim().Split('\n');
+        var myStr = csvLines.Length > 2 ? csvLines[2].Trim() : "";
         char[] commaSeparator;
         var commaSeparatorStr = ",";
         commaSeparator = commaSeparatorStr.ToCharArray();

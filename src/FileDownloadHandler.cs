@@ -42,6 +42,9 @@ public class FileDownloadHandler : DownloadHandlerScript
     protected override void ReceiveContentLength(int length) { ContentLength = length; }
     protected override void CompleteContent()
     {
+        // Closed here, so the whole file is on disk and can be extracted while the request is still in use.
+        fileStream.Close();
+        fileStream = null;
         Debug.Log("Download complete!");
     }
     public FileDownloadHandler(string path, bool resume = false)

@@ -1164,6 +1164,7 @@ public class GrayOutButtons : MonoBehaviour
         backgroundLoopButton.isOn = currentImageBlueCat.loopAudioBackground;
         voiceoverLoopButton.isOn = currentImageBlueCat.loopAudioVoiceOver;
         DisableSoundForSwitchingImages.isOn = currentImageBlueCat.disableImageSwitchSound;
+        lowerMusicDuringVoiceOver.isOn = currentImageBlueCat.lowerMusicDuringVoiceover;
 
         backgroundVolumeSlider.value = currentImageBlueCat.scaleAudioBackgroundVolume;
         voiceoverVolumeSlider.value = currentImageBlueCat.scaleAudioVoiceOverVolume;
@@ -1381,11 +1382,9 @@ public class GrayOutButtons : MonoBehaviour
 
         if (!currentImageBlueCat.gpsLongLatAltitude.z.ToString(CultureInfo.InvariantCulture).Equals(altitudeInputField.text))
         {
-        	int parsedInt = 0;
-			// Altitude is parsed as an integer here, while ChangeSelectedGPSAltitude uses
-			// float.Parse.
-			Parsers.parseInt(altitudeInputField.text, ref parsedInt, true);
-			currentImageBlueCat.gpsLongLatAltitude.z = parsedInt;
+        	float parsedValue = 0f;
+			Parsers.parseFloat(altitudeInputField.text, ref parsedValue, "UpdateImageBlueCat gpsLongLatAltitude");
+			currentImageBlueCat.gpsLongLatAltitude.z = parsedValue;
 
         }
 
@@ -1838,11 +1837,11 @@ public class GrayOutButtons : MonoBehaviour
         }
         if (imageFormatName.Equals(ImageFormat.Regular_3D_top_down.ToString()))
         {
-            return "Regular 3D FOV T/B";
+            return "Regular 3D T/B";
         }
         if (imageFormatName.Equals(ImageFormat.Regular_3D_top_down_half.ToString()))
         {
-            return "Regular 3D half FOV T/B";
+            return "Regular 3D half T/B";
         }
         if (imageFormatName.Equals(ImageFormat.Regular_3D_anaglyph.ToString()))
         {
@@ -2027,9 +2026,8 @@ public class GrayOutButtons : MonoBehaviour
 
         Debug.Log("setFearOffHighAndRectangle. Found imageBlueCat. foundPhobiaElements: " + foundPhobiaElements.Count);
 
-        // Setting the value also fires the dropdown listener, which applies index 0 to the
-        // selected images before the stored intensity is restored below.
-        phobiaDropdown.value = 0;
+        // Reset without firing the listener, which would remove this image's elements (rectangles too).
+        phobiaDropdown.SetValueWithoutNotify(0);
 
         foreach (var element in foundPhobiaElements) {
             Debug.Log("setFearOffHighAndRectangle. Looking at phobiaElement: " + element.fileName + " rect: " +

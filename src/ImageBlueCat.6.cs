@@ -325,9 +325,11 @@ public partial class ImageBlueCat : MonoBehaviour
 			if (imageEnvironment != ImageEnvironment.Unknown) {
 				fillString += "imageEnvironment " + imageEnvironment.ToString() + "\n";
 				if (imageEnvironment == ImageEnvironment.Snow || imageEnvironment == ImageEnvironment.Underwater || 
-					imageEnvironment == ImageEnvironment.UnderwaterNoAnimals || imageEnvironment == ImageEnvironment.HotAirBalloons) {
+					imageEnvironment == ImageEnvironment.UnderwaterNoAnimals || imageEnvironment == ImageEnvironment.HotAirBalloons ||
+					imageEnvironment == ImageEnvironment.HotAirBalloonsBirds || imageEnvironment == ImageEnvironment.HotAirBalloonsBirdsEgo ||
+					imageEnvironment == ImageEnvironment.HotAirBalloonsEgo || imageEnvironment == ImageEnvironment.HotAirBalloonsOnlyEgo) {
 					if (imageEnvironmentEffectColor != new Color(1f, 1f, 1f)) {
-						// Only the four listed environments store an effect colour, and only when
+						// Only the listed environments store an effect colour, and only when
 						// it is not plain white. The cast to Color32 turns 0 to 1 channels into
 						// bytes, e.g. (1, 0.2, 0) is written as "255 51 0".
 						Color32 color32 = (Color32)imageEnvironmentEffectColor;
@@ -344,8 +346,8 @@ public partial class ImageBlueCat : MonoBehaviour
 					if (imagePhobia.rectDetails == Rect.zero) {
 						fillString += "phobia " + imagePhobia.fileName + " " + imagePhobia.phobiaIntensity.ToString() + "\n";
 					} else {
-						fillString += "phobia " + imagePhobia.fileName + " " + imagePhobia.rectDetails.x.ToString() + " " + imagePhobia.rectDetails.y.ToString()
-							+ " " + imagePhobia.rectDetails.width.ToString() + " " + imagePhobia.rectDetails.height.ToString() + "\n";
+						fillString += "phobia " + imagePhobia.fileName + " " + imagePhobia.rectDetails.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + imagePhobia.rectDetails.y.ToString(System.Globalization.CultureInfo.InvariantCulture)
+							+ " " + imagePhobia.rectDetails.width.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + imagePhobia.rectDetails.height.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n";
 					}
 				}
 			}
@@ -372,7 +374,7 @@ public partial class ImageBlueCat : MonoBehaviour
 			}
 
 			// The show flags are written only when they differ from their usual value: showGPS,
-			// showDate and showExif only when false, showTime and showOnlyYear only when true.
+			// showDate, showTime and showExif only when false, showOnlyYear only when true.
 			if (!showGPS) {
 				fillString += "showGPS " + showGPS.ToString() + "\n";
 			}
@@ -381,7 +383,7 @@ public partial class ImageBlueCat : MonoBehaviour
 				fillString += "showDate " + showDate.ToString() + "\n";
 			}
 
-			if (showTime) {
+			if (!showTime) {
 				fillString += "showTime " + showTime.ToString() + "\n";
 			}
 

@@ -387,6 +387,10 @@ public partial class ImageBlueCat : MonoBehaviour
                 {
                     lowerMusicDuringVoiceover = tokens[1].Equals("true", System.StringComparison.OrdinalIgnoreCase);
                 }
+                else if (tokens[0].Equals("swapLeftRight", System.StringComparison.OrdinalIgnoreCase))
+                {
+                    swapLeftRight = tokens[1].Equals("true", System.StringComparison.OrdinalIgnoreCase);
+                }
                 else if (tokens[0].Equals("cylinderPanoramaHorizontalDegrees", System.StringComparison.OrdinalIgnoreCase))
                 {
                     // The local starts at 0. Whether 0 is accepted depends on

@@ -344,7 +344,7 @@ private void CreateTimelineThumbnail(string fileName, int index, bool insertMedi
      if(imageBlueCat) {
 
             // Forward slashes are stored here. The duplicate check in CreateTimelineThumbnails
-            // converts back to backslashes before comparing with the incoming paths.
+            // converts the incoming paths to forward slashes before comparing.
             imageBlueCat.imageURL = fileName.Replace("\\", "/");// fileName must be kept clean for file export, do not manipulate it here
             
             if (imageBlueCat.jpegGPSLatitude != 0f && imageBlueCat == currentImageBlueCat)
@@ -407,24 +407,24 @@ public void CreateTimelineThumbnails(string[] images, bool insertMediaAfterSelec
         bool sameImage = false;
 
         // When a project has just been opened, files missing from disk are not counted as missing.
-        // They still go through the duplicate check.
+        // Nor are duplicates: the timeline then holds only the closed project's thumbnails, destroyed at the end of the frame.
         if (!File.Exists(images[i]) && !ProjectManager.justOpenedAProject)
         {
             Debug.Log("File with path: " + images[i] + " could not be loaded" );
             skippedFilesCountMissingFiles++;
             skipCurrentFile = true;
         }
-        else
+        else if (!ProjectManager.justOpenedAProject)
         {
             // Check if the file is already loaded
             for (int j = 0; j < timelineContent.transform.childCount; j++)
             {
                 ImageBlueCat childImage = timelineContent.transform.GetChild(j).GetComponent<ImageBlueCat>();
 
-                // Timeline URLs use forward slashes, so they are converted back before comparing.
+                // Timeline URLs use forward slashes, so the incoming path is converted to them before comparing.
                 // The comparison is exact and case-sensitive, so the same file spelled with
                 // different case counts as new.
-                if (childImage != null && images[i].Equals(childImage.imageURL.Replace("/", "\\")))
+                if (childImage != null && images[i].Replace("\\", "/").Equals(childImage.imageURL))
                 {
                     Debug.Log("File with path: " + images[i] + " could not be loaded (already exists)");
                     skippedFilesCountExists++;
@@ -816,7 +816,8 @@ private IEnumerator loadImage(string url, RawImage imageToPutTextureIn, ImageBlu
         if (parentBtn)
         {
             Debug.Log("button.interactable = true !!");
-            parentBtn.interactable = true;
+            // A thumbnail deactivated while it was loading stays inactive.
+            parentBtn.interactable = !selectionManager.hasThumbCertainState(parentBtn.gameObject, "Disabled");
         }
         Debug.Log("rawImageFull " + rawImageFull.name + ", imageToPutTextureIn " + imageToPutTextureIn.name);
         if (imageToPutTextureIn.texture != null && imageToPutTextureIn == rawImageFull)

@@ -125,14 +125,14 @@ public class MenuHandler: MonoBehaviour
     
     /// <summary>
     /// Checks the entry at counterManager; an existing file advances to the next one, a missing one
-    /// stops and waits for a button on the not-found screen. An empty list throws on the first
-    /// index.
+    /// stops and waits for a button on the not-found screen. An empty list finishes at once.
     /// </summary>
     public void CheckForMissingFiles(List<string> filenamesManager, int counterManager)
     {
         counter = counterManager;
         filenames = filenamesManager;
         
+        if (filenames.Count == 0) { FinishedFileCheck(); return; }
         if (!File.Exists(filenames[counter]))
         {
             fileNotFoundText.text = "File: \n" + filenames[counter] + "\n not found";

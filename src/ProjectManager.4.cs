@@ -468,7 +468,7 @@ public partial class ProjectManager : MonoBehaviour
 		{
 			// The path is switched to backslashes for the Windows file browser and quoted so that
 			// spaces in it survive.
-			outputFolder = outputFolder.Replace("/", "\\");
+			outputFolder = (dropboxZipToggle.isOn ? exportFolderPath : outputFolder).Replace("/", "\\");
 			
 			try
 			{

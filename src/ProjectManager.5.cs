@@ -202,6 +202,7 @@ public partial class ProjectManager : MonoBehaviour
                     // the project file.
                     string caldeVelFilename = GetCaldeVelFileName2(projectFileNameAndPath, imageBlueCat.imageURL);
                     imageBlueCat.Load(caldeVelFilename);
+                    if (!imageBlueCat.imageTimelineActive) selectionManager.ClickedStatusButton(imageBlueCat.gameObject);
                     if (!string.IsNullOrEmpty(imageBlueCat.audioBackgroundFile))
                     {
                         string backgroundSoundPathAndFilename = imageBlueCat.audioBackgroundFile;

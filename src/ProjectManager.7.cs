@@ -22,12 +22,12 @@ public partial class ProjectManager : MonoBehaviour
 		// still releases the handler and lets the next save open a new dialog.
 		SaveDialogPending = false;
 
-		projectFileNameAndPath = fileName;
 		// The empty check below runs on the collapsed name, so whatever CollapseExtensionDots
-		// returns for a cancelled dialog decides whether we stop here.
-		projectFileNameAndPath = CollapseExtensionDots(projectFileNameAndPath);
+		// returns for a cancelled dialog decides whether we stop here, keeping the path of a saved project.
+		fileName = CollapseExtensionDots(fileName);
 		//If we get a null file name from a cancelled save, return without doing anything
-		if (String.IsNullOrEmpty(projectFileNameAndPath)) return;
+		if (String.IsNullOrEmpty(fileName)) return;
+		projectFileNameAndPath = fileName;
 
 		saveProjectText.text = "Save project             Ctrl+S";
 		Debug.Log("onSaveFileCompleteSaveProject: Now we save to file: " + projectFileNameAndPath);

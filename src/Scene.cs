@@ -64,6 +64,7 @@ public static class Scene
         var loadingCircle = new Texture2D(64, 64) { name = "loadingCircle" };
         var importScreen = Make("ImportScreen", r);
         var welcome = Make("WelcomeImportScreen", r);
+        pm.openLastProjectButton = NewButton("OpenLastProject", r, pm.RequestOpenLastProject);
         var smallImport = Make("SmallImportScreen", r);
         var secondScreen = Add<RawImage>("SecondScreen", r);
 
@@ -78,7 +79,7 @@ public static class Scene
 
         // Screens and dialogs.
         var exportScreen = Make("ExportScreen", r);
-        NewButton("Close", exportScreen.transform, () => exportScreen.SetActive(false));
+        NewButton("Close", exportScreen.transform, () => { exportScreen.SetActive(false); adb.SetExportWindowOpen(false); });
         var aboutScreen = Make("AboutScreen", r);
         pm.aboutIxvatixGeneratorText = Add<TextMeshProUGUI>("AboutText", aboutScreen.transform);
         NewButton("Logo", aboutScreen.transform, srDebug.pressedLogo);
@@ -224,7 +225,7 @@ public static class Scene
         panel.exportToDropboxStatus = Make("ExportToDropboxStatus", r, typeof(Image));
         Add<TextMeshProUGUI>("Text", panel.exportToDropboxStatus.transform);
         var export = Make("ExportButton", r, typeof(ExportButton)).GetComponent<ExportButton>();
-        NewButton("Button", export.transform, () => { exportScreen.SetActive(true); panel.HandleExportScreen(); });
+        NewButton("Button", export.transform, () => { exportScreen.SetActive(true); panel.HandleExportScreen(); adb.SetExportWindowOpen(true); });
         (export.projectManager, export.timelineContent) = (pm, timeline);
 
         // Send-gallery dialog: its name, e-mail and author fields are the ones GlobalConfig fills.
@@ -233,12 +234,14 @@ public static class Scene
         submitter.senderEmail = config.sendGalleryEmailInputField = Add<TMP_InputField>("SenderEmail", sendGallery.transform);
         submitter.galleryAuthor = config.sendGalleryAuthorInputField = Add<TMP_InputField>("GalleryAuthor", sendGallery.transform);
         submitter.screenshotter = Add<Screenshotter>("Screenshotter", r);
+        submitter.gameObject.AddComponent<SupportEmailChecker>();
         NewButton("Send", sendGallery.transform, submitter.SendEmail);
         NewButton("Close", sendGallery.transform, () => sendGallery.SetActive(false));
         (adb.adbDialogue, adb.pathInputField) = (adbDialogue, config.adbInputPath = Add<TMP_InputField>("AdbPath", adbDialogue.transform));
 
         // Converter buttons are its own fields.
         converter.downloadDataButton = NewButton("DownloadData", fisheye.transform, converter.downloadData);
+        Add<TextMeshProUGUI>("Text", converter.downloadDataButton.transform);
         converter.deleteDownloadedDataButton = NewButton("DeleteDownloadedData", fisheye.transform, converter.deleteDownloadedData);
         converter.browseButton = NewButton("Browse", fisheye.transform, converter.browse);
         converter.openFolderButton = NewButton("OpenFolder", fisheye.transform, converter.openFolder);
@@ -286,6 +289,14 @@ public static class Scene
         var pickingButton = panel.environmentEffectColor.GetComponent<ColorPickingButton>();
         pickingButton.colorPicker = picker;
         panel.colorPicker = NewButton("ColorPickerButton", r, () => { picker.gameObject.SetActive(true); pickingButton.OnColorPickerOpen(); });
+        var eyedropper = Add<Eyedropper>("Eyedropper", r);
+        eyedropper.targetGraphic = panel.environmentEffectColor;
+        eyedropper.onEndSampling.AddListener(_ => panel.ChangeSelectedSFXColor());
+        panel.eyeDropper = NewButton("EyedropperButton", r, eyedropper.StartSampling);
+        panel.descriptionInputField = Add<TMP_InputField>("Description", r);
+        panel.descriptionInputField.lineType = TMP_InputField.LineType.MultiLineNewline;
+        panel.cinemaWallSlider = Add<Slider>("CinemaWallSlider", r);
+        (panel.cinemaWallSlider.minValue, panel.cinemaWallSlider.maxValue) = (-3.5f, 4.5f);
         panel.startRotationSlider = Make("StartRotationSlider", r, typeof(Slider), typeof(StartRotationLine)).GetComponent<Slider>();
         (panel.startRotationSlider.minValue, panel.startRotationSlider.maxValue) = (-180f, 180f);
         panel.startRotationSlider.fillRect = Add<Image>("Fill", panel.startRotationSlider.transform).rectTransform;

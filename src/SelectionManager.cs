@@ -236,6 +236,8 @@ public class SelectionManager : MonoBehaviour
             //enable the main raw image again when a theb was enabled again
         }
 
+        // The state is kept in the image's settings, so saving and reopening keeps it.
+        selectObject.GetComponent<ImageBlueCat>().imageTimelineActive = !imagWasEnabled;
     }
     /// <summary>
     /// The EventSystem selection is cleared first so that only the Selected image marks the active

@@ -73,13 +73,11 @@ public class ThumbnailSorter : MonoBehaviour {
             DateTime currImageDate = FileHelper.getFileDate(sortedImageContents[i].imageURL);
 
             for (int j = 0; j < allImageContents.Count; j++) {
-                // Children are matched by file date, and the first child whose date equals it is
-                // the one moved, so thumbnails sharing a date all resolve to the same child.
+                // The sorted thumbnail itself is moved, so thumbnails sharing a date each get their own place.
                 if (FileHelper.getFileDate(allImageContents[j].imageURL).Equals(currImageDate)) {
                     // Indices are assigned from 0 upward, so each move places a thumbnail after
-                    // those already placed; allImageContents is a separate list and keeps its
-                    // order while siblings move.
-                    allImageContents[j].gameObject.transform.SetSiblingIndex(i);
+                    // those already placed.
+                    sortedImageContents[i].gameObject.transform.SetSiblingIndex(i);
                     break;
                 }
             }

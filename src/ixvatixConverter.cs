@@ -238,6 +238,8 @@ public class IxvatixConverter : MonoBehaviour
         // model or map aborts the run. Outputs already written for earlier images stay on disk.
         for (int i = 0; i < images.Count; i++)
         {
+            // The one record serves every image, so the previous image's camera and lens are cleared first.
+            imageBlueCat.jpegCameraModel = imageBlueCat.jpegLensModel = string.Empty;
             metadataInspector.LoadMetadataFromPath(images[i], imageBlueCat, false, null);
             if (string.IsNullOrEmpty(imageBlueCat.jpegCameraModel))
             {

@@ -15,8 +15,16 @@ public sealed class App : IDisposable
     public App()
     {
         Environment.SetEnvironmentVariable("PLAYER_ROOT", Root);
+        // .NET's LocalApplicationData and ApplicationData on Linux (where DropboxManager looks), kept off the real home.
+        foreach (string xdg in new[] { "XDG_DATA_HOME", "XDG_CONFIG_HOME" })
+            Environment.SetEnvironmentVariable(xdg, Directory.CreateDirectory(Path.Combine(Root, xdg)).FullName);
         Engine.Reset();
         Input.Reset();
+        // The project's static state as a fresh start of the program has it.
+        (LocalGallery.numLoadingImages, ProjectManager.justOpenedAProject, ProjectManager.justExportedAProject) = (0, false, false);
+        (FileDialogAsync.insertMediaAfterSelection, MenuHandler.somethingChangeDuringOpeningProject) = (false, false);
+        ImageSelector.currentlySelected.Clear();
+        ImageSelector.allMySelectables.Clear();
         Scene.Load();
     }
 

@@ -6,10 +6,12 @@ Usage:  python3 stubs/webserver/server.py [PORT] [ROOT] [RECEIVE]
          WEBSERVER_RECEIVE, default ./received). It prints `Serving http://127.0.0.1:<port>` once it listens.
 GET/HEAD serve files from ROOT by path, the query ignored, with Content-Length, e.g. ROOT/ixvatixGenerator.html,
 ROOT/files/ixvatixConverter/2025-04-pfm.zip, ROOT/scl/fi/FILE_ID_PLACEHOLDER/2025-04-pfm.zip (whoever runs it puts them there).
-POST/PUT write the request body to RECEIVE/<nnnn>-<METHOD><path with / as _>.body and its headers beside it (.headers).
-Point the app at it with PLAYER_HOSTS="downloads.example=http://127.0.0.1:<port>,www.dropbox.com=http://127.0.0.1:<port>".
+POST/PUT write the request body to RECEIVE/<nnnn>-<METHOD><path with / as _>.body and its headers beside it (.headers);
+a url-encoded form also gets one decoded file per field beside it (.<field>.txt, e.g. the gallery submission's .body.txt).
+Point the app at it with PLAYER_HOSTS="downloads.example=http://127.0.0.1:<port>,www.dropbox.com=http://127.0.0.1:<port>,
+gallery-vendor.example=http://127.0.0.1:<port>" (the last is where a gallery submission is posted).
 """
-import functools, http.server, os, sys, threading
+import functools, http.server, os, sys, threading, urllib.parse
 
 args = sys.argv[1:] + [None] * 3
 port = int(args[0] or os.environ.get("WEBSERVER_PORT", "8000"))
@@ -43,6 +45,10 @@ class Handler(http.server.SimpleHTTPRequestHandler):
             f.write(body)
         with open(name + ".headers", "w") as f:
             f.write("%s %s\n%s" % (self.command, self.path, self.headers))
+        if self.headers.get("Content-Type", "").startswith("application/x-www-form-urlencoded"):
+            for field, value in urllib.parse.parse_qsl(body.decode("utf-8"), keep_blank_values=True):
+                with open("%s.%s.txt" % (name, field), "w", encoding="utf-8") as f:
+                    f.write(value)
         self.send_response(200)
         self.send_header("Content-Length", "2")
         self.end_headers()

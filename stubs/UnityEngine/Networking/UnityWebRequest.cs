@@ -188,6 +188,12 @@ namespace UnityEngine.Networking
             Pump();
         }
 
+        internal bool WaitStep()
+        {
+            try { task?.Wait(TimeSpan.FromSeconds(Engine.FrameStep)); } catch (AggregateException) { }
+            return isDone;
+        }
+
         public void Dispose()
         {
             cts?.Cancel();
@@ -202,6 +208,8 @@ namespace UnityEngine.Networking
     {
         public UnityWebRequest webRequest { get; }
         internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
-        public override bool isDone { get { bool done = webRequest.isDone; if (done) Complete(); return done; } }
+        // A look at a pending request waits up to one frame step of real time for it, so the simulated clock does not
+        // run ahead of the network (time-outs and waits after a request keep their real length).
+        public override bool isDone { get { bool done = webRequest.isDone || webRequest.WaitStep(); if (done) Complete(); return done; } }
     }
 }
