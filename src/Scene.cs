@@ -279,7 +279,11 @@ public static class Scene
         (picker.currentColorImage, picker.newColorImage) = (Add<Image>("CurrentColor", picker.transform), Add<Image>("NewColor", picker.transform));
         picker.colorSwatch = Add<ColorSwatch>("Swatch", picker.transform);
         var holder = Make("Buttons", picker.colorSwatch.transform, typeof(GridLayoutGroup));
-        for (int i = 0; i < 8; i++) Make("Swatch " + i, holder.transform, typeof(Image), typeof(Button), typeof(ColorSwatchButton));
+        for (int i = 0; i < 8; i++)
+        {
+            var swatch = Make("Swatch " + i, holder.transform, typeof(Image), typeof(Button), typeof(ColorSwatchButton));
+            swatch.GetComponent<Button>().targetGraphic = swatch.GetComponent<Image>();
+        }
         SetPrivate(picker.colorSwatch, "buttonHolder", holder.transform);
         SetPrivate(picker.colorSwatch, "indicator", Make("Indicator", picker.colorSwatch.transform).GetComponent<RectTransform>());
         NewButton("OK", picker.transform, picker.Confirm);
@@ -289,6 +293,7 @@ public static class Scene
         var pickingButton = panel.environmentEffectColor.GetComponent<ColorPickingButton>();
         pickingButton.colorPicker = picker;
         panel.colorPicker = NewButton("ColorPickerButton", r, () => { picker.gameObject.SetActive(true); pickingButton.OnColorPickerOpen(); });
+        Add<WindowsManager>("WindowsManager", r);
         var eyedropper = Add<Eyedropper>("Eyedropper", r);
         eyedropper.targetGraphic = panel.environmentEffectColor;
         eyedropper.onEndSampling.AddListener(_ => panel.ChangeSelectedSFXColor());
@@ -346,6 +351,13 @@ public static class Scene
                     phobia.GetComponent<Button>().onClick.AddListener(phobia.ButtonPressed);
                 }
         panel.phobiaRectManager = phobiaRect;
+
+        // A collapsible section of the panel (its header button) and an info button with a delayed tooltip.
+        var section = Make("PhobiaSection", r, typeof(Image), typeof(Button), typeof(RightSideToggleButtons)).GetComponent<RightSideToggleButtons>();
+        (section.content, section.arrowImage) = (Make("Content", section.transform), Add<Image>("Arrow", section.transform));
+        section.GetComponent<Button>().onClick.AddListener(section.ToggleMenu);
+        var info = Make("PhobiaInfo", r, typeof(Image), typeof(InfoHoverButtons)).GetComponent<InfoHoverButtons>();
+        info.hoverPanel = Make("InfoPanel", info.transform);
 
         SceneFiller.Fill(root);
         selection.currentSelectedGameObject = null;

@@ -2,8 +2,10 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.Networking;
 
-// Uploads a support report (a title and a text body) to the vendor's support backend. The gallery
-// submission goes this way; SupportEmailChecker reads the outcome to show the sent or error message.
+// Uploads a support report (a title and a text body) to the vendor's support backend (the domain of
+// GallerySubmitter's support address) as a form POST, with the project's TrustAllCertificateHandler. The gallery
+// submission goes this way; SupportEmailChecker reads the outcome to show the sent or error message. The SMTP route
+// (SmtpMailer, GallerySubmitter.OnSendCompleted) has no caller and is left as it is.
 public class Screenshotter : MonoBehaviour
 {
     const string uploadUrl = "https://gallery-vendor.example/upload";

@@ -91,6 +91,8 @@ public class WindowsManager : MonoBehaviour {
 
     public void ToggleWindowMode()
     {
+        // Applied before the switch, so the switch's own SetResolution is the last one this frame.
+        ApplyFullScreenSettings();
         if (Screen.fullScreen)
         {
             Screen.fullScreen = false;
@@ -104,7 +106,6 @@ public class WindowsManager : MonoBehaviour {
             Screen.fullScreen = true;
             Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
         }
-        ApplyFullScreenSettings();
     }
 
     public void CloseWindow()

@@ -22,7 +22,7 @@ public sealed class App : IDisposable
         Input.Reset();
         // The project's static state as a fresh start of the program has it.
         (LocalGallery.numLoadingImages, ProjectManager.justOpenedAProject, ProjectManager.justExportedAProject) = (0, false, false);
-        (FileDialogAsync.insertMediaAfterSelection, MenuHandler.somethingChangeDuringOpeningProject) = (false, false);
+        (FileDialogAsync.insertMediaAfterSelection, MenuHandler.somethingChangeDuringOpeningProject, ThumbnailButtons.closeProjectShouldBeEnabled) = (false, false, true);
         ImageSelector.currentlySelected.Clear();
         ImageSelector.allMySelectables.Clear();
         Scene.Load();

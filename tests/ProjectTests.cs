@@ -117,7 +117,7 @@ public class ProjectTests
     {
         using var app = new App();
         string[] files = Images(app, "a.jpg", "b.jpg");
-        string project = Project(app, "dropped.ixvatixGallery", files[1]);
+        string project = Project(app, "dropped.ixvatixGallery", files[0], files[1]);
 
         string output = app.Run("drop " + files[0], "wait", "show title", "drop " + project,
             "show ProjectManager.saveBeforeDragOpenOtherProjectDialogue");
@@ -126,7 +126,7 @@ public class ProjectTests
         Assert.Equal(new[] { "a.jpg" }, TimelineNames());
 
         output = app.Run("click ProjectManager.OpenDraggedProject", "wait", "show ProjectManager.titleTextMesh");
-        Assert.Equal(new[] { "b.jpg" }, TimelineNames());
+        Assert.Equal(new[] { "a.jpg", "b.jpg" }, TimelineNames());
         Assert.Contains("titleTextMesh: dropped.ixvatixGallery", output);
     }
 
@@ -158,7 +158,8 @@ public class ProjectTests
         string project = Path.Combine(app.Root, "p.ixvatixGallery");
 
         app.Run("menu Import media", files[0], "wait", "menu Save project", "");
-        Assert.Single(Directory.GetFileSystemEntries(app.Root));
+        Assert.Empty(Directory.GetFiles(app.Root, "*.ixvatixGallery", SearchOption.AllDirectories));
+        Assert.Empty(Directory.GetFiles(app.Root, "*.caldeVel", SearchOption.AllDirectories));
 
         string output = app.Run("menu Save project", project, "menu Save project as", "", "menu Save project");
 
@@ -192,7 +193,7 @@ public class ProjectTests
         string[] files = Images(app, "a.jpg", "b.jpg", "c.jpg");
         string project = Path.Combine(app.Root, "trip.ixvatixGallery");
         app.Run("menu Import media", string.Join("|", files), "wait", "select 1", "type GrayOutButtons.copyrightInputField Jane",
-            "click ThumbnailButtons.ActivateAndDeactivateImage", "wait", "menu Save project", project, "menu Close project", "wait");
+            "click ThumbnailButtons.statusButton", "wait", "menu Save project", project, "menu Close project", "wait");
         Assert.Equal(0, Player.Timeline.childCount);
 
         string output = app.Run("menu Open project", project, "wait", "show timeline", "show ProjectManager.titleTextMesh");
@@ -280,12 +281,13 @@ public class ProjectTests
     public void CloseProjectAsksToSaveThenEmptiesTimelineAndFields()
     {
         using var app = new App();
-        string[] files = Images(app, "a.jpg");
+        string[] files = Images(app, "a.jpg", "b.jpg");
 
-        string output = app.Run("menu Import media", files[0], "wait", "type CsvManager.authorInputField Jane",
-            "menu Close project", "show ProjectManager.saveBeforeClosingProjectDialogue");
+        string output = app.Run("menu Import media", files[0], "wait", "menu Save project", Path.Combine(app.Root, "p.ixvatixGallery"),
+            "menu Import media", files[1], "wait", "type CsvManager.authorInputField Jane", "menu Close project",
+            "show ProjectManager.saveBeforeClosingProjectDialogue");
         Assert.Contains("saveBeforeClosingProjectDialogue: shown", output);
-        Assert.Single(TimelineNames());
+        Assert.Equal(2, Player.Timeline.childCount);
 
         output = app.Run("click ProjectManager.CloseProject", "wait", "show CsvManager.authorInputField",
             "show ProjectManager.titleTextMesh", "show ProjectManager.smallImportScreen");

@@ -18,8 +18,11 @@ public static class DropEventHub
     public static void ExternalDeinitWindowsDragAndDrop() { Installed = false; }
 
     // Raises OnDroppedFiles as a drop onto the window would (only while the hook is installed), at position 0,0.
+    // Handlers of objects destroyed since (a scene loaded again) are skipped.
     public static void Drop(List<string> paths)
     {
-        if (Installed) OnDroppedFiles?.Invoke(paths, new DetailBlock(0, 0));
+        if (!Installed || OnDroppedFiles == null) return;
+        foreach (DroppedFilesEvent handler in OnDroppedFiles.GetInvocationList())
+            if (!(handler.Target is UnityEngine.Object owner) || owner != null) handler(paths, new DetailBlock(0, 0));
     }
 }

@@ -138,8 +138,10 @@ public static class Player
         }
         string[] args = parts.Length > 1 ? parts[1].Split(' ') : new string[0];
         MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-            .First(m => m.Name == name[1] && m.GetParameters().Length == args.Length);
-        object[] values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            .First(m => m.Name == name[1] && m.GetParameters().Length == args.Length + (m.GetParameters().LastOrDefault()?.ParameterType == typeof(PointerEventData) ? 1 : 0));
+        // A pointer handler (OnPointerEnter, ...) gets the event data of the pointer where the mouse is.
+        object[] values = method.GetParameters().Select((p, i) => i == args.Length ? new PointerEventData(EventSystem.current) { position = Input.mousePosition }
+            : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         object result = method.Invoke(component, values);
         if (result is System.Collections.IEnumerator routine) component.StartCoroutine(routine);
     }

@@ -69,13 +69,13 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 
-        /// <summary>Asks every wantsToQuit handler; any false cancels. Otherwise raises quitting and stops the player.</summary>
+        /// <summary>Asks every wantsToQuit handler (but those of objects destroyed since); any false cancels. Otherwise raises quitting and stops the player.</summary>
         public static void Quit() { Quit(0); }
         public static void Quit(int exitCode)
         {
             if (wantsToQuit != null)
                 foreach (Func<bool> handler in wantsToQuit.GetInvocationList())
-                    if (!handler()) return;
+                    if ((!(handler.Target is Object owner) || owner != null) && !handler()) return;
             quitting?.Invoke();
             Engine.QuitRequested = true;
         }

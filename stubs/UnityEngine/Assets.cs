@@ -3,7 +3,8 @@
 // channels and frequency; length = samples / frequency.
 // Resources: this build ships no Resources folder. Resources.Load of a non-empty path gives a blank placeholder
 // for art and sound: a Texture2D/Texture request a blank 2x2 texture, a Sprite a blank sprite over one, an
-// AudioClip a silent 1 s clip (44.1 kHz stereo); the same object comes back for the same path. Any other type
+// AudioClip a silent 1 s clip (44.1 kHz stereo), a ScriptableObject (a package's settings asset) a new instance with
+// its defaults; the same object comes back for the same path. Any other type
 // (and an empty path) gives null, as a missing asset does in Unity.
 // WWW: the old download class, kept plain: file:// (or a plain path) is read at once, http(s) is fetched with
 // HttpClient in the background; isDone says when the bytes are there.
@@ -90,6 +91,8 @@ namespace UnityEngine
                 made = Sprite.Create(new Texture2D(2, 2) { name = name }, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
             else if (systemTypeInstance == typeof(AudioClip))
                 made = AudioClip.Create(name, 44100, 2, 44100, false);
+            else if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract)
+                made = ScriptableObject.CreateInstance(systemTypeInstance);
             if (made == null) return null;
             made.name = name;
             placeholders[key] = made;
