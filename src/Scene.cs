@@ -275,6 +275,10 @@ public static class Scene
         var picker = Make("ColorPicker", r, typeof(ColorPicker)).GetComponent<ColorPicker>();
         picker.pickArea = Make("PickArea", picker.transform, typeof(RawImage), typeof(PickArea)).GetComponent<PickArea>();
         picker.pickArea.GetComponent<RectTransform>().sizeDelta = new Vector2(200f, 200f);
+        var indicator = Add<Image>("Indicator", picker.pickArea.transform);
+        (indicator.rectTransform.anchorMin, indicator.rectTransform.anchorMax, indicator.rectTransform.sizeDelta) = (Vector2.zero, Vector2.zero, new Vector2(10f, 10f));
+        SetPrivate(picker.pickArea, "indicator", indicator.rectTransform);
+        SetPrivate(picker.pickArea, "indicatorImage", indicator);
         (picker.pickBar, picker.hexInput) = (Add<Slider>("PickBar", picker.transform), Add<TMP_InputField>("Hex", picker.transform));
         (picker.currentColorImage, picker.newColorImage) = (Add<Image>("CurrentColor", picker.transform), Add<Image>("NewColor", picker.transform));
         picker.colorSwatch = Add<ColorSwatch>("Swatch", picker.transform);

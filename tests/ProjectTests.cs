@@ -308,6 +308,7 @@ public class ProjectTests
             "drop " + files[1], "wait", "show title");
         Assert.Equal(new[] { "title: *ixvatixGenerator 1.0.0", "title: ixvatixGenerator 1.0.0", "title: *ixvatixGenerator 1.0.0" },
             output.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("title: ")).ToArray());
+        Assert.True(Directory.Exists(Path.Combine(app.Root, "p", "Export")));
 
         Application.Quit();
         output = app.Run("show ProjectManager.saveBeforeClosingDialogue");

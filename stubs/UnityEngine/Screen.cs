@@ -63,6 +63,9 @@ namespace UnityEngine
             mode = fullscreenMode;
         }
 
+        // A fresh start of the program: the full-size window, windowed, at the origin.
+        internal static void Reset() => (w, h, mode, windowPosition) = (Display.SystemWidth, Display.SystemHeight, FullScreenMode.Windowed, Vector2Int.zero);
+
         public static void GetDisplayLayout(List<DisplayInfo> displayLayout)
         {
             displayLayout.Clear();

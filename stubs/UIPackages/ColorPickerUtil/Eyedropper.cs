@@ -75,15 +75,20 @@ namespace ColorPickerUtil
         static Color Read(MaskableGraphic g, Vector2 point)
         {
             if (g == null) return Color.black;
+            // The tint reaches the screen as a 0..255 vertex colour; a screen pixel is opaque.
+            Color tint = (Color32)g.color;
+            tint.a = 1f;
             var raw = g as RawImage;
             var tex = raw != null ? raw.texture as Texture2D : null;
-            if (tex == null || tex.width == 0 || tex.height == 0) return g.color;
+            if (tex == null || tex.width == 0 || tex.height == 0) return tint;
             Vector2 local;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(g.rectTransform, point, null, out local);
             Rect r = g.rectTransform.rect;
             int x = Mathf.Clamp((int)((local.x - r.x) / r.width * tex.width), 0, tex.width - 1);
             int y = Mathf.Clamp((int)((local.y - r.y) / r.height * tex.height), 0, tex.height - 1);
-            return tex.GetPixel(x, y) * g.color;
+            Color pixel = tex.GetPixel(x, y) * tint;
+            pixel.a = 1f;
+            return pixel;
         }
 
         // The preview shows the (2 * resolution + 1)^2 screen pixels around the mouse.

@@ -74,6 +74,7 @@ namespace UnityEngine
             s_Objects.Clear(); s_Behaviours.Clear(); s_PendingDestroy.Clear();
             CoroutineRunner.Clear();
             Time.Reset();
+            Screen.Reset();
             s_FixedAccum = 0f; s_Quit = false;
         }
 
