@@ -92,6 +92,11 @@ public class MenuHandler: MonoBehaviour
             
         }
         
+        if (GetMenuClick.name == "Export...")
+        {
+            exportScreen.SetActive(true);
+        }
+
         if (GetMenuClick.name == "Close project")
         {
             projectManager.RequestCloseProject();

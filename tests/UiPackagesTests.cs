@@ -46,11 +46,12 @@ public class UiPackagesTests
     {
         using var app = new App();
         string empty = app.Run("menu Export...", "menu Close project");
-        string withImage = app.Run("drop " + Png(app, Color.red), "wait", "menu Close project", "menu Export...");
+        string withImage = app.Run("drop " + Png(app, Color.red), "wait", "menu Close project", "menu Export...", "show MenuHandler.exportScreen");
 
         Assert.DoesNotContain("GetMenuClickInfoFile: Export...", empty);
         Assert.Contains("GetMenuClickInfoFile: Close project", empty);
         Assert.Contains("GetMenuClickInfoFile: Export...", withImage);
+        Assert.Contains("MenuHandler.exportScreen: shown", withImage);
         Assert.DoesNotContain("GetMenuClickInfoFile: Close project", withImage);
         MenuStripItemUI close = app.Find<MenuStripEventSystem>().menuUIs.SelectMany(m => m.GetComponentsInChildren<MenuStripItemUI>(true))
             .First(i => i.itemData.name == "Close project");
