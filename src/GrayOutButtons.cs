@@ -111,6 +111,7 @@ public class GrayOutButtons : MonoBehaviour
     public Button calendarClearButton;
     public Button calendarDefaultTimeAndDateButton;
     public Text showTimeAndDate;
+    public Paroxe.SuperCalendar.Calendar calendar;
     public Toggle showDateToggle;
     public Toggle showTimeToggle;
     public Toggle showOnlyYearToggle;
@@ -1211,6 +1212,52 @@ public class GrayOutButtons : MonoBehaviour
         showDateToggle.isOn = currentImageBlueCat.showDate;
         showOnlyYearToggle.isOn = currentImageBlueCat.showOnlyYear;
         swapLRToggle.isOn = currentImageBlueCat.swapLeftRight;
+        ShowTimeAndDate();
+    }
+
+    public void ApplyCalendarTimeAndDate()
+    {
+        DateTime dateTime = calendar.JPHDLBABMLB;
+        foreach (ImageBlueCat imageBlueCat in ImageSelector.currentlySelected)
+        {
+            imageBlueCat.captureTimeYear = dateTime.Year;
+            imageBlueCat.captureTimeMonth = dateTime.Month;
+            imageBlueCat.captureTimeDay = dateTime.Day;
+            imageBlueCat.captureTimeHour = dateTime.Hour;
+            imageBlueCat.captureTimeMinute = dateTime.Minute;
+            imageBlueCat.captureTimeSecond = dateTime.Second;
+        }
+        ShowTimeAndDate();
+    }
+
+    public void ClearTimeAndDate()
+    {
+        foreach (ImageBlueCat imageBlueCat in ImageSelector.currentlySelected)
+        {
+            imageBlueCat.captureTimeYear = imageBlueCat.captureTimeMonth = imageBlueCat.captureTimeDay = -1;
+            imageBlueCat.captureTimeHour = imageBlueCat.captureTimeMinute = imageBlueCat.captureTimeSecond = -1;
+        }
+        ShowTimeAndDate();
+    }
+
+    /// <summary>
+    /// Takes the capture time again from the image's own EXIF dates. handleJpegDateAndTime keeps
+    /// a date that is already set, so the fields are cleared first.
+    /// </summary>
+    public void DefaultTimeAndDate()
+    {
+        ClearTimeAndDate();
+        foreach (ImageBlueCat imageBlueCat in ImageSelector.currentlySelected)
+        {
+            MetadataInspector.handleJpegDateAndTime(imageBlueCat);
+        }
+        ShowTimeAndDate();
+    }
+
+    private void ShowTimeAndDate()
+    {
+        showTimeAndDate.text = LocalGallery.currentImageBlueCat.getDateString();
+        showTimeAndDate.enabled = showTimeAndDate.text != "";
     }
     
     public void ChangeSelectedVoiceOverBuiltInSound()

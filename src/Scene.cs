@@ -344,6 +344,10 @@ public static class Scene
         panel.resetGpsToImageMetadata = NewButton("ResetGps", r, panel.ResetGpsToImageMetadata);
         gpsPaste.copyButton = NewButton("CopyGps", r, gpsPaste.OnCopyButtonClicked);
         gpsPaste.pasteButton = NewButton("PasteGps", r, gpsPaste.OnPasteButtonClicked);
+        panel.calendar = Add<Paroxe.SuperCalendar.Calendar>("Calendar", r);
+        panel.calendarApplyButton = NewButton("CalendarApply", r, panel.ApplyCalendarTimeAndDate);
+        panel.calendarClearButton = NewButton("CalendarClear", r, panel.ClearTimeAndDate);
+        panel.calendarDefaultTimeAndDateButton = NewButton("CalendarDefault", r, panel.DefaultTimeAndDate);
 
         // Phobia buttons: one to draw and one to delete a rectangle per type.
         foreach (PhobiaRect.PhobiaType type in Enum.GetValues(typeof(PhobiaRect.PhobiaType)))
@@ -375,6 +379,9 @@ public static class Scene
             pm.saveBeforeDragOpenOtherProjectDialogue, pm.saveBeforeClosingProjectDialogue, pm.noteForSavingTheProject, picker.gameObject,
             version.newVersionPopUp })
             hidden.SetActive(false);
+        // The pop-up picker draws over the window, its pick area over its other parts (the mouse reaches it).
+        picker.transform.SetAsLastSibling();
+        picker.pickArea.transform.SetAsLastSibling();
         root.SetActive(true);
     }
 

@@ -222,6 +222,34 @@ public class SettingsPanelTests : IDisposable
         Assert.True(hover.vr360Format.enabled || hover.automaticFormat.enabled);
     }
 
+    [Fact]
+    public void CalendarDateIsAppliedResetToExifClearedAndKept()
+    {
+        string jpeg = Path.Combine(folder, "a.jpg");
+        using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgb24>(64, 32))
+        {
+            image.Metadata.ExifProfile = new SixLabors.ImageSharp.Metadata.Profiles.Exif.ExifProfile();
+            image.Metadata.ExifProfile.SetValue(SixLabors.ImageSharp.Metadata.Profiles.Exif.ExifTag.DateTimeOriginal, "2021:07:14 09:05:33");
+            SixLabors.ImageSharp.ImageExtensions.Save(image, jpeg);
+        }
+        using (var app = new App())
+        {
+            app.Run("drop " + jpeg + " " + Png("b.png", Color.green), "wait", "select 0");
+            app.Find<Paroxe.SuperCalendar.Calendar>().JPHDLBABMLB = new DateTime(1999, 12, 31, 23, 59, 58);
+            string output = app.Run("show GrayOutButtons.showTimeAndDate", "select 1 ctrl", "click GrayOutButtons.calendarApplyButton",
+                "show GrayOutButtons.showTimeAndDate", "select 0", "click GrayOutButtons.calendarDefaultTimeAndDateButton", "show GrayOutButtons.showTimeAndDate",
+                "select 1", "toggle GrayOutButtons.showTimeToggle off", "toggle GrayOutButtons.showOnlyYearToggle on");
+            Assert.Matches("showTimeAndDate: 2021-07-14 09:05:33\n(.*\n)*GrayOutButtons.showTimeAndDate: 1999-12-31 23:59:58\n(.*\n)*GrayOutButtons.showTimeAndDate: 2021-07-14 09:05:33\n", output);
+            Save(app);
+        }
+
+        string reopened = Reopen(Shows("showTimeAndDate", "calendarClearButton").Split('\n').Append("select 1")
+            .Concat(Shows("showTimeAndDate", "showTimeToggle", "showOnlyYearToggle").Split('\n'))
+            .Concat(new[] { "click GrayOutButtons.calendarClearButton", "frames 1" }).Concat(Shows("showTimeAndDate", "calendarClearButton").Split('\n')).ToArray());
+        Assert.Matches("showTimeAndDate: 2021-07-14 09:05:33\nGrayOutButtons.calendarClearButton: enabled\n(.*\n)*GrayOutButtons.showTimeAndDate: 1999-12-31 23:59:58\n"
+            + "GrayOutButtons.showTimeToggle: off\nGrayOutButtons.showOnlyYearToggle: on\n(.*\n)*GrayOutButtons.showTimeAndDate:  \\[hidden]\nGrayOutButtons.calendarClearButton: disabled", reopened);
+    }
+
     // A mono 16-bit PCM WAV of silence.
     string Wav(string name, int seconds)
     {

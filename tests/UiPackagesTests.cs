@@ -65,11 +65,7 @@ public class UiPackagesTests
         using var app = new App();
         app.Find<MenuStripEventSystem>().menuData = new[] { new MenuStripData { key = "image", itemText = "Report a bug...\nAbout ixvatixGenerator...,Ctrl+I" } };
         new GameObject("ImageArea").AddComponent<RightPopMenu>().menuName = "image";
-        app.Run("mouse drag 400 300");
-
-        Input.SetMouseButton(1, true);
-        app.Run("frames 1");
-        Input.SetMouseButton(1, false);
+        app.Run("mouse down 400 300 right", "mouse up 400 300 right");
         MenuStripItemUI about = UnityEngine.Object.FindObjectsOfType<MenuStripItemUI>().First(i => i.itemData.name.StartsWith("About"));
         string shortcut = about.textShortcut.text;
         string output = app.Run("key I", "show MenuHandler.aboutScreen", "key I ctrl", "show MenuHandler.aboutScreen");
@@ -111,7 +107,8 @@ public class UiPackagesTests
         Color Pick(ColorPicker.PickerMode mode, Color seed, Vector2 at)
         {
             (picker.mode, picker.BKNCLINHAPB) = (mode, seed);
-            Pointer(picker.pickArea, ExecuteEvents.pointerDownHandler, centre + (at - new Vector2(0.5f, 0.5f)) * 200f);
+            Vector2 p = centre + (at - new Vector2(0.5f, 0.5f)) * 200f;
+            app.Run(FormattableString.Invariant($"mouse down {p.x} {p.y}"), FormattableString.Invariant($"mouse up {p.x} {p.y}"));
             return picker.newColorImage.color;
         }
 

@@ -202,13 +202,74 @@ public static class Player
         if (modifier != KeyCode.None) Input.SetKey(modifier, false);
     }
 
-    // mouse down|drag|up x y : moves the pointer and presses or releases the left button (phobia rectangles).
+    // mouse move|down|drag|up x y [right]: sets Input's mouse position and button (what PhobiaRect, the eyedropper
+    // and RightPopMenu poll) and, as Unity's input module does, raycasts the UI and sends the pointer events to the
+    // topmost Graphic under the point: exit/enter as the hovered object changes, down, drag, up and click.
+    static GameObject hovered;
+    static PointerEventData press;
+
     static void Mouse(string rest)
     {
         string[] parts = rest.Split(' ');
-        Input.mousePosition = new Vector3(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture), 0);
-        if (parts[0] == "down") Input.SetMouseButton(0, true);
-        if (parts[0] == "up") Input.SetMouseButton(0, false);
+        var position = new Vector2(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
+        var button = parts.Contains("right") ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left;
+        Vector2 delta = position - (Vector2)Input.mousePosition;
+        Input.mousePosition = new Vector3(position.x, position.y, 0);
+        if (parts[0] == "down") Input.SetMouseButton((int)button, true);
+        if (parts[0] == "up") Input.SetMouseButton((int)button, false);
+        GameObject over = RaycastUI(position);
+        var data = parts[0] == "down" ? new PointerEventData(EventSystem.current) { button = button, pressPosition = position, eligibleForClick = true } : press ?? new PointerEventData(EventSystem.current);
+        (data.position, data.delta) = (position, delta);
+        Hover(over, data);
+        if (parts[0] == "down")
+        {
+            press = data;
+            data.pointerPress = ExecuteEvents.ExecuteHierarchy(over, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+            (data.rawPointerPress, data.pointerDrag) = (over, ExecuteEvents.GetEventHandler<IDragHandler>(over));
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
+        }
+        if (parts[0] == "drag" && press != null && press.pointerDrag != null)
+        {
+            if (!press.dragging) ExecuteEvents.Execute(press.pointerDrag, press, ExecuteEvents.beginDragHandler);
+            press.dragging = true;
+            ExecuteEvents.Execute(press.pointerDrag, press, ExecuteEvents.dragHandler);
+        }
+        if (parts[0] == "up" && press != null)
+        {
+            ExecuteEvents.Execute(press.pointerPress, press, ExecuteEvents.pointerUpHandler);
+            if (!press.dragging && press.pointerPress != null && press.pointerPress == ExecuteEvents.GetEventHandler<IPointerClickHandler>(over))
+                ExecuteEvents.Execute(press.pointerPress, press, ExecuteEvents.pointerClickHandler);
+            if (press.dragging) ExecuteEvents.Execute(press.pointerDrag, press, ExecuteEvents.endDragHandler);
+            press = null;
+        }
+    }
+
+    // The topmost raycast target under the point: the last in depth-first order under the root canvases.
+    static GameObject RaycastUI(Vector2 point)
+    {
+        GameObject top = null;
+        void Walk(Transform t)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            Graphic g = t.GetComponent<Graphic>();
+            if (g != null && g.enabled && g.raycastTarget && RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, point)) top = t.gameObject;
+            for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i));
+        }
+        foreach (Canvas canvas in UnityEngine.Object.FindObjectsOfType<Canvas>())
+            if (canvas.transform.parent == null || canvas.transform.parent.GetComponentInParent<Canvas>() == null) Walk(canvas.transform);
+        return top;
+    }
+
+    // Exit to the old hovered object and its parents that do not hold the new one, enter to the new one's likewise.
+    static void Hover(GameObject over, PointerEventData data)
+    {
+        if (over == hovered) return;
+        for (Transform t = hovered != null ? hovered.transform : null; t != null && !(over != null && over.transform.IsChildOf(t)); t = t.parent)
+            ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
+        data.pointerEnter = over;
+        for (Transform t = over != null ? over.transform : null; t != null && !(hovered != null && hovered.transform.IsChildOf(t)); t = t.parent)
+            ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
+        hovered = over;
     }
 
     static void Show(string what)
@@ -244,6 +305,7 @@ public static class Player
             case null: return "(none)";
             case TMP_InputField input: return input.text + (input.interactable ? "" : " [disabled]");
             case TMP_Text text: return text.text;
+            case Text text: return text.text + (text.enabled ? "" : " [hidden]");
             case Toggle toggle: return (toggle.isOn ? "on" : "off") + (toggle.interactable ? "" : " [disabled]");
             case Slider slider: return slider.value.ToString(CultureInfo.InvariantCulture) + (slider.interactable ? "" : " [disabled]");
             case TMP_Dropdown dropdown: return (dropdown.value >= 0 && dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "") + (dropdown.interactable ? "" : " [disabled]");
