@@ -3,8 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using SixLabors.ImageSharp;
-using SixLabors.ImageSharp.PixelFormats;
 using UnityEngine;
 using Xunit;
 
@@ -14,26 +12,8 @@ public class ExportTests
 {
     const string Import = "menu Import media...";
 
-    static byte[] Jpeg()
-    {
-        using var image = new Image<Rgb24>(64, 32, new Rgb24(200, 60, 40));
-        var stream = new MemoryStream();
-        image.SaveAsJpeg(stream);
-        return stream.ToArray();
-    }
-
-    // One tenth of a second of 8 kHz mono 16-bit silence.
-    static byte[] Wav()
-    {
-        var stream = new MemoryStream();
-        var w = new BinaryWriter(stream);
-        w.Write("RIFF"u8.ToArray()); w.Write(36 + 1600); w.Write("WAVEfmt "u8.ToArray()); w.Write(16); w.Write((short)1); w.Write((short)1);
-        w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16); w.Write("data"u8.ToArray()); w.Write(1600); w.Write(new byte[1600]);
-        return stream.ToArray();
-    }
-
     // Two images on the timeline, named with a number prefix.
-    static string TwoImages(App app) => app.File("media/01_beach.jpg", Jpeg()) + "|" + app.File("media/02_hill.jpg", Jpeg());
+    static string TwoImages(App app) => app.File("media/01_beach.jpg", App.Picture(64, 32)) + "|" + app.File("media/02_hill.jpg", App.Picture(64, 32));
 
     static string Adb([CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(self)), "stubs", "adb", "adb.exe");
 
@@ -52,7 +32,7 @@ public class ExportTests
     {
         using var app = new App();
         string stale = app.File("proj/Gallery/Export/old/x.jpg");
-        string output = app.Run(Import, TwoImages(app), "wait", "click AudioFileBrowser.OpenBackgroundAudioFile", app.File("media/sea.wav", Wav()), "wait",
+        string output = app.Run(Import, TwoImages(app), "wait", "click AudioFileBrowser.OpenBackgroundAudioFile", app.File("media/sea.wav", App.Wav(0.1f)), "wait",
             "type GlobalConfig.nameInputField Ann",
             "toggle ProjectManager.renameToggle on", "toggle ProjectManager.trimOriginalPrefixToggle on", "toggle ProjectManager.zipToggle on",
             "toggle ProjectManager.deletionToggle on", "toggle ProjectManager.openFolderToggle on", "toggle ProjectManager.sendGalleryToggle on",

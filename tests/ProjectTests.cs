@@ -2,41 +2,16 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using SixLabors.ImageSharp.Metadata.Profiles.Exif;
-using SixLabors.ImageSharp.PixelFormats;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Rational = SixLabors.ImageSharp.Rational;
 
 // Project and timeline jobs (issue 4): import, drop, save, new, open, close, the unsaved marker and the thumbnails.
 public class ProjectTests
 {
     const string Header = "// ixvatixGenerator Project File. Company: ixvatix Product: ixvatixGenerator Version: 1.0.0 10 2025-06-06\n";
 
-    // A small one-colour picture; with exif, a Canon camera, a capture time and a GPS position south of the equator.
-    static byte[] Picture(int width, int height, bool png = false, bool exif = false)
-    {
-        using var image = new SixLabors.ImageSharp.Image<Rgb24>(width, height, new Rgb24(200, 30, 30));
-        if (exif)
-        {
-            var profile = new ExifProfile();
-            profile.SetValue(ExifTag.Make, "Canon");
-            profile.SetValue(ExifTag.Model, "EOS R5");
-            profile.SetValue(ExifTag.DateTimeOriginal, "2021:07:14 09:05:33");
-            profile.SetValue(ExifTag.GPSLatitudeRef, "S");
-            profile.SetValue(ExifTag.GPSLatitude, new[] { new Rational(33, 1), new Rational(52, 1), new Rational(41, 10) });
-            profile.SetValue(ExifTag.GPSLongitudeRef, "E");
-            profile.SetValue(ExifTag.GPSLongitude, new[] { new Rational(151, 1), new Rational(12, 1), new Rational(30, 1) });
-            image.Metadata.ExifProfile = profile;
-        }
-        using var stream = new MemoryStream();
-        if (png) SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, stream);
-        else SixLabors.ImageSharp.ImageExtensions.SaveAsJpeg(image, stream);
-        return stream.ToArray();
-    }
-
-    static string[] Images(App app, params string[] names) => names.Select(n => app.File(n, Picture(40, 30, n.EndsWith(".png")))).ToArray();
+    static string[] Images(App app, params string[] names) => names.Select(n => app.File(n, App.Picture(40, 30, n.EndsWith(".png")))).ToArray();
 
     static ImageBlueCat Thumb(int index) => Player.Timeline.GetChild(index).GetComponent<ImageBlueCat>();
 
@@ -50,8 +25,8 @@ public class ProjectTests
     public void ImportMediaMakesThumbnailsWithPicturesMetadataAndSideSettings()
     {
         using var app = new App();
-        string jpg = app.File("a.jpg", Picture(64, 48, exif: true));
-        string png = app.File("b.png", Picture(32, 32, png: true));
+        string jpg = app.File("a.jpg", App.Picture(64, 48, exif: true));
+        string png = app.File("b.png", App.Picture(32, 32, png: true));
         app.File("b.caldeVel", System.Text.Encoding.UTF8.GetBytes("copyright \"Jane Doe\"\n"));
         string video = app.File("v.mp4", new byte[16]);
 

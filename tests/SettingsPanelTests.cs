@@ -250,20 +250,10 @@ public class SettingsPanelTests : IDisposable
             + "GrayOutButtons.showTimeToggle: off\nGrayOutButtons.showOnlyYearToggle: on\n(.*\n)*GrayOutButtons.showTimeAndDate:  \\[hidden]\nGrayOutButtons.calendarClearButton: disabled", reopened);
     }
 
-    // A mono 16-bit PCM WAV of silence.
     string Wav(string name, int seconds)
     {
-        const int rate = 8000;
-        var stream = new MemoryStream();
-        using (var writer = new BinaryWriter(stream))
-        {
-            int data = rate * 2 * seconds;
-            writer.Write("RIFF"u8.ToArray()); writer.Write(36 + data); writer.Write("WAVEfmt "u8.ToArray());
-            writer.Write(16); writer.Write((short)1); writer.Write((short)1); writer.Write(rate); writer.Write(rate * 2); writer.Write((short)2); writer.Write((short)16);
-            writer.Write("data"u8.ToArray()); writer.Write(data); writer.Write(new byte[data]);
-        }
         string path = Path.Combine(folder, name);
-        File.WriteAllBytes(path, stream.ToArray());
+        File.WriteAllBytes(path, App.Wav(seconds));
         return path;
     }
 }
