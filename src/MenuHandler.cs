@@ -21,6 +21,7 @@ public class MenuHandler: MonoBehaviour
     public ProjectManager projectManager;
     public FileDialogAsync fileDialog;
     public GameObject exportScreen;
+    public GrayOutButtons grayOutButtons;
     public ADBManager adbManager;
     public GameObject dualFisheyeScreen;
     public GameObject reportBugScreen;
@@ -39,6 +40,14 @@ public class MenuHandler: MonoBehaviour
     void Start()
     {
         
+    }
+
+    // The menu's "Export..." and the export button: the screen shows the project's export state and polls the headset.
+    public void OpenExportScreen()
+    {
+        exportScreen.SetActive(true);
+        grayOutButtons.HandleExportScreen();
+        adbManager.SetExportWindowOpen(true);
     }
 
     // ReSharper disable Unity.PerformanceAnalysis
@@ -94,7 +103,7 @@ public class MenuHandler: MonoBehaviour
         
         if (GetMenuClick.name == "Export...")
         {
-            exportScreen.SetActive(true);
+            OpenExportScreen();
         }
 
         if (GetMenuClick.name == "Close project")
@@ -193,6 +202,7 @@ public class MenuHandler: MonoBehaviour
     
     public void FileNotFoundCancel()
     {
+        ProjectManager.justOpenedAProject = false;
         projectManager.CloseProject();
         fileNotFoundScreen.SetActive(false);
     }

@@ -243,6 +243,12 @@ public partial class ProjectManager : MonoBehaviour
         // This runs after the flag was cleared, so the project ends up marked as having unsaved
         // changes again.
         SetUnsavedChangesTrue();
+
+        // A loaded thumbnail ends the opening (ExportButton); with no image added, the opening ends here.
+        if (timelineContent.transform.childCount == previousChildCount)
+        {
+            justOpenedAProject = false;
+        }
     }
 
     /// <summary>

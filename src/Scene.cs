@@ -192,7 +192,7 @@ public static class Scene
         (pm.localGallery, pm.fileDialogAsync, pm.menuHandler, pm.timelineContent, pm.uiStrip, pm.header) = (gallery, dialog, menuHandler, timeline, bar, header);
         (pm.menuBarContent, pm.smallImportScreen, pm.welcomeImportScreen, pm.secondScreen, pm.rawImage, pm.exportScreen) = (bar.content.gameObject, smallImport, welcome, secondScreen, rawImage, exportScreen);
         (pm.selectionManager, pm.csvManager, pm.gallerySubmitter) = (selection, csv, submitter);
-        (menuHandler.projectManager, menuHandler.fileDialog, menuHandler.exportScreen, menuHandler.adbManager) = (pm, dialog, exportScreen, adb);
+        (menuHandler.projectManager, menuHandler.fileDialog, menuHandler.exportScreen, menuHandler.adbManager, menuHandler.grayOutButtons) = (pm, dialog, exportScreen, adb, panel);
         (menuHandler.dualFisheyeScreen, menuHandler.reportBugScreen, menuHandler.aboutScreen, menuHandler.fileNotFoundScreen) = (fisheye, reportBug, aboutScreen, notFound);
         (gallery.projectManager, gallery.rawImageFull, gallery.timelineContent, gallery.thumbnailPrefab, gallery.importWarningScreen) = (pm, rawImage, timeline, thumb, importWarning);
         (gallery.mainCanvasRectTransform, gallery.displayImageName, gallery.grayOutButtons, gallery.loadingCircle, gallery.selectionManager) = (root.GetComponent<RectTransform>(), displayImageName, panel, loadingCircle, selection);
@@ -225,7 +225,7 @@ public static class Scene
         panel.exportToDropboxStatus = Make("ExportToDropboxStatus", r, typeof(Image));
         Add<TextMeshProUGUI>("Text", panel.exportToDropboxStatus.transform);
         var export = Make("ExportButton", r, typeof(ExportButton)).GetComponent<ExportButton>();
-        NewButton("Button", export.transform, () => { exportScreen.SetActive(true); panel.HandleExportScreen(); adb.SetExportWindowOpen(true); });
+        NewButton("Button", export.transform, menuHandler.OpenExportScreen);
         (export.projectManager, export.timelineContent) = (pm, timeline);
 
         // Send-gallery dialog: its name, e-mail and author fields are the ones GlobalConfig fills.
@@ -369,10 +369,21 @@ public static class Scene
 
         SceneFiller.Fill(root);
         selection.currentSelectedGameObject = null;
+        // The window's input fields, dropdowns and sliders (the settings panel's and the CSV form's); a slider holds the
+        // keys off the timeline from its pointer down to its pointer up.
         var navigation = pm.inputFieldNavigation;
-        navigation.inputFields = typeof(CsvManager).GetFields().Select(f => f.GetValue(csv)).OfType<TMP_InputField>().ToArray();
-        navigation.dropdowns = new[] { csv.icon1Dropdown, csv.icon2Dropdown, csv.icon3Dropdown };
-        navigation.sliders = new Slider[0];
+        var widgets = new object[] { panel, csv }.SelectMany(o => o.GetType().GetFields().Select(f => f.GetValue(o))).Distinct().ToArray();
+        navigation.inputFields = widgets.OfType<TMP_InputField>().ToArray();
+        navigation.dropdowns = widgets.OfType<TMP_Dropdown>().ToArray();
+        navigation.sliders = widgets.OfType<Slider>().ToArray();
+        foreach (Slider slider in navigation.sliders)
+        {
+            var trigger = slider.gameObject.AddComponent<EventTrigger>();
+            trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerDown });
+            trigger.triggers[0].callback.AddListener(_ => navigation.SelectSlider(slider));
+            trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerUp });
+            trigger.triggers[1].callback.AddListener(_ => navigation.DisableSlider());
+        }
         menuEvents.OnMenuClick.AddListener(menuHandler.GetMenuClickInfoFile);
         foreach (GameObject hidden in new[] { exportScreen, aboutScreen, reportBug, fisheye, notFound, importWarning, sendGallery, adbDialogue,
             pm.saveBeforeClosingDialogue, pm.saveBeforeNewProjectDialogue, pm.saveBeforeOpenLastProjectDialogue, pm.saveBeforeOpenOtherProjectDialogue,

@@ -69,7 +69,7 @@ public class ExportTests
     }
 
     [Fact]
-    public void AdbRefusesAFileNotNamedAdbExeAndNoHeadsetDisablesTheExport()
+    public void AdbRefusesAFileNotNamedAdbExeAndNoHeadsetDisablesTheExportOpenedFromTheMenu()
     {
         FreshAdbState();
         using var app = new App();
@@ -77,10 +77,11 @@ public class ExportTests
         try
         {
             string output = app.Run("menu Android Debug Bridge (ADB)...", "type ADBManager.pathInputField " + app.File("adb"), "show ADBManager.adbNotFound",
-                "type ADBManager.pathInputField " + Adb(), "click ADBManager.CloseADBDialogue", Import, TwoImages(app), "wait", "click ExportButton.thisButton", "frames 2",
-                "show ADBManager.connectedDeviceText", "show ADBManager.vrExportButton");
+                "type ADBManager.pathInputField " + Adb(), "click ADBManager.CloseADBDialogue", Import, TwoImages(app), "wait", "menu Export...", "frames 2",
+                "show ADBManager.connectedDeviceText", "show ADBManager.vrExportButton", "show GrayOutButtons.exportStatusText");
 
             Assert.Contains("ADBManager.adbNotFound: shown", output);
+            Assert.Contains("GrayOutButtons.exportStatusText: Save the project first", output);
             Assert.Contains("ADBManager.connectedDeviceText: Meta Quest not connected", output);
             Assert.Contains("ADBManager.vrExportButton: disabled", output);
         }

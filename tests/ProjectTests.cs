@@ -194,8 +194,12 @@ public class ProjectTests
         Assert.Contains("File: \n" + Missing(1) + "\n not found", output);
         Assert.Equal(0, Player.Timeline.childCount);
         Assert.Contains("titleTextMesh: Untitled.ixvatixGallery", output);
+        // After Cancel, an import is a new one again: a missing file is skipped and the project is changed.
+        output = app.Run("drop " + files[0] + " " + Missing(1), "wait", "show title");
+        Assert.Equal(new[] { "a.jpg" }, TimelineNames());
+        Assert.Contains("title: *ixvatixGenerator", output);
 
-        output = app.Run("menu Open project", project, "click MenuHandler.FileNotFoundBrowse", files[1],
+        output = app.Run("menu Open project", "click ProjectManager.OpenProject", project, "click MenuHandler.FileNotFoundBrowse", files[1],
             "click MenuHandler.FileNotFoundRemove", "show MenuHandler.fileNotFoundText", "click MenuHandler.FileNotFoundIgnore",
             "click MenuHandler.FileNotFoundIgnoreAll", "wait", "show MenuHandler.fileNotFoundScreen");
         Assert.Contains("File: \n" + Missing(3) + "\n not found", output);
@@ -204,16 +208,19 @@ public class ProjectTests
     }
 
     [Fact]
-    public void OpeningAProjectThatListsNoImageFinishesOpening()
+    public void OpeningAProjectThatListsNoImageFinishesOpeningAndTheNextImportIsNew()
     {
         using var app = new App();
         string project = Project(app, "empty.ixvatixGallery");
 
-        string output = app.Run("menu Open project", project, "wait", "show ProjectManager.titleTextMesh");
+        string output = app.Run("menu Open project", project, "wait", "show ProjectManager.titleTextMesh",
+            "menu Import media", Images(app, "a.jpg")[0] + "|" + Path.Combine(app.Root, "gone.jpg"), "wait", "show title");
 
         Assert.DoesNotContain("Command failed", output);
         Assert.Contains("OpenProject ProjectFileNameAndPath: " + project, output);
         Assert.Contains("titleTextMesh: empty.ixvatixGallery", output);
+        Assert.Equal(new[] { "a.jpg" }, TimelineNames());
+        Assert.Contains("title: *ixvatixGenerator", output);
     }
 
     [Fact]
@@ -270,6 +277,21 @@ public class ProjectTests
         Assert.Contains("CsvManager.authorInputField: \n", output.Replace("\r", ""));
         Assert.Contains("titleTextMesh: Untitled.ixvatixGallery", output);
         Assert.Contains("smallImportScreen: shown", output);
+    }
+
+    [Fact]
+    public void PanelEditAfterSaveAsksBeforeCloseAndKeysSpareTheTimelineWhileAFieldHasFocus()
+    {
+        using var app = new App();
+        string[] files = Images(app, "a.jpg", "b.jpg");
+
+        string output = app.Run("menu Import media", string.Join("|", files), "wait", "menu Save project", Path.Combine(app.Root, "p.ixvatixGallery"),
+            "select 1", "type GrayOutButtons.descriptionInputField Edited after save", "show title",
+            "click GrayOutButtons.copyrightInputField", "key Delete", "menu Close project", "show ProjectManager.saveBeforeClosingProjectDialogue");
+
+        Assert.Contains("title: *ixvatixGenerator", output);
+        Assert.Equal(new[] { "a.jpg", "b.jpg" }, TimelineNames());
+        Assert.Contains("saveBeforeClosingProjectDialogue: shown", output);
     }
 
     [Fact]

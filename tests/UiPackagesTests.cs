@@ -348,7 +348,7 @@ public class UiPackagesTests
         fileName.inputField.TypeText("my:gallery?*/1");
         degrees.GetComponent<TMP_InputField>().TypeText("250");
 
-        Assert.Equal(fields[1].gameObject, second);
+        Assert.Equal(fields.Where(f => f.interactable).ElementAt(1).gameObject, second);
         Assert.Equal(fields[^1].gameObject, last);
         Assert.Equal(("******", "secret", true, false), (hidden, password.inputField.textComponent.text, password.showButton.activeSelf, password.hideButton.activeSelf));
         Assert.Equal("mygallery1", fileName.inputField.text);

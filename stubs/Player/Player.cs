@@ -49,6 +49,8 @@ public static class Player
             if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
             try { Execute(line.Trim()); }
             catch (Exception e) { Console.WriteLine("Command failed: " + (e.InnerException ?? e).Message); }
+            // Input is handled within a frame, so what it destroyed is gone at that frame's end, before the next FixedUpdate.
+            Engine.ProcessDestroys();
             if (!Engine.QuitRequested) Frames(FramesAfterCommand);
         }
     }
@@ -133,6 +135,9 @@ public static class Player
         var field = component.GetType().GetField(name[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
         if (field != null && field.GetValue(component) is Component widget)
         {
+            // A click as the input module sends it: pointer down (which selects, and focuses an input field), up, click.
+            Pointer(widget.gameObject, ExecuteEvents.pointerDownHandler);
+            Pointer(widget.gameObject, ExecuteEvents.pointerUpHandler);
             Pointer(widget.gameObject, ExecuteEvents.pointerClickHandler);
             return;
         }

@@ -155,7 +155,7 @@ namespace UnityEngine
         // ---- destroy ----
         internal static void ScheduleDestroy(Object obj, float due) => s_PendingDestroy.Add((obj, due));
 
-        static void ProcessDestroys()
+        internal static void ProcessDestroys()
         {
             for (int pass = 0; pass < 100; pass++)
             {
