@@ -161,9 +161,8 @@ public partial class CsvManager : MonoBehaviour
         char[] commaSeparator;
         var commaSeparatorStr = ",";
         commaSeparator = commaSeparatorStr.ToCharArray();
-        // The split is a plain comma split, so a comma inside a quoted value moves every later
-        // field one index to the right.
-        string[] wordsInLine = myStr.Split(commaSeparator);
+        // Splits on the commas outside double quotes, so a quoted value (QuoteIfComma) keeps its commas.
+        string[] wordsInLine = System.Text.RegularExpressions.Regex.Split(myStr, commaSeparatorStr + "(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 
         // Fewer fields than DotCharCode aborts the import before any field is set, so the form is
         // never left half-filled.

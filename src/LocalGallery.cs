@@ -650,6 +650,12 @@ public void CreateTimelineThumbnails(string[] images, bool insertMediaAfterSelec
          yield return null;
      }
 
+     // A deactivated image can't be clicked: the first active one from there on is selected instead.
+     while (selectionManager.hasThumbCertainState(go, "Disabled") && go.transform.GetSiblingIndex() + 1 < button.childCount)
+     {
+         go = button.GetChild(go.transform.GetSiblingIndex() + 1).gameObject;
+     }
+
      Button clicked =  go.GetComponent<Button>();
      if (clicked !=  null)
      {
@@ -672,10 +678,8 @@ public void CreateTimelineThumbnails(string[] images, bool insertMediaAfterSelec
          Debug.Log("thumbnailToSelectButton was null");
      }
      
-     // GetChild throws rather than returning null when the index is out of range. The childCount
-     // check at the top is what keeps this call valid.
-     if (timelineContent.transform.GetChild(0) != null)
-     {    Debug.Log("OnClickDown starting to execute in LocalGallery for opening last project");  timelineContent.transform.GetChild(0).gameObject.GetComponent<ImageSelector>().OnClickDown(); }
+     if (go != null)
+     {    Debug.Log("OnClickDown starting to execute in LocalGallery for opening last project");  go.GetComponent<ImageSelector>().OnClickDown(); }
      
 
      // The alpha is written as 255, although Color components above 1 clamp to fully opaque.

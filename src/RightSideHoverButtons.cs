@@ -40,8 +40,7 @@ public class RightSideHoverButtons : MonoBehaviour, UnityEngine.EventSystems.IPo
 		// Invoke and CancelInvoke find the method by its name string, so renaming ShowHoverPanel
 		// needs these strings changed too.
 		Invoke ("ShowHoverPanel", delayTime);
-        // This is set at once, so Update starts refreshing the panel contents before the delayed
-        // panel appears.
+        // Update refreshes the panel contents once the delayed panel appears.
         mouseOver = true;
 	}
 
@@ -64,7 +63,7 @@ public class RightSideHoverButtons : MonoBehaviour, UnityEngine.EventSystems.IPo
 
 	// Refresh the panel while the mouse is over.
 	void Update () {
-        if (mouseOver) {
+        if (mouseOver && hoverPanel.activeSelf) {
             ShowPressedState();
         }
     }

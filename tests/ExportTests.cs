@@ -135,17 +135,20 @@ public class ExportTests
     {
         using var app = new App();
         string output = app.Run(Import, TwoImages(app), "wait", "menu Save project...", Path.Combine(app.Root, "proj/Alps"),
-            "type CsvManager.nameInputField Alps tour", "type CsvManager.authorInputField Ann", "type CsvManager.shortTitleInputField Alps",
+            "type CsvManager.nameInputField Alps, tour", "type CsvManager.authorInputField Ann", "type CsvManager.descriptionInputField Lakes, peaks, huts",
+            "type CsvManager.shortTitleInputField Alps",
             "pick CsvManager.icon2Dropdown Audio", "click ExportButton.thisButton", "click GrayOutButtons.exportCsvButton",
             "type CsvManager.nameInputField x", "type CsvManager.shortTitleInputField x", "pick CsvManager.icon2Dropdown None", "click CsvManager.ImportCSV",
-            "show CsvManager.nameInputField", "show CsvManager.authorInputField", "show CsvManager.shortTitleInputField", "show CsvManager.icon2Dropdown");
+            "show CsvManager.nameInputField", "show CsvManager.authorInputField", "show CsvManager.descriptionInputField", "show CsvManager.shortTitleInputField",
+            "show CsvManager.icon2Dropdown");
 
         string[] lines = File.ReadAllLines(Path.Combine(app.Root, "proj/Alps/Alps.csv"));
         Assert.Equal(3, lines.Length);
         Assert.StartsWith("name,author,description,", lines[0]);
-        Assert.StartsWith("Alps tour,Ann,,", lines[2]);
-        Assert.Contains("CsvManager.nameInputField: Alps tour", output);
+        Assert.StartsWith("\"Alps, tour\",Ann,\"Lakes, peaks, huts\",", lines[2]);
+        Assert.Contains("CsvManager.nameInputField: Alps, tour", output);
         Assert.Contains("CsvManager.authorInputField: Ann", output);
+        Assert.Contains("CsvManager.descriptionInputField: Lakes, peaks, huts", output);
         Assert.Contains("CsvManager.shortTitleInputField: Alps", output);
         Assert.Contains("CsvManager.icon2Dropdown: Audio", output);
     }

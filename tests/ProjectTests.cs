@@ -171,11 +171,14 @@ public class ProjectTests
             "click ThumbnailButtons.statusButton", "wait", "menu Save project", project, "menu Close project", "wait");
         Assert.Equal(0, Player.Timeline.childCount);
 
-        string output = app.Run("menu Open project", project, "wait", "show timeline", "show ProjectManager.titleTextMesh");
+        string output = app.Run("menu Open project", project, "wait", "show timeline", "show ProjectManager.titleTextMesh", "show GrayOutButtons.copyrightInputField");
 
         Assert.Equal(new[] { "a.jpg", "b.jpg", "c.jpg" }, TimelineNames());
         Assert.Equal("Jane", Thumb(1).copyright);
-        Assert.Contains("timeline 0: " + files[0] + " [selected] [inactive]", output);
+        // The first image is inactive: the first active one is selected and shown in the panel.
+        Assert.Contains("timeline 0: " + files[0] + " [inactive]\n", output.Replace("\r", ""));
+        Assert.Contains("timeline 1: " + files[1] + " [selected]\n", output.Replace("\r", ""));
+        Assert.Contains("GrayOutButtons.copyrightInputField: Jane", output);
         Assert.False(Thumb(0).imageTimelineActive);
         Assert.True(Thumb(2).GetComponent<Button>().interactable);
         Assert.Contains("titleTextMesh: trip.ixvatixGallery", output);

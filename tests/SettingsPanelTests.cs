@@ -212,6 +212,7 @@ public class SettingsPanelTests : IDisposable
             "click InfoHoverButtons.OnPointerExit", "show InfoHoverButtons.hoverPanel");
 
         Assert.Matches("RightSideHoverButtons.hoverPanel: hidden\n(.*\n)*RightSideHoverButtons.hoverPanel: shown", output);
+        Assert.DoesNotContain("Exception", output);
         Assert.Contains("RightSideToggleButtons.content: hidden\nRightSideToggleButtons.content: shown", output);
         Assert.Contains("InfoHoverButtons.hoverPanel: shown\nInfoHoverButtons.hoverPanel: hidden", output);
         var hover = Player.Timeline.GetChild(0).GetComponent<RightSideHoverButtons>();
