@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using Brabefen.UI.MenuStripUI;
 using ColorPickerUtil;
+using Paroxe.SuperCalendar.Internal;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -344,7 +345,20 @@ public static class Scene
         panel.resetGpsToImageMetadata = NewButton("ResetGps", r, panel.ResetGpsToImageMetadata);
         gpsPaste.copyButton = NewButton("CopyGps", r, gpsPaste.OnCopyButtonClicked);
         gpsPaste.pasteButton = NewButton("PasteGps", r, gpsPaste.OnPasteButtonClicked);
+        // The calendar, beside the image: its clock's second, minute and hour hands (the shorter on top, so the mouse
+        // reaches each nearer the centre), the bottom panels with the day grid, and the date field in the grid's place.
         panel.calendar = Add<Paroxe.SuperCalendar.Calendar>("Calendar", r);
+        ((RectTransform)panel.calendar.transform).anchoredPosition = new Vector2(800f, -350f);
+        var calendarBottom = Make("Bottom", panel.calendar.transform, typeof(CalendarBottomTransform));
+        panel.calendar.m_Panels = new[] { "Months", "Days" }.Select(n => Make(n, calendarBottom.transform, typeof(CanvasGroup), typeof(CalendarBottomContent)).GetComponent<CalendarBottomContent>()).ToArray();
+        panel.calendar.m_Panels[1].m_CalendarLayoutGroup = Add<CalendarLayoutGroup>("Grid", panel.calendar.m_Panels[1].transform);
+        foreach (var (kind, reach) in new[] { (CalendarNeedle.NeedleKind.Second, 70f), (CalendarNeedle.NeedleKind.Minute, 50f), (CalendarNeedle.NeedleKind.Hour, 30f) })
+        {
+            var needle = Make(kind + "Needle", panel.calendar.transform, typeof(Image), typeof(CalendarNeedle));
+            needle.GetComponent<RectTransform>().sizeDelta = new Vector2(reach, reach) * 2f;
+            needle.GetComponent<CalendarNeedle>().m_NeedleType = kind;
+        }
+        panel.calendar.m_DateTimeInput = Add<TMP_InputField>("DateTime", panel.calendar.transform);
         panel.calendarApplyButton = NewButton("CalendarApply", r, panel.ApplyCalendarTimeAndDate);
         panel.calendarClearButton = NewButton("CalendarClear", r, panel.ClearTimeAndDate);
         panel.calendarDefaultTimeAndDateButton = NewButton("CalendarDefault", r, panel.DefaultTimeAndDate);

@@ -235,19 +235,26 @@ public class SettingsPanelTests : IDisposable
         }
         using (var app = new App())
         {
-            app.Run("drop " + jpeg + " " + Png("b.png", Color.green), "wait", "select 0");
-            app.Find<Paroxe.SuperCalendar.Calendar>().JPHDLBABMLB = new DateTime(1999, 12, 31, 23, 59, 58);
+            // The day typed into the calendar, then its hour hand dragged from half past nine to half past ten.
+            Vector3 clock = app.Find<Paroxe.SuperCalendar.Calendar>().transform.position;
+            app.Run("drop " + jpeg + " " + Png("b.png", Color.green), "wait", "select 0", "type Calendar.m_DateTimeInput 2019-11-12 09:30", "frames 120",
+                FormattableString.Invariant($"mouse down {clock.x} {clock.y + 10}"), FormattableString.Invariant($"mouse drag {clock.x - 14} {clock.y + 14}"),
+                FormattableString.Invariant($"mouse up {clock.x - 14} {clock.y + 14}"));
             string output = app.Run("show GrayOutButtons.showTimeAndDate", "select 1 ctrl", "click GrayOutButtons.calendarApplyButton",
                 "show GrayOutButtons.showTimeAndDate", "select 0", "click GrayOutButtons.calendarDefaultTimeAndDateButton", "show GrayOutButtons.showTimeAndDate",
                 "select 1", "toggle GrayOutButtons.showTimeToggle off", "toggle GrayOutButtons.showOnlyYearToggle on");
-            Assert.Matches("showTimeAndDate: 2021-07-14 09:05:33\n(.*\n)*GrayOutButtons.showTimeAndDate: 1999-12-31 23:59:58\n(.*\n)*GrayOutButtons.showTimeAndDate: 2021-07-14 09:05:33\n", output);
+            Assert.Matches("showTimeAndDate: 2021-07-14 09:05:33\n(.*\n)*GrayOutButtons.showTimeAndDate: 2019-11-12 10:30:00\n(.*\n)*GrayOutButtons.showTimeAndDate: 2021-07-14 09:05:33\n", output);
             Save(app);
+            // The calendar's bottom holder is as high as the day grid (six rows of 30) with its panel's padding.
+            Assert.Equal(180f + 23f - 3f, ((RectTransform)app.Find<Paroxe.SuperCalendar.Internal.CalendarBottomTransform>().transform).sizeDelta.y);
         }
+        Assert.Contains("captureTimeHour 10\ncaptureTimeDay 12\ncaptureTimeMonth 11\ncaptureTimeYear 2019",
+            File.ReadAllText(Directory.GetFiles(Path.Combine(folder, "gallery"), "*b.png.caldeVel").Single()).Replace("\r", ""));
 
         string reopened = Reopen(Shows("showTimeAndDate", "calendarClearButton").Split('\n').Append("select 1")
             .Concat(Shows("showTimeAndDate", "showTimeToggle", "showOnlyYearToggle").Split('\n'))
             .Concat(new[] { "click GrayOutButtons.calendarClearButton", "frames 1" }).Concat(Shows("showTimeAndDate", "calendarClearButton").Split('\n')).ToArray());
-        Assert.Matches("showTimeAndDate: 2021-07-14 09:05:33\nGrayOutButtons.calendarClearButton: enabled\n(.*\n)*GrayOutButtons.showTimeAndDate: 1999-12-31 23:59:58\n"
+        Assert.Matches("showTimeAndDate: 2021-07-14 09:05:33\nGrayOutButtons.calendarClearButton: enabled\n(.*\n)*GrayOutButtons.showTimeAndDate: 2019-11-12 10:30:00\n"
             + "GrayOutButtons.showTimeToggle: off\nGrayOutButtons.showOnlyYearToggle: on\n(.*\n)*GrayOutButtons.showTimeAndDate:  \\[hidden]\nGrayOutButtons.calendarClearButton: disabled", reopened);
     }
 

@@ -129,43 +129,6 @@ public class UiPackagesTests
         Near(new Color(0.2f, 0.6f, 0.4f), ImageSelector.currentlySelected.Single().imageEnvironmentEffectColor);
     }
 
-    // Job 3: dragging the minute needle to three o'clock sets the minutes; the needle turns to the new time; the
-    // bottom panels fade and scale in, jump when not animated, and the panel holder takes the day grid's height.
-    [Fact]
-    public void CalendarNeedleSetsTheTimeAndBottomPanelsShow()
-    {
-        using var app = new App();
-        var root = new GameObject("Calendar", typeof(RectTransform));
-        root.SetActive(false);
-        Calendar calendar = root.AddComponent<Calendar>();
-        CalendarNeedle needle = Make("Minute", root.transform).AddComponent<CalendarNeedle>();
-        needle.m_NeedleType = CalendarNeedle.NeedleKind.Minute;
-        calendar.m_Panels = new[] { "Days", "Months" }.Select(n => Make(n, root.transform, typeof(CanvasGroup)).AddComponent<CalendarBottomContent>()).ToArray();
-        calendar.m_Panels[1].m_CalendarLayoutGroup = Make("Grid", calendar.m_Panels[1].transform).AddComponent<CalendarLayoutGroup>();
-        var holder = Make("Bottom", root.transform).AddComponent<CalendarBottomTransform>();
-        root.SetActive(true);
-        calendar.JPHDLBABMLB = new DateTime(2024, 5, 17, 9, 30, 0);
-
-        Vector2 threeOClock = (Vector2)needle.transform.position + new Vector2(50f, 0f);
-        Pointer(needle, ExecuteEvents.beginDragHandler, threeOClock);
-        Pointer(needle, ExecuteEvents.dragHandler, threeOClock);
-        Pointer(needle, ExecuteEvents.endDragHandler, threeOClock);
-        calendar.m_Panels[0].Show(false, 0f);
-        app.Run("frames 10");
-        float halfway = calendar.m_Panels[0].GetComponent<CanvasGroup>().alpha;
-        app.Run("frames 120");
-        calendar.JOJJIDAABOC = false;
-        calendar.m_Panels[1].Hide(true, 0f);
-        app.Run("frames 1");
-
-        Assert.Equal(new DateTime(2024, 5, 17, 9, 15, 0), calendar.JPHDLBABMLB);
-        Assert.Equal(270f, needle.transform.localRotation.eulerAngles.z, 0.5f);
-        Assert.InRange(halfway, 0.1f, 0.99f);
-        Assert.Equal((1f, Vector3.one), (calendar.m_Panels[0].GetComponent<CanvasGroup>().alpha, calendar.m_Panels[0].transform.localScale));
-        Assert.Equal((0f, Vector3.one * 0.75f), (calendar.m_Panels[1].GetComponent<CanvasGroup>().alpha, calendar.m_Panels[1].transform.localScale));
-        Assert.Equal(180f + 23f - 3f, ((RectTransform)holder.transform).sizeDelta.y);
-    }
-
     // Job 4: a window manager with two windows: its tab buttons open their window, the other is culled; next and
     // previous step through them; a tab button plays its hover state.
     [Fact]

@@ -2,7 +2,9 @@
 // src/Paroxe). Written from the callers: CalendarNeedle reads/sets the date-time and listens to its change event,
 // CalendarBottomContent/Transform read the panel flag, the panels and the day grid size. The obfuscated member
 // names are the ones src calls: JPHDLBABMLB (date-time), MJCBFCPELMF (changed event), JOJJIDAABOC (animate panels).
+// In place of the package's day grid, one input field shows the date and time and takes a typed one.
 using System;
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 using Paroxe.SuperCalendar.Internal;
@@ -21,8 +23,8 @@ namespace Paroxe.SuperCalendar
 
         public CalendarBottomContent[] m_Panels = new CalendarBottomContent[0];
 
-        /// <summary>Optional label showing the selected date and time.</summary>
-        public TextMeshProUGUI m_DateTimeText;
+        /// <summary>Shows the selected date and time; a date typed into it (2019-11-12, or with a time) is selected.</summary>
+        public TMP_InputField m_DateTimeInput;
 
         DateTime m_DateTime = DateTime.Now;
 
@@ -38,11 +40,23 @@ namespace Paroxe.SuperCalendar
             }
         }
 
+        void Awake()
+        {
+            if (m_DateTimeInput != null) m_DateTimeInput.onEndEdit.AddListener(OnDateTimeTyped);
+        }
+
         void OnEnable() { ShowDateTime(); }
+
+        void OnDateTimeTyped(string text)
+        {
+            DateTime typed;
+            if (DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out typed)) JPHDLBABMLB = typed;
+            ShowDateTime();
+        }
 
         void ShowDateTime()
         {
-            if (m_DateTimeText != null) m_DateTimeText.text = m_DateTime.ToString("yyyy-MM-dd HH:mm:ss");
+            if (m_DateTimeInput != null) m_DateTimeInput.SetTextWithoutNotify(m_DateTime.ToString("yyyy-MM-dd HH:mm:ss"));
         }
     }
 }
