@@ -282,8 +282,18 @@ public static class Scene
         SetPrivate(picker.pickArea, "indicatorImage", indicator);
         (picker.pickBar, picker.hexInput) = (Add<Slider>("PickBar", picker.transform), Add<TMP_InputField>("Hex", picker.transform));
         (picker.currentColorImage, picker.newColorImage) = (Add<Image>("CurrentColor", picker.transform), Add<Image>("NewColor", picker.transform));
+        // The swatch row under the pick area, its add and remove buttons at either end.
         picker.colorSwatch = Add<ColorSwatch>("Swatch", picker.transform);
+        var swatchRect = picker.colorSwatch.GetComponent<RectTransform>();
+        (swatchRect.anchoredPosition, swatchRect.sizeDelta) = (new Vector2(0f, -150f), new Vector2(160f, 20f));
         var holder = Make("Buttons", picker.colorSwatch.transform, typeof(GridLayoutGroup));
+        Stretch(holder.GetComponent<RectTransform>(), Vector2.zero);
+        holder.GetComponent<GridLayoutGroup>().cellSize = new Vector2(20f, 20f);
+        foreach (var (name, x, onClick) in new[] { ("AddSwatch", -110f, (UnityAction)picker.colorSwatch.AddColor), ("RemoveSwatch", 110f, picker.colorSwatch.RemoveColor) })
+        {
+            var rect = NewButton(name, picker.colorSwatch.transform, onClick).GetComponent<RectTransform>();
+            (rect.anchoredPosition, rect.sizeDelta) = (new Vector2(x, 0f), new Vector2(40f, 20f));
+        }
         for (int i = 0; i < 8; i++)
         {
             var swatch = Make("Swatch " + i, holder.transform, typeof(Image), typeof(Button), typeof(ColorSwatchButton));

@@ -77,21 +77,22 @@ public class UiPackagesTests
         Assert.False(about.gameObject.activeInHierarchy);
     }
 
-    // Job 2: the picker opened from the effect colour, a hex colour kept as a swatch, cancel, then a swatch confirmed
-    // reaches the selected image.
+    // Job 2: the picker opened from the effect colour, a hex colour kept with the swatch row's add button, cancel, then
+    // the swatch picked, removed with the remove button and confirmed reaches the selected image.
     [Fact]
     public void ColourPickerSetsTheEffectColourOfTheSelectedImage()
     {
         using var app = new App();
         string output = app.Run("drop " + Png(app, Color.red), "wait", "select 0", "pick GrayOutButtons.sfxDropdown Hot Air Balloons",
-            "click GrayOutButtons.colorPicker", "type ColorPicker.hexInput 3366ff", "click ColorSwatch.AddColor", "click ColorPicker.Cancel",
-            "show GrayOutButtons.environmentEffectColor",
-            "click GrayOutButtons.colorPicker", "type ColorPicker.hexInput 00ff00", "click ColorSwatchButton.OnClick", "click ColorPicker.Confirm",
+            "click GrayOutButtons.colorPicker", "type ColorPicker.hexInput 3366ff", "mouse down 850 390", "mouse up 850 390", "click ColorPicker.Cancel",
+            "show GrayOutButtons.environmentEffectColor", "click GrayOutButtons.colorPicker", "type ColorPicker.hexInput 00ff00",
+            "mouse down 890 390", "mouse up 890 390", "mouse down 1070 390", "mouse up 1070 390", "click ColorPicker.Confirm",
             "show GrayOutButtons.environmentEffectColor");
 
         Assert.Contains("environmentEffectColor: color RGBA(1.000, 1.000, 1.000, 1.000)\n", output);
         Assert.Contains("environmentEffectColor: color RGBA(0.200, 0.400, 1.000, 1.000)", output);
         Assert.Equal(new Color(0.2f, 0.4f, 1f), ImageSelector.currentlySelected.Single().imageEnvironmentEffectColor);
+        Assert.Empty(app.Find<ColorSwatch>().colors);
         Assert.False(app.Find<ColorPicker>().gameObject.activeSelf);
     }
 
