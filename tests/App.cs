@@ -15,7 +15,8 @@ public sealed class App : IDisposable
 {
     public readonly string Root = Directory.CreateTempSubdirectory("app").FullName;
 
-    public App()
+    // scene: the scene to load instead of the project's (Widgets.Load for the example scene).
+    public App(Action scene = null)
     {
         Environment.SetEnvironmentVariable("PLAYER_ROOT", Root);
         // .NET's LocalApplicationData and ApplicationData on Linux (where DropboxManager looks), kept off the real home.
@@ -28,7 +29,7 @@ public sealed class App : IDisposable
         (FileDialogAsync.insertMediaAfterSelection, MenuHandler.somethingChangeDuringOpeningProject, ThumbnailButtons.closeProjectShouldBeEnabled) = (false, false, true);
         ImageSelector.currentlySelected.Clear();
         ImageSelector.allMySelectables.Clear();
-        Scene.Load();
+        (scene ?? Scene.Load)();
     }
 
     // Runs the commands (and dialog answers), one a line, and returns the output.

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using Brabefen.UI.MenuStripUI;
 using ColorPickerUtil;
-using Michsky.MUIP;
 using Paroxe.SuperCalendar;
 using Paroxe.SuperCalendar.Internal;
 using TMPro;
@@ -34,8 +33,6 @@ public class UiPackagesTests
     static void Pointer<T>(Component target, ExecuteEvents.EventFunction<T> handler, Vector2 position = default) where T : IEventSystemHandler =>
         ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current) { position = position, pressPosition = position }, handler);
 
-    static bool Is(Component animated, string state) => animated.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
-
     static void Near(Color expected, Color actual) =>
         Assert.True(Mathf.Abs(expected.r - actual.r) < 0.02f && Mathf.Abs(expected.g - actual.g) < 0.02f && Mathf.Abs(expected.b - actual.b) < 0.02f,
             "expected " + expected + ", got " + actual);
@@ -56,25 +53,6 @@ public class UiPackagesTests
         MenuStripItemUI close = app.Find<MenuStripEventSystem>().menuUIs.SelectMany(m => m.GetComponentsInChildren<MenuStripItemUI>(true))
             .First(i => i.itemData.name == "Close project");
         Assert.Equal(close.menuStripUI.theme.itemTheme.disableTextColor, close.text.color);
-    }
-
-    // Job 1: a right-click opens the pop-up menu built from MenuStripEventSystem.menuData; its item's shortcut clicks it.
-    [Fact]
-    public void RightClickOpensPopUpMenuWhoseShortcutClicksTheItem()
-    {
-        using var app = new App();
-        app.Find<MenuStripEventSystem>().menuData = new[] { new MenuStripData { key = "image", itemText = "Report a bug...\nAbout ixvatixGenerator...,Ctrl+I" } };
-        new GameObject("ImageArea").AddComponent<RightPopMenu>().menuName = "image";
-        app.Run("mouse down 400 300 right", "mouse up 400 300 right");
-        MenuStripItemUI about = UnityEngine.Object.FindObjectsOfType<MenuStripItemUI>().First(i => i.itemData.name.StartsWith("About"));
-        string shortcut = about.textShortcut.text;
-        string output = app.Run("key I", "show MenuHandler.aboutScreen", "key I ctrl", "show MenuHandler.aboutScreen");
-
-        Assert.Equal("Ctrl+I", shortcut);
-        Assert.Equal(new Vector3(400, 300, 0), about.menuStripUI.transform.position);
-        Assert.Contains("MenuHandler.aboutScreen: hidden", output);
-        Assert.EndsWith("MenuHandler.aboutScreen: shown", output.Trim());
-        Assert.False(about.gameObject.activeInHierarchy);
     }
 
     // Job 2: the picker opened from the effect colour, a hex colour kept as a swatch, cancel, then a swatch confirmed
@@ -164,123 +142,6 @@ public class UiPackagesTests
         Assert.Equal((1f, Vector3.one), (calendar.m_Panels[0].GetComponent<CanvasGroup>().alpha, calendar.m_Panels[0].transform.localScale));
         Assert.Equal((0f, Vector3.one * 0.75f), (calendar.m_Panels[1].GetComponent<CanvasGroup>().alpha, calendar.m_Panels[1].transform.localScale));
         Assert.Equal(180f + 23f - 3f, ((RectTransform)holder.transform).sizeDelta.y);
-    }
-
-    // Job 4: a window manager with two windows: its tab buttons open their window, the other is culled; next and
-    // previous step through them; a tab button plays its hover state.
-    [Fact]
-    public void WindowManagerTabsOpenTheirWindow()
-    {
-        using var app = new App();
-        var root = new GameObject("Window Manager", typeof(RectTransform));
-        root.SetActive(false);
-        var manager = root.AddComponent<WindowManager>();
-        foreach (string name in new[] { "General", "Advanced" })
-            manager.windows.Add(new WindowManager.WindowItem { windowName = name, windowObject = Make(name, root.transform, typeof(Animator)),
-                buttonObject = Make(name + " Button", root.transform, typeof(Animator), typeof(ButtonManager), typeof(WindowManagerButton)) });
-        manager.onWindowChange = new WindowManager.WindowChangeEvent();
-        root.SetActive(true);
-        GameObject general = manager.windows[0].windowObject, advanced = manager.windows[1].windowObject;
-        bool culledAtStart = !advanced.activeSelf;
-
-        Pointer(manager.windows[1].buttonObject.transform, ExecuteEvents.pointerClickHandler);
-        app.Run("frames 2");
-        var afterClick = (manager.currentWindowIndex, general.activeSelf, advanced.activeSelf, Is(advanced.transform, "In"), Is(manager.windows[1].buttonObject.transform, "Hover to Pressed"));
-        Pointer(manager.windows[0].buttonObject.transform, ExecuteEvents.pointerEnterHandler);
-        bool hover = Is(manager.windows[0].buttonObject.transform, "Normal to Hover");
-        manager.PrevWindow();
-        app.Run("frames 2");
-
-        Assert.True(culledAtStart);
-        Assert.Equal((1, false, true, true, true), afterClick);
-        Assert.True(hover);
-        Assert.Equal((0, true, false), (manager.currentWindowIndex, general.activeSelf, advanced.activeSelf));
-    }
-
-    // Job 4: the other Modern UI Pack widgets with their managers: slider and input in sync, tooltip, context menu,
-    // notification stacking, selector theme colours, list rows, animated icon and a dragged window.
-    [Fact]
-    public void ModernUiWidgetsWorkWithTheirManagers()
-    {
-        using var app = new App();
-        var canvas = new GameObject("Widgets", typeof(RectTransform));
-        canvas.SetActive(false);
-        Transform c = canvas.transform;
-        var slider = Make("Slider", c, typeof(Slider), typeof(SliderManager)).GetComponent<Slider>();
-        (slider.maxValue, slider.value) = (10f, 2f);
-        var sliderInput = Make("SliderInput", c, typeof(TMP_InputField), typeof(CustomInputField), typeof(SliderInput)).GetComponent<SliderInput>();
-        typeof(SliderInput).GetField("sliderManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(sliderInput, slider.GetComponent<SliderManager>());
-        sliderInput.GetComponent<CustomInputField>().inputText = sliderInput.GetComponent<TMP_InputField>();
-        var tooltipManager = Make("Tooltip", c, typeof(Animator), typeof(TooltipManager)).GetComponent<TooltipManager>();
-        var tooltipRect = Make("Tooltip Rect", tooltipManager.transform);
-        Make("Description", tooltipRect.transform, typeof(TextMeshProUGUI));
-        var tooltip = Make("Hint", c, typeof(TooltipContent)).GetComponent<TooltipContent>();
-        tooltip.description = "Opens the file";
-        var context = Make("Context Menu", c, typeof(ContextMenuManager)).GetComponent<ContextMenuManager>();
-        var itemList = Make("Item List", Make("Content", context.transform).transform).transform;
-        var presets = new GameObject("Presets");
-        presets.SetActive(false);
-        context.contextButton = Make("Button", presets.transform, typeof(Button));
-        Make("Text", context.contextButton.transform, typeof(TextMeshProUGUI));
-        Make("Icon", context.contextButton.transform, typeof(Image));
-        var content = Make("Area", c, typeof(ContextMenuContent)).GetComponent<ContextMenuContent>();
-        int clicked = 0;
-        var copy = new ContextMenuContent.ContextItem { itemText = "Copy", onClick = new UnityEngine.Events.UnityEvent() };
-        copy.onClick.AddListener(() => clicked++);
-        content.contexItems.Add(copy);
-        var stacking = Make("Stacking", c, typeof(NotificationStacking)).GetComponent<NotificationStacking>();
-        for (int i = 0; i < 2; i++)
-        {
-            var note = Make("Note " + i, stacking.transform, typeof(Animator), typeof(NotificationManager)).GetComponent<NotificationManager>();
-            (note.notificationAnimator, note.timer) = (note.GetComponent<Animator>(), 1f);
-            note.notificationAnimator.Play("Wait");
-            stacking.notifications.Add(note);
-        }
-        var selector = Make("Selector", c, typeof(UIManagerHSelector)).GetComponent<UIManagerHSelector>();
-        var selectorImage = Make("Background", selector.transform, typeof(Image)).GetComponent<Image>();
-        var images = typeof(UIManagerHSelector).GetField("images", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        ((System.Collections.Generic.List<GameObject>)images.GetValue(selector)).Add(selectorImage.gameObject);
-        var row = Make("Row", c, typeof(ListViewRow)).GetComponent<ListViewRow>();
-        (row.iconImage, row.textObject, row.layoutElement) = (Make("Icon", row.transform, typeof(Image)).GetComponent<Image>(),
-            Make("Text", row.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>(), row.gameObject.AddComponent<LayoutElement>());
-        var item = Make("Item", c, typeof(ListViewItem)).GetComponent<ListViewItem>();
-        (item.FirstRow, item.SecondRow, item.ThirdRow, item.rowCount) = (row, row, row, ListView.RowCountMode.One);
-        item.row0Ref = new ListView.ListRow { rowType = ListView.RowType.Text, rowText = "Name", usePreferredWidth = true, preferredWidth = 120f };
-        var icon = Make("Icon", c, typeof(AnimatedIconHandler)).GetComponent<AnimatedIconHandler>();
-        icon.playType = AnimatedIconHandler.PlayTrigger.Hover;
-        var window = Make("Window", c, typeof(WindowDragger)).GetComponent<WindowDragger>();
-        (window.dragArea, window.dragObject) = ((RectTransform)c, (RectTransform)window.transform);
-        ((RectTransform)c).sizeDelta = new Vector2(1000f, 600f);
-        canvas.SetActive(true);
-        app.Run("frames 1");
-
-        sliderInput.GetComponent<TMP_InputField>().TypeText("7.5");
-        float fromInput = slider.value;
-        slider.value = 3f;
-        Pointer(tooltip, ExecuteEvents.pointerEnterHandler);
-        bool tipIn = Is(tooltipManager, "In") && tooltipManager.allowUpdating;
-        content.ProcessContent();
-        app.Run("frames 1");
-        ExecuteEvents.Execute(itemList.GetChild(0).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        stacking.enableUpdating = true;
-        app.Run("frames 1");
-        bool firstIn = Is(stacking.notifications[0], "In");
-        app.Run("frames 130");
-        item.PassReferences();
-        Pointer(icon, ExecuteEvents.pointerEnterHandler);
-        Pointer(window, ExecuteEvents.beginDragHandler, new Vector2(960f, 540f));
-        Pointer(window, ExecuteEvents.dragHandler, new Vector2(2000f, 590f));
-
-        Assert.Equal((7.5f, "3.0"), (fromInput, sliderInput.GetComponent<TMP_InputField>().text));
-        Assert.True(tipIn);
-        Assert.Equal("Opens the file", tooltipRect.GetComponentInChildren<TextMeshProUGUI>().text);
-        Assert.Equal((1, "Copy", false), (clicked, itemList.GetChild(0).GetComponentInChildren<TextMeshProUGUI>(true).text, context.isOn));
-        Assert.True(firstIn);
-        Assert.True(stacking.notifications[0] == null && Is(stacking.notifications[1], "In"));
-        Assert.Equal(Color.white, selectorImage.color);
-        Assert.Equal(("Name", 120f, false), (row.textObject.text, row.layoutElement.preferredWidth, row.iconImage.gameObject.activeSelf));
-        Assert.True(Is(icon, "In"));
-        Assert.Equal(new Vector3(450f, 50f, 0f), window.transform.localPosition);
     }
 
     // Job 5: WindowsManager lists the displays, keeps the minimum window size and toggles full screen both ways.

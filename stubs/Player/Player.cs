@@ -1,5 +1,6 @@
-// Stand-in for the Unity player (the host program): Main asks the project for its scene (Scene.Load in src),
-// then runs frames; between frames it reads typed commands from standard input in place of mouse and keyboard.
+// Stand-in for the Unity player (the host program): Main asks the project for its scene (Scene.Load in src; with
+// --example the example scene, Widgets.Load in examples/), then runs frames; between frames it reads typed commands
+// from standard input in place of mouse and keyboard.
 // It ends on Application.Quit or at the end of input. The commands are listed in README.md.
 using System;
 using System.Collections.Generic;
@@ -26,7 +27,8 @@ public static class Player
 
     public static int Main(string[] args)
     {
-        Scene.Load();
+        if (args.Contains("--example")) Widgets.Load();
+        else Scene.Load();
         Run(Console.In);
         return 0;
     }
@@ -244,13 +246,14 @@ public static class Player
         }
     }
 
-    // The topmost raycast target under the point: the last in depth-first order under the root canvases.
+    // The topmost raycast target under the point: the last in depth-first order under the root canvases, leaving out
+    // what lies under a CanvasGroup that does not block raycasts.
     static GameObject RaycastUI(Vector2 point)
     {
         GameObject top = null;
         void Walk(Transform t)
         {
-            if (!t.gameObject.activeInHierarchy) return;
+            if (!t.gameObject.activeInHierarchy || t.GetComponent<CanvasGroup>() is CanvasGroup group && !group.blocksRaycasts) return;
             Graphic g = t.GetComponent<Graphic>();
             if (g != null && g.enabled && g.raycastTarget && RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, point)) top = t.gameObject;
             for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i));
@@ -312,6 +315,10 @@ public static class Player
             case Button button: return button.interactable ? "enabled" : "disabled";
             case GameObject go: return go.activeInHierarchy ? "shown" : "hidden";
             case Graphic graphic: return "color " + graphic.color;
+            case Animator animator: return animator.name + ": " + animator.GetCurrentAnimatorStateInfo(0).stateName;
+            case Transform transform: return "at " + transform.position;
+            // A list shows each element; an element object with a graphic shows the graphic.
+            case System.Collections.IList list: return string.Join(", ", list.Cast<object>().Select(e => Describe(e is GameObject g && g.GetComponent<Graphic>() != null ? g.GetComponent<Graphic>() : e)));
             default: return o.ToString();
         }
     }

@@ -21,7 +21,8 @@ namespace Michsky.MUIP
         public TMP_FontAsset selectorFont;
     }
 
-    /// <summary>The context menu window: its "Content" child is shown at the mouse and hidden again.</summary>
+    /// <summary>The context menu window: its "Content" child is shown at the mouse and hidden again through its
+    /// CanvasGroup; it stays active, since ContextMenuContent fills it (GetComponentInChildren) before Open.</summary>
     public class ContextMenuManager : MonoBehaviour
     {
         public GameObject contextButton;
@@ -34,13 +35,19 @@ namespace Michsky.MUIP
         public void Open()
         {
             isOn = true;
-            if (Content != null) Content.gameObject.SetActive(true);
+            Show(true);
         }
 
         public void Close()
         {
             isOn = false;
-            if (Content != null) Content.gameObject.SetActive(false);
+            Show(false);
+        }
+
+        void Show(bool shown)
+        {
+            CanvasGroup group = Content != null ? Content.GetComponent<CanvasGroup>() : null;
+            if (group != null) (group.alpha, group.blocksRaycasts) = (shown ? 1f : 0f, shown);
         }
 
         public void SetContextMenuPosition()
