@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Scene;
 
 public static class Widgets
 {
@@ -128,16 +129,6 @@ public static class Widgets
         root.SetActive(true);
     }
 
-    static GameObject Make(string name, Transform parent, params System.Type[] components)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        foreach (System.Type type in components) go.AddComponent(type);
-        return go;
-    }
-
-    static T Add<T>(string name, Transform parent) where T : Component => Make(name, parent, typeof(T)).GetComponent<T>();
-
     static RectTransform Rect(string name, Transform parent) => Make(name, parent).GetComponent<RectTransform>();
 
     // Anchored at the screen's lower-left corner, so (x, y) is the screen point of its centre.
@@ -147,7 +138,4 @@ public static class Widgets
         (rect.anchorMin, rect.anchorMax, rect.anchoredPosition) = (Vector2.zero, Vector2.zero, new Vector2(x, y));
         return go;
     }
-
-    static void SetPrivate(object owner, string field, object value) =>
-        owner.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(owner, value);
 }

@@ -423,10 +423,10 @@ public static class Scene
     static MenuBarData Menu(string name, string itemText) =>
         new MenuBarData { name = name, key = name, itemText = itemText, itemData = { new MenuStripItemData { name = name } } };
 
-    static void SetPrivate(object owner, string field, object value) =>
+    internal static void SetPrivate(object owner, string field, object value) =>
         owner.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(owner, value);
 
-    static GameObject Make(string name, Transform parent, params Type[] components)
+    internal static GameObject Make(string name, Transform parent, params Type[] components)
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent, false);
@@ -434,7 +434,7 @@ public static class Scene
         return go;
     }
 
-    static T Add<T>(string name, Transform parent) where T : Component => Make(name, parent, typeof(T)).GetComponent<T>();
+    internal static T Add<T>(string name, Transform parent) where T : Component => Make(name, parent, typeof(T)).GetComponent<T>();
 
     static void Stretch(RectTransform rect, Vector2 sizeDelta)
     {
