@@ -8,6 +8,51 @@ using Crosstales.Common.Util;
 
 public partial class CsvManager : MonoBehaviour
 {
+#if DUPLICATE_FIELDS
+	public TMP_InputField nameInputField;
+	public TMP_InputField authorInputField;
+	public TMP_InputField descriptionInputField;
+	public TMP_InputField languageInputField;
+	public TMP_InputField minimumAgeInputField;
+	public TMP_InputField passwordInputField;
+	public TMP_InputField hashtagsInputField;
+	public TMP_InputField shortTitleInputField;
+	public TMP_InputField dateInputField;
+	public TMP_InputField timeInputField;
+	public TMP_Dropdown icon1Dropdown;
+	public TMP_Dropdown icon2Dropdown;
+	public TMP_Dropdown icon3Dropdown;
+
+	public TMP_InputField mainGalleryURLInputField;
+	public TMP_InputField mainGalleryMirror1URLInputField;
+	public TMP_InputField mainGalleryMirror2URLInputField;
+
+	public TMP_InputField highGalleryURLInputField;
+	public TMP_InputField highGalleryMirror1URLInputField;
+	public TMP_InputField highGalleryMirror2URLInputField;
+
+	public TMP_InputField thumb1URLInputField;
+	public TMP_InputField thumb1Mirror1URLInputField;
+	public TMP_InputField thumb1Mirror2URLInputField;
+
+	public TMP_InputField thumb2URLInputField;
+	public TMP_InputField thumb2Mirror1URLInputField;
+	public TMP_InputField thumb2Mirror2URLInputField;
+
+	public TMP_InputField thumb3URLInputField;
+	public TMP_InputField thumb3Mirror1URLInputField;
+	public TMP_InputField thumb3Mirror2URLInputField;
+
+	public TMP_InputField thumb16_9URLInputField;
+	public TMP_InputField thumb16_9Mirror1URLInputField;
+	public TMP_InputField thumb16_9Mirror2URLInputField;
+
+	public TMP_InputField md5HashInputField;
+	public TMP_InputField fileSizeInputField;
+	public TMP_InputField numberOfImagesInputField;
+	public ProjectManager projectManager;
+	public TMP_InputField inputFieldAppendCSV;
+#endif
 
 #if SCRAMBLED_UNUSED
 	/// <summary>

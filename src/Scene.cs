@@ -73,7 +73,6 @@ public static class Scene
         var timeline = Make("TimelineContent", r, typeof(HorizontalLayoutGroup), typeof(ThumbnailSorter));
         var sorter = timeline.GetComponent<ThumbnailSorter>();
         (sorter.dateAscCheck, sorter.dateDescCheck, sorter.nameAscCheck, sorter.nameDescCheck) = (Make("DateAsc", r), Make("DateDesc", r), Make("NameAsc", r), Make("NameDesc", r));
-        Player.Timeline = timeline.transform;
         var timelineScroll = Add<Scrollbar>("TimelineScrollbar", r);
         var closeAll = NewButton("CloseAllImages", r, selection.CloseAllImages);
         var closeInactive = NewButton("CloseInactiveImages", r, selection.CloseInactiveImages);
@@ -144,10 +143,12 @@ public static class Scene
         strip.itemText = "";
         (strip.theme, strip.menuTemplate, strip.menuItemTemplate, strip.canvasTransform) = (bar.theme, stripTemplate, itemTemplate, bar.canvasTransform);
         (bar.menuTemplate, bar.menuItemTemplate, bar.menuBarItemTemplate) = (stripTemplate, itemTemplate, barItem);
-        var fileMenuText = typeof(ProjectManager).GetMethod("BuildFileMenuText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        // The menus' texts as the scene holds them; ProjectManager rebuilds the File menu's as the project changes.
         bar.menuBarData = new[]
         {
-            Menu("File", (string)fileMenuText.Invoke(pm, new object[] { true })),
+            Menu("File", "New project...\t\tCtrl+N,Icons/New_16x16,split\nOpen project...\t\tCtrl+O,Icons/Open_20x20\nOpen last project,split\n"
+                + "Save project...\t\tCtrl+S,Icons/icon_disk\nSave project as...,Icons/icon_disk,split\nImport media...,,Icons/upload\n"
+                + "Import media after selection...,,Icons/upload,split\nClose project,split\nExit"),
             Menu("Export", "Export..."),
             Menu("Tools", "Android Debug Bridge (ADB)...\nixvatixConverter for 3D Canon..."),
             Menu("Help", "Report a bug...\nAbout ixvatixGenerator...")

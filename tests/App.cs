@@ -25,7 +25,7 @@ public sealed class App : IDisposable
         Engine.Reset();
         Input.Reset();
         // The project's static state as a fresh start of the program has it.
-        (LocalGallery.numLoadingImages, ProjectManager.justOpenedAProject, ProjectManager.justExportedAProject) = (0, false, false);
+        (LocalGallery.numLoadingImages, ProjectManager.justOpenedAProject, ProjectManager.justExportedAProject, ProjectManager.savingDotsAreOn) = (0, false, false, true);
         (FileDialogAsync.insertMediaAfterSelection, MenuHandler.somethingChangeDuringOpeningProject, ThumbnailButtons.closeProjectShouldBeEnabled) = (false, false, true);
         ImageSelector.currentlySelected.Clear();
         ImageSelector.allMySelectables.Clear();

@@ -28,7 +28,7 @@ public class ExportTests
     static string[] Names(string folder) => Directory.GetFileSystemEntries(folder).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray();
 
     [Fact]
-    public void ExportToProjectFolderSavesFirstAndAppliesTheSettings()
+    public void ExportToProjectFolderAppliesTheSettings()
     {
         using var app = new App();
         string stale = app.File("proj/Gallery/Export/old/x.jpg");
@@ -36,7 +36,7 @@ public class ExportTests
             "type GlobalConfig.nameInputField Ann",
             "toggle ProjectManager.renameToggle on", "toggle ProjectManager.trimOriginalPrefixToggle on", "toggle ProjectManager.zipToggle on",
             "toggle ProjectManager.deletionToggle on", "toggle ProjectManager.openFolderToggle on", "toggle ProjectManager.sendGalleryToggle on",
-            "click ProjectManager.ExportOrSaveProject", Path.Combine(app.Root, "proj/Gallery"),
+            "menu Save project...", Path.Combine(app.Root, "proj/Gallery"), "click ExportButton.thisButton", "click ProjectManager.exportToProjectButton",
             "show GallerySubmitter.sendGalleryDialogue", "show GallerySubmitter.galleryAuthor");
 
         Assert.True(File.Exists(Path.Combine(app.Root, "proj/Gallery.ixvatixGallery")));
@@ -124,7 +124,7 @@ public class ExportTests
     public void ExportToChosenFolderWritesTheGalleryAndZip()
     {
         using var app = new App();
-        app.Run(Import, TwoImages(app), "wait", "toggle ProjectManager.zipToggle on", "click ExportButton.thisButton", "click ProjectManager.ExportProjectToPC",
+        app.Run(Import, TwoImages(app), "wait", "toggle ProjectManager.zipToggle on", "click ExportButton.thisButton", "click MenuHandler.exportScreen/ExportToPC",
             Path.Combine(app.Root, "pc/Show"));
 
         Assert.Equal(new[] { "01_beach.caldeVel", "01_beach.jpg", "02_hill.caldeVel", "02_hill.jpg", "Show.zip" }, Names(Path.Combine(app.Root, "pc/Show")));
@@ -138,7 +138,7 @@ public class ExportTests
             "type CsvManager.nameInputField Alps, tour", "type CsvManager.authorInputField Ann", "type CsvManager.descriptionInputField Lakes, peaks, huts",
             "type CsvManager.shortTitleInputField Alps",
             "pick CsvManager.icon2Dropdown Audio", "click ExportButton.thisButton", "click GrayOutButtons.exportCsvButton",
-            "type CsvManager.nameInputField x", "type CsvManager.shortTitleInputField x", "pick CsvManager.icon2Dropdown None", "click CsvManager.ImportCSV",
+            "type CsvManager.nameInputField x", "type CsvManager.shortTitleInputField x", "pick CsvManager.icon2Dropdown None", "click MenuHandler.exportScreen/ImportCsv",
             "show CsvManager.nameInputField", "show CsvManager.authorInputField", "show CsvManager.descriptionInputField", "show CsvManager.shortTitleInputField",
             "show CsvManager.icon2Dropdown");
 
@@ -159,7 +159,7 @@ public class ExportTests
         using var app = new App();
         string catalog = app.File("catalog.csv", System.Text.Encoding.UTF8.GetBytes("h1,h2\nt1,t2\nold,row,\n"));
         app.Run(Import, TwoImages(app), "wait", "menu Save project...", Path.Combine(app.Root, "proj/Alps"), "type CsvManager.nameInputField Alps, tour",
-            "click CsvManager.setExistingCSVFileToAppend", catalog, "click ExportButton.thisButton", "click GrayOutButtons.exportCsvButton");
+            "click ExportButton.thisButton", "click MenuHandler.exportScreen/AppendToCsv", catalog, "click GrayOutButtons.exportCsvButton");
 
         string[] lines = File.ReadAllLines(Path.Combine(app.Root, "proj/Alps/Alps.csv"));
         Assert.Equal(new[] { "h1,h2", "t1,t2" }, lines.Take(2));

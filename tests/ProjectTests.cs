@@ -290,11 +290,12 @@ public class ProjectTests
 
         string output = app.Run("menu Import media", string.Join("|", files), "wait", "menu Save project", Path.Combine(app.Root, "p.ixvatixGallery"),
             "select 1", "type GrayOutButtons.descriptionInputField Edited after save", "show title",
-            "click GrayOutButtons.copyrightInputField", "key Delete", "menu Close project", "show ProjectManager.saveBeforeClosingProjectDialogue");
+            "click GrayOutButtons.copyrightInputField", "key Delete", "menu Close project", "show ProjectManager.saveBeforeClosingProjectDialogue",
+            "click ProjectManager.saveBeforeClosingProjectDialogue/Cancel", "show ProjectManager.saveBeforeClosingProjectDialogue");
 
         Assert.Contains("title: *ixvatixGenerator", output);
         Assert.Equal(new[] { "a.jpg", "b.jpg" }, TimelineNames());
-        Assert.Contains("saveBeforeClosingProjectDialogue: shown", output);
+        Assert.Contains("saveBeforeClosingProjectDialogue: shown\nProjectManager.saveBeforeClosingProjectDialogue: hidden", output.Replace("\r", ""));
     }
 
     [Fact]
@@ -304,7 +305,7 @@ public class ProjectTests
         string[] files = Images(app, "a.jpg", "b.jpg");
 
         string output = app.Run("menu Import media", files[0], "wait", "show title", "menu Save project",
-            Path.Combine(app.Root, "p.ixvatixGallery"), "show title", "click ProjectManager.ExportOrSaveProject", "wait",
+            Path.Combine(app.Root, "p.ixvatixGallery"), "show title", "click ExportButton.thisButton", "click ProjectManager.exportToProjectButton", "wait",
             "drop " + files[1], "wait", "show title");
         Assert.Equal(new[] { "title: *ixvatixGenerator 1.0.0", "title: ixvatixGenerator 1.0.0", "title: *ixvatixGenerator 1.0.0" },
             output.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("title: ")).ToArray());
@@ -362,8 +363,8 @@ public class ProjectTests
         string output = app.Run("menu Import media", string.Join("|", files), "wait", "select 0",
             "type GrayOutButtons.LatitudeInputField 48.5", "type GrayOutButtons.LongitudeInputField 11.25",
             "type GrayOutButtons.copyrightInputField Jane", "type GrayOutButtons.backgroundAudioPath " + audio,
-            "click LocalGallery.SetGPSToAll", "click LocalGallery.SetCopyrightToAll", "click LocalGallery.SetBackgroundAudioToAll", "wait",
-            "click LocalGallery.SelectNextImage", "show LocalGallery.displayImageName");
+            "click GrayOutButtons.applyGPSToAllButton", "click GrayOutButtons.applyCopyrightToAllButton", "click GrayOutButtons.applyBackgroundAudioToAll", "wait",
+            "key RightArrow", "show LocalGallery.displayImageName");
 
         foreach (int i in new[] { 1, 2 })
         {

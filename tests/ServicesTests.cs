@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.IO.Compression;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -83,17 +84,17 @@ public class ServicesTests
     }
 
     [Theory]
-    [InlineData("Download ixvatixGenerator 1.0 for Microsoft Windows", "")]
+    [InlineData("Download ixvatixGenerator 1.0 for Microsoft Windows", "VersionChecker.versionText: \n")]
     [InlineData("Download ixvatixGenerator for Windows", "ArgumentOutOfRangeException")]
-    public void VersionCheckShowsNothingForSameVersionOrPageWithoutMarker(string page, string logged)
+    public void VersionCheckShowsNothingForSameVersionOrPageWithoutMarker(string page, string expected)
     {
         using var web = new WebServer();
         web.Serve("ixvatixGenerator.html", page);
         using var app = new App();
-        string output = app.Run("wait", "show VersionChecker.newVersionPopUp");
+        string output = app.Run("wait", "show VersionChecker.newVersionPopUp", "show VersionChecker.versionText");
 
         Assert.Contains("VersionChecker.newVersionPopUp: hidden", output);
-        Assert.Contains(logged, output);
+        Assert.Contains(expected, output.Replace("\r", ""));
     }
 
     [Fact]
@@ -141,15 +142,17 @@ public class ServicesTests
         using (var maps = new ZipArchive(new MemoryStream(MapsZip())))
             foreach (ZipArchiveEntry entry in maps.Entries)
                 using (var read = entry.Open()) using (var write = File.Create(app.File("cache/ixvatixConverter/exr-maps/2025-04/" + entry.Name))) read.CopyTo(write);
-        // The folder's listing order is the file system's, so several Canon images make it likely that one comes before b.
         foreach (string name in new[] { "6", "7", "8", "9", "0" }) app.File("photos/" + name + ".jpg", Jpeg(R5, R5Lens));
         string bare = app.File("photos/b.jpg", Jpeg(null, null));
+        string photos = Path.GetDirectoryName(bare);
 
-        string output = app.Run("menu ixvatixConverter", "type IxvatixConverter.pathInputfield " + Path.GetDirectoryName(bare), "frames 100", "click IxvatixConverter.executeButton",
+        string output = app.Run("menu ixvatixConverter", "type IxvatixConverter.pathInputfield " + photos, "frames 100", "click IxvatixConverter.executeButton",
             "wait", "show IxvatixConverter.resultsTextMesh");
 
+        // The batch goes in the folder's listing order: the Canon images listed before b are converted, b and the rest are not.
+        string[] listed = Directory.GetFiles(photos).Select(Path.GetFileName).ToArray();
         Assert.Contains("resultsTextMesh: Did not find camera model for: " + bare + ". Abort.", output);
-        Assert.False(File.Exists(Path.Combine(app.Root, "photos/output/b.jpg")));
+        Assert.Equal(listed.Select((name, i) => i < Array.IndexOf(listed, "b.jpg")), listed.Select(name => File.Exists(Path.Combine(photos, "output", name))));
     }
 
     [Fact]

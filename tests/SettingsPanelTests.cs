@@ -18,17 +18,15 @@ public class SettingsPanelTests : IDisposable
     // Imports two small generated images (red, green); the first is selected.
     string[] Import(App app)
     {
-        string[] paths = { Png("a.png", Color.red), Png("b.png", Color.green) };
+        string[] paths = { Png("a.png"), Png("b.png") };
         app.Run("drop " + paths[0] + " " + paths[1], "wait", "select 0");
         return paths;
     }
 
-    string Png(string name, Color color)
+    string Png(string name)
     {
-        var texture = new Texture2D(64, 32);
-        texture.SetPixels(Enumerable.Repeat(color, 64 * 32).ToArray());
         string path = Path.Combine(folder, name);
-        File.WriteAllBytes(path, texture.EncodeToPNG());
+        File.WriteAllBytes(path, App.Picture(64, 32, png: true));
         return path;
     }
 
@@ -109,7 +107,7 @@ public class SettingsPanelTests : IDisposable
             Import(app);
             string output = app.Run("show GrayOutButtons.colorPicker", "pick GrayOutButtons.sfxDropdown Hot Air Balloons & Birds",
                 "show GrayOutButtons.colorPicker", "click GrayOutButtons.colorPicker", "type ColorPicker.hexInput FF3300", "click ColorPicker.Confirm",
-                // The eyedropper reads the pixel under the mouse: the second image's green, shown in the main view.
+                // The eyedropper reads the pixel under the mouse: the second image's red, shown in the main view.
                 "select 1", "pick GrayOutButtons.sfxDropdown Hot Air Balloons only Ego", "click GrayOutButtons.eyeDropper",
                 "mouse down 400 300", "mouse up 400 300");
             Assert.Contains("GrayOutButtons.colorPicker: disabled\n", output);
@@ -120,7 +118,7 @@ public class SettingsPanelTests : IDisposable
         string reopened = Reopen("show GrayOutButtons.sfxDropdown", "show GrayOutButtons.environmentEffectColor",
             "select 1", "show GrayOutButtons.sfxDropdown", "show GrayOutButtons.environmentEffectColor");
         Assert.Contains("sfxDropdown: Hot Air Balloons & Birds\nGrayOutButtons.environmentEffectColor: color RGBA(1.000, 0.200, 0.000, 1.000)", reopened);
-        Assert.Contains("sfxDropdown: Hot Air Balloons only Ego\nGrayOutButtons.environmentEffectColor: color RGBA(0.000, 1.000, 0.000, 1.000)", reopened);
+        Assert.Contains("sfxDropdown: Hot Air Balloons only Ego\nGrayOutButtons.environmentEffectColor: color RGBA(0.784, 0.118, 0.118, 1.000)", reopened);
     }
 
     [Fact]
@@ -227,17 +225,12 @@ public class SettingsPanelTests : IDisposable
     public void CalendarDateIsAppliedResetToExifClearedAndKept()
     {
         string jpeg = Path.Combine(folder, "a.jpg");
-        using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgb24>(64, 32))
-        {
-            image.Metadata.ExifProfile = new SixLabors.ImageSharp.Metadata.Profiles.Exif.ExifProfile();
-            image.Metadata.ExifProfile.SetValue(SixLabors.ImageSharp.Metadata.Profiles.Exif.ExifTag.DateTimeOriginal, "2021:07:14 09:05:33");
-            SixLabors.ImageSharp.ImageExtensions.Save(image, jpeg);
-        }
+        File.WriteAllBytes(jpeg, App.Picture(64, 32, exif: true));
         using (var app = new App())
         {
             // The day typed into the calendar, then its hour hand dragged from half past nine to half past ten.
             Vector3 clock = app.Find<Paroxe.SuperCalendar.Calendar>().transform.position;
-            app.Run("drop " + jpeg + " " + Png("b.png", Color.green), "wait", "select 0", "type Calendar.m_DateTimeInput 2019-11-12 09:30", "frames 120",
+            app.Run("drop " + jpeg + " " + Png("b.png"), "wait", "select 0", "type Calendar.m_DateTimeInput 2019-11-12 09:30", "frames 120",
                 FormattableString.Invariant($"mouse down {clock.x} {clock.y + 10}"), FormattableString.Invariant($"mouse drag {clock.x - 14} {clock.y + 14}"),
                 FormattableString.Invariant($"mouse up {clock.x - 14} {clock.y + 14}"));
             string output = app.Run("show GrayOutButtons.showTimeAndDate", "select 1 ctrl", "click GrayOutButtons.calendarApplyButton",

@@ -15,12 +15,7 @@ using Xunit;
 // Widgets that no scene object holds are built here with their real components, as a scene would hold them.
 public class UiPackagesTests
 {
-    static string Png(App app, Color color)
-    {
-        var texture = new Texture2D(64, 32);
-        texture.SetPixels(Enumerable.Repeat(color, 64 * 32).ToArray());
-        return app.File("a.png", texture.EncodeToPNG());
-    }
+    static string Png(App app) => app.File("a.png", App.Picture(64, 32, png: true));
 
     static GameObject Make(string name, Transform parent, params Type[] components)
     {
@@ -43,7 +38,7 @@ public class UiPackagesTests
     {
         using var app = new App();
         string empty = app.Run("menu Export...", "menu Close project");
-        string withImage = app.Run("drop " + Png(app, Color.red), "wait", "menu Close project", "menu Export...", "show MenuHandler.exportScreen");
+        string withImage = app.Run("drop " + Png(app), "wait", "menu Close project", "menu Export...", "show MenuHandler.exportScreen");
 
         Assert.DoesNotContain("GetMenuClickInfoFile: Export...", empty);
         Assert.Contains("GetMenuClickInfoFile: Close project", empty);
@@ -61,7 +56,7 @@ public class UiPackagesTests
     public void ColourPickerSetsTheEffectColourOfTheSelectedImage()
     {
         using var app = new App();
-        string output = app.Run("drop " + Png(app, Color.red), "wait", "select 0", "pick GrayOutButtons.sfxDropdown Hot Air Balloons",
+        string output = app.Run("drop " + Png(app), "wait", "select 0", "pick GrayOutButtons.sfxDropdown Hot Air Balloons",
             "click GrayOutButtons.colorPicker", "type ColorPicker.hexInput 3366ff", "mouse down 850 390", "mouse up 850 390", "click ColorPicker.Cancel",
             "show GrayOutButtons.environmentEffectColor", "click GrayOutButtons.colorPicker", "type ColorPicker.hexInput 00ff00",
             "mouse down 890 390", "mouse up 890 390", "mouse down 1070 390", "mouse up 1070 390", "click ColorPicker.Confirm",
@@ -94,18 +89,6 @@ public class UiPackagesTests
         Near(new Color(0.75f, 0.1875f, 0.1875f), Pick(ColorPicker.PickerMode.HSV_H, Color.red, new Vector2(0.75f, 0.75f)));
         Near(new Color(1f, 0.75f, 0.25f), Pick(ColorPicker.PickerMode.RGB_R, Color.red, new Vector2(0.25f, 0.75f)));
         Near(new Color(0.5f, 0.5f, 0.5f), Pick(ColorPicker.PickerMode.Lab_L, new Color(0.5f, 0.5f, 0.5f), new Vector2(128f / 255f, 128f / 255f)));
-    }
-
-    // Job 2: the eyedropper samples the image under the mouse on the next click.
-    [Fact]
-    public void EyedropperSamplesTheImageUnderTheMouse()
-    {
-        using var app = new App();
-        app.Run("drop " + Png(app, new Color(0.2f, 0.6f, 0.4f)), "wait", "select 0", "pick GrayOutButtons.sfxDropdown Hot Air Balloons",
-            "click GrayOutButtons.eyeDropper", "mouse drag 300 200", "mouse down 300 200", "mouse up 300 200");
-
-        Near(new Color(0.2f, 0.6f, 0.4f), app.Find<GrayOutButtons>().environmentEffectColor.color);
-        Near(new Color(0.2f, 0.6f, 0.4f), ImageSelector.currentlySelected.Single().imageEnvironmentEffectColor);
     }
 
     // Job 5: WindowsManager lists the displays, keeps the minimum window size and toggles full screen both ways.

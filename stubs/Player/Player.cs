@@ -17,8 +17,8 @@ using UnityEngine.UI;
 
 public static class Player
 {
-    // The thumbnails' parent, set by the scene (select and show timeline work on its children).
-    public static Transform Timeline;
+    // The thumbnails' parent, the gallery's timeline (select and show timeline work on its children).
+    public static Transform Timeline => UnityEngine.Object.FindObjectOfType<LocalGallery>(true).timelineContent.transform;
     const int FramesAfterCommand = 3;
     const int MaxWaitFrames = 6000;
 
@@ -134,8 +134,11 @@ public static class Player
         string[] parts = rest.Split(' ', 2);
         string[] name = parts[0].Split('.', 2);
         MonoBehaviour component = Component(name[0]);
-        var field = component.GetType().GetField(name[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-        if (field != null && field.GetValue(component) is Component widget)
+        string[] path = name[1].Split('/', 2);
+        object value = component.GetType().GetField(path[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(component);
+        // "field/child" names a child of that widget or object by its path: a button that no field holds.
+        if (path.Length > 1) value = (value is GameObject parent ? parent.transform : ((Component)value).transform).Find(path[1]);
+        if (value is Component widget)
         {
             // A click as the input module sends it: pointer down (which selects, and focuses an input field), up, click.
             Pointer(widget.gameObject, ExecuteEvents.pointerDownHandler);
@@ -312,7 +315,7 @@ public static class Player
         {
             case null: return "(none)";
             case TMP_InputField input: return input.text + (input.interactable ? "" : " [disabled]");
-            case TMP_Text text: return text.text;
+            case TMP_Text text: return text.text + (text.enabled ? "" : " [hidden]");
             case Text text: return text.text + (text.enabled ? "" : " [hidden]");
             case Toggle toggle: return (toggle.isOn ? "on" : "off") + (toggle.interactable ? "" : " [disabled]");
             case Slider slider: return slider.value.ToString(CultureInfo.InvariantCulture) + (slider.interactable ? "" : " [disabled]");
