@@ -374,6 +374,55 @@ public static class Scene
         navigation.dropdowns = new[] { csv.icon1Dropdown, csv.icon2Dropdown, csv.icon3Dropdown };
         navigation.sliders = new Slider[0];
         menuEvents.OnMenuClick.AddListener(menuHandler.GetMenuClickInfoFile);
+
+        // Helpers: idle detection on the root, the on-screen log, the panel's input helpers and slider label.
+        root.AddComponent<IdleDetection>();
+        Make("DebugLog", r, typeof(TextMeshProUGUI), typeof(DebugLogToScreen)).GetComponent<TextMeshProUGUI>().raycastTarget = false;
+        var corrector = panel.panoramaHorizontalDegreesInputField.gameObject.AddComponent<InputFieldCorrector>();
+        corrector.maximumValue = 360f;
+        panel.panoramaHorizontalDegreesInputField.onEndEdit.AddListener(_ => corrector.CorrectField());
+        panel.nameInputField.gameObject.AddComponent<SetupInputFieldValidator>().inputField = panel.nameInputField;
+        panel.sliderValue.gameObject.AddComponent<ShowSliderValue>().slider = panel.cinemaWallSlider;
+        // The password shows as stars; showButton is up while it shows in the clear (a click hides it), hideButton the reverse.
+        var password = Make("PasswordToggle", csv.passwordInputField.transform.parent, typeof(PasswordToggle)).GetComponent<PasswordToggle>();
+        password.inputField = csv.passwordInputField;
+        password.inputField.textComponent = Add<TextMeshProUGUI>("Text", password.inputField.transform);
+        password.inputField.contentType = TMP_InputField.ContentType.Password;
+        password.showButton = NewButton("ShowButton", password.transform, password.HidePassword).gameObject;
+        password.hideButton = NewButton("HideButton", password.transform, password.ShowPassword).gameObject;
+        password.showButton.SetActive(false);
+
+        // The timeline's scroll view along the bottom: its content is the thumbnails' parent, its scrollbar below, an
+        // arrow at each end that steps the bar and, while thumbnails are dragged onto it, scrolls the timeline.
+        var view = Make("TimelineScrollView", r, typeof(Image), typeof(ScrollRect), typeof(AutoScroll), typeof(ScrollbarController),
+            typeof(ScrollableListController)).GetComponent<ScrollRect>();
+        At(view, 210f, 25f, 1500f, 100f);
+        timeline.transform.SetParent(view.transform, false);
+        At(timeline.transform, 0f, 0f, 0f, 100f);
+        timeline.AddComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
+        (view.content, view.horizontalScrollbar, view.vertical) = ((RectTransform)timeline.transform, timelineScroll, false);
+        At(timelineScroll.transform, 210f, 5f, 1500f, 20f);
+        view.GetComponent<ScrollbarController>().timelineContent = timeline.transform;
+        var list = view.GetComponent<ScrollableListController>();
+        (list.slider, list.scrollrect, list.incrementValue) = (timelineScroll, view, 400f);
+        foreach (bool right in new[] { false, true })
+        {
+            var arrow = Make(right ? "TimelineRight" : "TimelineLeft", r, typeof(Image), typeof(Button), typeof(SliderArrowButton), typeof(EventTrigger));
+            var step = arrow.GetComponent<SliderArrowButton>();
+            step.slider = timelineScroll;
+            arrow.GetComponent<Button>().onClick.AddListener(right ? step.IncrementSlider : step.DecrementSlider);
+            Trigger(arrow, EventTriggerType.PointerEnter, right ? list.MoveRight : list.MoveLeft);
+            Trigger(arrow, EventTriggerType.PointerExit, list.StopMoving);
+            At(step, right ? 1710f : 185f, 25f, 25f, 100f);
+        }
+        // Each thumbnail's drag triggers: the dragged selection draws on top, its scroll rect off until the drag ends.
+        thumb.AddComponent<ScrollRect>();
+        var toggler = thumb.AddComponent<ScrollRectToggler>();
+        toggler.onTopMaterial = new Material(Shader.Find("UI/Default")) { name = "OnTop" };
+        thumb.AddComponent<EventTrigger>();
+        Trigger(thumb, EventTriggerType.BeginDrag, toggler.BeginDragging, toggler.TurnOffScrollRect);
+        Trigger(thumb, EventTriggerType.EndDrag, toggler.EndDragging, toggler.TurnOnScrollRect);
+
         foreach (GameObject hidden in new[] { exportScreen, aboutScreen, reportBug, fisheye, notFound, importWarning, sendGallery, adbDialogue,
             pm.saveBeforeClosingDialogue, pm.saveBeforeNewProjectDialogue, pm.saveBeforeOpenLastProjectDialogue, pm.saveBeforeOpenOtherProjectDialogue,
             pm.saveBeforeDragOpenOtherProjectDialogue, pm.saveBeforeClosingProjectDialogue, pm.noteForSavingTheProject, picker.gameObject,
@@ -383,6 +432,22 @@ public static class Scene
         picker.transform.SetAsLastSibling();
         picker.pickArea.transform.SetAsLastSibling();
         root.SetActive(true);
+    }
+
+    // Places a UI object in its parent (the screen for the root's children): its bottom-left corner at (x, y), with the given size.
+    static void At(Component part, float x, float y, float width, float height)
+    {
+        var rect = (RectTransform)part.transform;
+        (rect.anchorMin, rect.anchorMax, rect.pivot) = (Vector2.zero, Vector2.zero, Vector2.zero);
+        (rect.anchoredPosition, rect.sizeDelta) = (new Vector2(x, y), new Vector2(width, height));
+    }
+
+    // An EventTrigger entry of the object's trigger that calls the actions.
+    static void Trigger(GameObject owner, EventTriggerType type, params UnityAction[] actions)
+    {
+        var entry = new EventTrigger.Entry { eventID = type };
+        entry.callback.AddListener(_ => Array.ForEach(actions, action => action()));
+        owner.GetComponent<EventTrigger>().triggers.Add(entry);
     }
 
     static MenuBarData Menu(string name, string itemText) =>

@@ -332,7 +332,7 @@ public class ProjectTests
     {
         using var app = new App();
         string[] files = Images(app, "a.jpg", "b.jpg", "c.jpg");
-        string audio = app.File("sea.wav", new byte[4096]);
+        string audio = app.File("sea.wav", App.Wav(1f));
 
         string output = app.Run("menu Import media", string.Join("|", files), "wait", "select 0",
             "type GrayOutButtons.LatitudeInputField 48.5", "type GrayOutButtons.LongitudeInputField 11.25",

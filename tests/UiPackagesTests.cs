@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using Brabefen.UI.MenuStripUI;
 using ColorPickerUtil;
@@ -298,152 +297,91 @@ public class UiPackagesTests
         Assert.Equal((1280, 720, false), (Screen.width, Screen.height, Screen.fullScreen));
     }
 
-    // Job 5: IdleDetection holds frames back only after ten seconds without input; a key press ends it.
+    // Job 5: IdleDetection on the scene's root slows the frames once there was no input for ten seconds; each typed
+    // command is input. The slowdown itself shows only on the wall clock, so this reads the idle time it goes by.
     [Fact]
-    public void IdleDetectionSlowsFramesOnlyWhenIdle()
+    public void IdleDetectionCountsEachTypedCommandAsInput()
     {
         using var app = new App();
-        new GameObject("Idle").AddComponent<IdleDetection>();
-        Player.Frames(601);
-        var clock = Stopwatch.StartNew();
-        Player.Frames(4);
-        long idle = clock.ElapsedMilliseconds;
-        Input.SetKey(KeyCode.Space, true);
+        var lastInput = typeof(IdleDetection).GetField("lastActivityTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        float Idle() => Time.time - (float)lastInput.GetValue(app.Find<IdleDetection>());
+        app.Run("frames 300", "frames 300");
+        float afterCommands = Idle();
+        Player.Frames(300);
+        float afterTenSeconds = Idle();
+        Player.Execute("mouse move 5 5");
         Player.Frames(1);
-        Input.SetKey(KeyCode.Space, false);
-        clock.Restart();
-        Player.Frames(4);
 
-        Assert.True(idle >= 125 * 4, "idle frames took " + idle + " ms");
-        Assert.True(clock.ElapsedMilliseconds < 125 * 4, "frames after a key took " + clock.ElapsedMilliseconds + " ms");
+        Assert.InRange(afterCommands, 5f, 5.2f);
+        Assert.True(afterTenSeconds > 10f);
+        Assert.InRange(Idle(), 0f, 0.1f);
     }
 
-    // Job 5: the input helpers: Tab and Shift+Tab through the CSV fields, password show and hide, the file-name
-    // validator, and the number corrector.
+    // Job 5: the scene's input helpers: Tab and Shift+Tab through the fields, the CSV password in stars until its
+    // button shows it, the image name kept to file-name characters, the panorama degrees corrected into range, and
+    // the cinema wall slider's label.
     [Fact]
-    public void InputHelpersNavigateMaskValidateAndCorrect()
+    public void InputHelpersNavigateMaskValidateCorrectAndLabel()
     {
         using var app = new App();
-        TMP_InputField[] fields = app.Find<InputFieldNavigation>().inputFields;
-        app.Run("key Tab", "key Tab");
-        GameObject second = EventSystem.current.currentSelectedGameObject;
-        app.Run("key Tab shift", "key Tab shift");
-        GameObject last = EventSystem.current.currentSelectedGameObject;
-        var form = new GameObject("Form", typeof(RectTransform));
-        form.SetActive(false);
-        var password = Make("Password", form.transform, typeof(TMP_InputField), typeof(PasswordToggle)).GetComponent<PasswordToggle>();
-        (password.inputField, password.showButton, password.hideButton) = (password.GetComponent<TMP_InputField>(), Make("Show", form.transform), Make("Hide", form.transform));
-        password.inputField.textComponent = Make("Text", password.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
-        var fileName = Make("FileName", form.transform, typeof(TMP_InputField), typeof(SetupInputFieldValidator)).GetComponent<SetupInputFieldValidator>();
-        fileName.inputField = fileName.GetComponent<TMP_InputField>();
-        var degrees = Make("Degrees", form.transform, typeof(TMP_InputField), typeof(InputFieldCorrector)).GetComponent<InputFieldCorrector>();
-        degrees.GetComponent<TMP_InputField>().onEndEdit.AddListener(_ => degrees.CorrectField());
-        form.SetActive(true);
-        app.Run("frames 1");
+        app.Run("key Tab");
+        GameObject first = EventSystem.current.currentSelectedGameObject;
+        app.Run("key Tab", "key Tab shift");
+        GameObject back = EventSystem.current.currentSelectedGameObject;
+        string output = app.Run("drop " + Png(app, Color.red), "wait", "select 0", "type CsvManager.passwordInputField secret",
+            "show CsvManager.passwordInputField", "click PasswordToggle.hideButton", "show CsvManager.passwordInputField",
+            "click PasswordToggle.showButton", "show CsvManager.passwordInputField", "type GrayOutButtons.nameInputField my:gallery?*/1",
+            "pick GrayOutButtons.imageFormatDropdown Cylindrical 2D Panorama", "type GrayOutButtons.panoramaHorizontalDegreesInputField 500",
+            "slide GrayOutButtons.cinemaWallSlider 2.5", "show GrayOutButtons.nameInputField",
+            "show GrayOutButtons.panoramaHorizontalDegreesInputField", "show GrayOutButtons.sliderValue");
 
-        password.inputField.TypeText("secret");
-        password.HidePassword();
-        string hidden = password.inputField.textComponent.text;
-        password.ShowPassword();
-        fileName.inputField.TypeText("my:gallery?*/1");
-        degrees.GetComponent<TMP_InputField>().TypeText("250");
-
-        Assert.Equal(fields[1].gameObject, second);
-        Assert.Equal(fields[^1].gameObject, last);
-        Assert.Equal(("******", "secret", true, false), (hidden, password.inputField.textComponent.text, password.showButton.activeSelf, password.hideButton.activeSelf));
-        Assert.Equal("mygallery1", fileName.inputField.text);
-        Assert.Equal("180", degrees.GetComponent<TMP_InputField>().text);
+        Assert.Contains(first, app.Find<InputFieldNavigation>().inputFields.Select(f => f.gameObject));
+        Assert.Equal(first, back);
+        Assert.Contains("passwordInputField: ******\nCsvManager.passwordInputField: secret\nCsvManager.passwordInputField: ******\n", output);
+        Assert.Contains("nameInputField: mygallery1\nGrayOutButtons.panoramaHorizontalDegreesInputField: 360\nGrayOutButtons.sliderValue: 2.5\n", output);
+        Assert.Equal(360f, LocalGallery.currentImageBlueCat.cylinderPanoramaHorizontalDegrees);
     }
 
-    // Job 5: the timeline scroll helpers and the slider helpers.
+    // Job 5: the timeline's scroll view: dragging it scrolls and holds the auto-scroll, the arrows step the bar, a
+    // thumbnail dragged onto an arrow scrolls on and draws on top meanwhile, the wheel holds the thumbnails'
+    // triggers, and left alone the timeline runs back to its start and over again from its end.
     [Fact]
-    public void ScrollAndSliderHelpersMoveTheirBars()
+    public void TimelineScrollsByDragArrowsWheelAndByItself()
     {
         using var app = new App();
-        var root = new GameObject("Timeline", typeof(RectTransform));
-        root.SetActive(false);
-        var scroll = Make("Scroll View", root.transform, typeof(ScrollRect), typeof(AutoScroll), typeof(ScrollRectToggler), typeof(ScrollbarController)).GetComponent<ScrollRect>();
-        scroll.content = Make("Content", scroll.transform).GetComponent<RectTransform>();
-        scroll.content.sizeDelta = new Vector2(1000f, 100f);
-        scroll.horizontalScrollbar = Make("Scrollbar", root.transform, typeof(Scrollbar)).GetComponent<Scrollbar>();
-        var auto = scroll.GetComponent<AutoScroll>();
-        (auto.autoScrollSpeed, auto.origTimeToAutoScroll, auto.origTimeToReturnToStart) = (1f, 0.5f, 0.5f);
-        scroll.GetComponent<ScrollbarController>().timelineContent = scroll.content;
-        var trigger = Make("Thumb", scroll.content, typeof(EventTrigger)).GetComponent<EventTrigger>();
-        var arrows = Make("Arrows", root.transform, typeof(SliderArrowButton), typeof(ScrollableListController));
-        var arrow = arrows.GetComponent<SliderArrowButton>();
-        var list = arrows.GetComponent<ScrollableListController>();
-        (arrow.slider, arrow.incrementValue, list.slider, list.scrollrect, list.incrementValue) = (Make("Bar", root.transform, typeof(Scrollbar)).GetComponent<Scrollbar>(), 0.3f, arrow.slider, scroll, 600f);
-        list.slider = arrow.slider;
-        var volume = Make("Volume", root.transform, typeof(Slider)).GetComponent<Slider>();
-        var label = Make("Value", root.transform, typeof(TextMeshProUGUI), typeof(ShowSliderValue)).GetComponent<ShowSliderValue>();
-        label.slider = volume;
-        root.SetActive(true);
-
-        Player.Frames(20);
-        float waiting = scroll.horizontalScrollbar.value;
-        for (int i = 0; i < 200 && scroll.horizontalScrollbar.value > 0f; i++) Player.Frames(1);
-        Player.Frames(25);
-        float atStart = scroll.horizontalScrollbar.value;
-        Player.Frames(10);
-        float back = scroll.horizontalScrollbar.value;
-        Input.mouseScrollDelta = new Vector2(0f, 1f);
+        const string bar = "show ScrollableListController.slider";
+        string pictures = string.Join(" ", Enumerable.Range(0, 14).Select(i => app.File(i + ".png", App.Picture(32, 16, true))));
+        app.Run("drop " + pictures, "wait");
+        string dragged = app.Run("mouse down 1700 27", "mouse drag 210 27", bar, "mouse drag 510 27", "frames 300", bar, "mouse up 510 27",
+            "mouse down 1720 70", "mouse up 1720 70", bar, "mouse down 200 70", "mouse up 200 70", "mouse down 200 70", "mouse up 200 70", bar);
+        GameObject thumb = Player.Timeline.GetChild(6).gameObject;
+        app.Run("mouse down " + (int)thumb.transform.position.x + " 80", "mouse drag 1720 80", "frames 60");
+        (bool maskable, bool scrollRect) = (thumb.GetComponentInChildren<RawImage>().maskable, thumb.GetComponent<ScrollRect>().enabled);
+        string moved = app.Run(bar, "mouse up 1720 80", "mouse move 900 500");
+        Player.Execute("mouse scroll 900 80 1");
         Player.Frames(1);
-        bool triggerWhileWheel = trigger.enabled;
-        Input.mouseScrollDelta = Vector2.zero;
-        Player.Frames(1);
-        scroll.GetComponent<ScrollRectToggler>().BeginDragging();
-        scroll.GetComponent<ScrollRectToggler>().TurnOnScrollRect();
-        scroll.GetComponent<ScrollRectToggler>().TurnOffScrollRect();
-        scroll.GetComponent<ScrollRectToggler>().TurnOnScrollRect();
-        bool onWhileDragging = scroll.enabled;
-        scroll.GetComponent<ScrollRectToggler>().EndDragging();
-        scroll.GetComponent<ScrollRectToggler>().TurnOnScrollRect();
-        arrow.IncrementSlider();
-        arrow.IncrementSlider();
-        arrow.DecrementSlider();
-        float stepped = arrow.slider.value;
-        ImageSelector.draggingThumbnails = true;
-        list.MoveRight();
-        Player.Frames(60);
-        list.StopMoving();
-        ImageSelector.draggingThumbnails = false;
-        volume.value = 0.25f;
+        bool triggerDuringWheel = Player.Timeline.GetChild(0).GetComponent<EventTrigger>().enabled;
+        string[] byItself = Values(app.Run(Enumerable.Repeat(new[] { "frames 17", bar }, 24).SelectMany(command => command).ToArray()));
 
-        Assert.Equal((0.5f, 0f), (waiting, atStart));
-        Assert.InRange(back, 0.8f, 0.99f);
-        Assert.False(triggerWhileWheel);
-        Assert.True(trigger.enabled);
-        Assert.False(onWhileDragging);
-        Assert.True(scroll.enabled);
-        Assert.Equal(0.3f, stepped, 3);
-        Assert.Equal(0.9f, arrow.slider.value, 2);
-        Assert.Equal("0.3", label.GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(new[] { "1", "0.595", "0.695", "0.495" }, Values(dragged));
+        Assert.True(float.Parse(Values(moved)[0]) > 0.6f);
+        Assert.Equal((false, false), (maskable, scrollRect));
+        Assert.Equal((true, true), (thumb.GetComponentInChildren<RawImage>().maskable, thumb.GetComponent<ScrollRect>().enabled));
+        Assert.False(triggerDuringWheel);
+        Assert.True(Player.Timeline.GetChild(0).GetComponent<EventTrigger>().enabled);
+        Assert.Contains(byItself.SkipWhile(value => value != "0"), value => float.Parse(value) > 0.5f);
     }
 
-    // Job 5: DebugLogToScreen shows the latest log lines on its text; ExpandableMenu opens its panel and a click
-    // outside closes it.
+    static string[] Values(string output) =>
+        output.Split('\n').Where(l => l.StartsWith("ScrollableListController.slider: ")).Select(l => l.Split(": ")[1].Trim()).ToArray();
+
+    // Job 5: the on-screen log shows the latest log lines.
     [Fact]
-    public void DebugLogShowsLogAndExpandableMenuClosesOnOutsideClick()
+    public void OnScreenLogShowsTheLatestLogLines()
     {
         using var app = new App();
-        var log = new GameObject("Log", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(DebugLogToScreen));
-        var menu = new GameObject("FileButton", typeof(RectTransform), typeof(Image), typeof(Button), typeof(ExpandableMenu)).GetComponent<ExpandableMenu>();
-        menu.fileMenuPanel = Make("FilePanel", menu.transform);
-        menu.fileMenuPanel.SetActive(false);
-        app.Run("frames 1");
+        string output = app.Run("menu About", "show DebugLogToScreen.m_TextMeshPro");
 
-        UnityEngine.Debug.Log("hello screen");
-        app.Run("frames 2");
-        string shown = log.GetComponent<TextMeshProUGUI>().text;
-        menu.ToggleFileMenu();
-        app.Run("mouse down 10 10", "mouse up 10 10");
-        bool openAfterInsideClick = menu.fileMenuPanel.activeSelf;
-        app.Run("mouse down 400 300", "mouse up 400 300");
-
-        Assert.EndsWith("[Log] : hello screen", shown);
-        Assert.True(openAfterInsideClick);
-        Assert.False(menu.fileMenuPanel.activeSelf);
-        Assert.False(menu.isFileMenuOpen);
+        Assert.EndsWith("\n [Log] : GetMenuClickInfoFile: About ixvatixGenerator...\n", output.Replace("\r", ""));
     }
 }

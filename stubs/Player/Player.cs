@@ -58,7 +58,8 @@ public static class Player
         for (int i = 0; i < count && !Engine.QuitRequested; i++) Engine.RunFrame();
     }
 
-    // Runs frames until no coroutine, invoke or image load is pending, or a long simulated time has passed.
+    // Runs frames until no coroutine (timers aside), invoke or image load is pending, or a long simulated time
+    // has passed.
     public static void Wait()
     {
         for (int i = 0; i < MaxWaitFrames && !Engine.QuitRequested; i++)
@@ -72,6 +73,7 @@ public static class Player
     {
         string[] words = line.Split(' ', 2);
         string rest = words.Length > 1 ? words[1].Trim() : "";
+        Input.TypedCommand();
         switch (words[0])
         {
             case "menu": Menu(rest); break;
@@ -131,9 +133,11 @@ public static class Player
         string[] name = parts[0].Split('.', 2);
         MonoBehaviour component = Component(name[0]);
         var field = component.GetType().GetField(name[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-        if (field != null && field.GetValue(component) is Component widget)
+        object value = field?.GetValue(component);
+        GameObject clicked = value is Component widget ? widget.gameObject : value as GameObject;
+        if (clicked != null)
         {
-            Pointer(widget.gameObject, ExecuteEvents.pointerClickHandler);
+            Pointer(clicked, ExecuteEvents.pointerClickHandler);
             return;
         }
         string[] args = parts.Length > 1 ? parts[1].Split(' ') : new string[0];
@@ -202,9 +206,10 @@ public static class Player
         if (modifier != KeyCode.None) Input.SetKey(modifier, false);
     }
 
-    // mouse move|down|drag|up x y [right]: sets Input's mouse position and button (what PhobiaRect, the eyedropper
-    // and RightPopMenu poll) and, as Unity's input module does, raycasts the UI and sends the pointer events to the
-    // topmost Graphic under the point: exit/enter as the hovered object changes, down, drag, up and click.
+    // mouse move|down|drag|up x y [right], mouse scroll x y delta: sets Input's mouse position, button and wheel (what
+    // PhobiaRect, the eyedropper, RightPopMenu and ScrollbarController poll) and, as Unity's input module does, raycasts
+    // the UI and sends the pointer events to the topmost Graphic under the point: exit/enter as the hovered object
+    // changes, down, drag, up and click, and the wheel to the first handler from there up.
     static GameObject hovered;
     static PointerEventData press;
 
@@ -221,6 +226,11 @@ public static class Player
         var data = parts[0] == "down" ? new PointerEventData(EventSystem.current) { button = button, pressPosition = position, eligibleForClick = true } : press ?? new PointerEventData(EventSystem.current);
         (data.position, data.delta) = (position, delta);
         Hover(over, data);
+        if (parts[0] == "scroll")
+        {
+            Input.mouseScrollDelta = data.scrollDelta = new Vector2(0f, float.Parse(parts[3], CultureInfo.InvariantCulture));
+            ExecuteEvents.ExecuteHierarchy(over, data, ExecuteEvents.scrollHandler);
+        }
         if (parts[0] == "down")
         {
             press = data;
@@ -303,10 +313,11 @@ public static class Player
         switch (o)
         {
             case null: return "(none)";
-            case TMP_InputField input: return input.text + (input.interactable ? "" : " [disabled]");
+            case TMP_InputField input: return (input.textComponent != null ? input.textComponent.text : input.text) + (input.interactable ? "" : " [disabled]");
             case TMP_Text text: return text.text;
             case Text text: return text.text + (text.enabled ? "" : " [hidden]");
             case Toggle toggle: return (toggle.isOn ? "on" : "off") + (toggle.interactable ? "" : " [disabled]");
+            case Scrollbar bar: return bar.value.ToString("0.###", CultureInfo.InvariantCulture);
             case Slider slider: return slider.value.ToString(CultureInfo.InvariantCulture) + (slider.interactable ? "" : " [disabled]");
             case TMP_Dropdown dropdown: return (dropdown.value >= 0 && dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "") + (dropdown.interactable ? "" : " [disabled]");
             case Button button: return button.interactable ? "enabled" : "disabled";

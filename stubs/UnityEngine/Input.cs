@@ -1,6 +1,7 @@
 // Stand-in for Unity's Input and KeyCode (Unity's numeric values). No devices here: the player sets keys, mouse
 // buttons, mouse position and scroll from its typed commands (SetKey, SetMouseButton, mousePosition,
 // mouseScrollDelta); Engine.RunFrame calls Input.NextFrame() to clear the per-frame Down/Up edges and the scroll.
+// Each typed command is input: anyKeyDown is true in the frame after it, with no key pressed that code could poll.
 using System;
 using System.Collections.Generic;
 
@@ -32,6 +33,7 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        private static bool commanded;
 
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
@@ -49,7 +51,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
+        public static bool anyKeyDown => down.Count > 0 || commanded;
 
         // ---- setters for the player ----
         public static void SetKey(KeyCode key, bool isDown)
@@ -58,12 +60,14 @@ namespace UnityEngine
             else if (!isDown && held.Remove(key)) up.Add(key);
         }
         public static void SetMouseButton(int button, bool isDown) => SetKey(KeyCode.Mouse0 + button, isDown);
+        public static void TypedCommand() => commanded = true;
 
         /// <summary>Clears the edges of the frame that just ran (called by Engine.RunFrame).</summary>
         public static void NextFrame()
         {
             down.Clear();
             up.Clear();
+            commanded = false;
             mouseScrollDelta = Vector2.zero;
             inputString = "";
         }

@@ -105,7 +105,10 @@ namespace UnityEngine
             public System.Reflection.MethodInfo method;
         }
 
-        internal static bool Busy => s_Active.Exists(c => !c.m_Finished && Runnable(c)) || s_Invokes.Exists(i => !i.done);
+        // A coroutine paused on a timer (WaitForSeconds: a delay, a notice shown for a while, a periodic poll) is no
+        // work in progress.
+        internal static bool Busy =>
+            s_Active.Exists(c => !c.m_Finished && Runnable(c) && !(c.m_Wait is WaitForSeconds)) || s_Invokes.Exists(i => !i.done);
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {

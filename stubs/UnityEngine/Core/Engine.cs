@@ -43,7 +43,7 @@ namespace UnityEngine
             }
         }
 
-        // True while a coroutine runs, an Invoke or a deferred Destroy is pending.
+        // True while a coroutine runs (one paused on WaitForSeconds aside), an Invoke or a deferred Destroy is pending.
         public static bool Busy => CoroutineRunner.Busy || s_PendingDestroy.Count > 0;
 
         public static void RunFrame()
@@ -63,9 +63,11 @@ namespace UnityEngine
             Time.Advance(FrameStep);
         }
 
-        // Forgets every object (they compare equal to null afterwards), coroutine, invoke and the clock.
+        // Disables (OnDisable, so static event handlers are let go) and forgets every object (they compare equal to null
+        // afterwards), coroutine, invoke and the clock.
         public static void Reset()
         {
+            foreach (var b in s_Behaviours.ToArray()) if (!b.m_Destroyed) b.Deactivate();
             foreach (var go in s_Objects)
             {
                 go.m_Destroyed = true;

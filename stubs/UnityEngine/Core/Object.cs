@@ -216,6 +216,8 @@ namespace UnityEngine
                 return false;
             }
 
+            // A listener on a template part calls the copy's part, as a persistent call does; so does a lambda that
+            // captured template parts (its closure is copied with them remapped).
             Delegate RemapDelegate(Delegate d)
             {
                 Delegate result = null;
@@ -224,6 +226,16 @@ namespace UnityEngine
                     var p = part;
                     if (part.Target is Object o && map.TryGetValue(o, out var nt))
                         p = Delegate.CreateDelegate(part.GetType(), nt, part.Method);
+                    else if (part.Target != null && part.Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+                    {
+                        if (!map.TryGetValue(part.Target, out var closure))
+                        {
+                            map[part.Target] = closure = RuntimeHelpers.GetUninitializedObject(part.Target.GetType());
+                            foreach (var f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                                f.SetValue(closure, Value(f.GetValue(part.Target)));
+                        }
+                        p = Delegate.CreateDelegate(part.GetType(), closure, part.Method);
+                    }
                     result = Delegate.Combine(result, p);
                 }
                 return result;

@@ -301,8 +301,9 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>Scrolls its content inside the viewport; a linked scrollbar and the content position follow each other.</summary>
-    public class ScrollRect : UIBehaviour, IScrollHandler
+    /// <summary>Scrolls its content inside the viewport (by wheel or drag); a linked scrollbar and the content position
+    /// follow each other.</summary>
+    public class ScrollRect : UIBehaviour, IScrollHandler, IDragHandler
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -348,7 +349,7 @@ namespace UnityEngine.UI
             Span(m_Content, axis, out float cMin, out float cSize);
             Span(viewRect, axis, out float vMin, out float vSize);
             float hidden = cSize - vSize;
-            if (Mathf.Abs(hidden) < 0.0001f) return vMin > cMin ? 1f : 0f;
+            if (hidden < 0.0001f) return vMin > cMin ? 1f : 0f;
             return (vMin - cMin) / hidden;
         }
 
@@ -358,6 +359,7 @@ namespace UnityEngine.UI
             Span(m_Content, axis, out float cMin, out float cSize);
             Span(viewRect, axis, out float vMin, out float vSize);
             float hidden = cSize - vSize;
+            if (hidden < 0f) hidden = 0f; // content smaller than the view stays at its start
             float shift = (vMin - value * hidden) - cMin;
             Transform parent = m_Content.parent;
             float parentScale = parent == null ? 1f : (axis == 0 ? parent.lossyScale.x : parent.lossyScale.y);
@@ -427,9 +429,20 @@ namespace UnityEngine.UI
             delta.y *= -1f;
             if (m_Vertical && !m_Horizontal) { if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y)) delta.y = delta.x; delta.x = 0f; }
             if (m_Horizontal && !m_Vertical) { if (Mathf.Abs(delta.y) > Mathf.Abs(delta.x)) delta.x = delta.y; delta.y = 0f; }
+            Move(delta * m_ScrollSensitivity);
+        }
+
+        // The content follows the pointer.
+        public virtual void OnDrag(PointerEventData data)
+        {
+            if (IsActive() && m_Content != null) Move(data.delta);
+        }
+
+        private void Move(Vector2 delta)
+        {
             Vector2 p = m_Content.anchoredPosition;
-            if (m_Horizontal) p.x += delta.x * m_ScrollSensitivity;
-            if (m_Vertical) p.y += delta.y * m_ScrollSensitivity;
+            if (m_Horizontal) p.x += delta.x;
+            if (m_Vertical) p.y += delta.y;
             m_Content.anchoredPosition = p;
             if (m_MovementType != MovementType.Unrestricted)
             {
