@@ -403,11 +403,9 @@ public static class Scene
         navigation.sliders = widgets.OfType<Slider>().ToArray();
         foreach (Slider slider in navigation.sliders)
         {
-            var trigger = slider.gameObject.AddComponent<EventTrigger>();
-            trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerDown });
-            trigger.triggers[0].callback.AddListener(_ => navigation.SelectSlider(slider));
-            trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerUp });
-            trigger.triggers[1].callback.AddListener(_ => navigation.DisableSlider());
+            slider.gameObject.AddComponent<EventTrigger>();
+            Trigger(slider.gameObject, EventTriggerType.PointerDown, () => navigation.SelectSlider(slider));
+            Trigger(slider.gameObject, EventTriggerType.PointerUp, navigation.DisableSlider);
         }
         menuEvents.OnMenuClick.AddListener(menuHandler.GetMenuClickInfoFile);
 
