@@ -19,7 +19,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) => Animator.StringToHash(name);
     }
 
     public class Material : Object
