@@ -9,28 +9,18 @@ namespace UnityEngine
 
     public struct Resolution
     {
-        public int width, height, refreshRate;
-        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
+        public int width, height;
     }
 
     public struct DisplayInfo
     {
         public string name;
         public int width, height;
-        public int refreshRate;
     }
 
     public class Display
     {
         public const int SystemWidth = 1920, SystemHeight = 1080;
-        public static Display[] displays { get; } = { new Display() };
-        public static Display main => displays[0];
-        public int systemWidth => SystemWidth;
-        public int systemHeight => SystemHeight;
-        public int renderingWidth => Screen.width;
-        public int renderingHeight => Screen.height;
-        public bool active => true;
-        public void Activate() { }
     }
 
     public static class Screen
@@ -38,21 +28,17 @@ namespace UnityEngine
         private static int w = Display.SystemWidth, h = Display.SystemHeight;
         private static FullScreenMode mode = FullScreenMode.Windowed;
         private static Vector2Int windowPosition = Vector2Int.zero;
-        private static readonly DisplayInfo display = new DisplayInfo { name = "Display 1", width = Display.SystemWidth, height = Display.SystemHeight, refreshRate = 60 };
+        private static readonly DisplayInfo display = new DisplayInfo { name = "Display 1", width = Display.SystemWidth, height = Display.SystemHeight };
 
         public static int width => w;
         public static int height => h;
-        public static float dpi => 96f;
         public static bool fullScreen
         {
             get => mode != FullScreenMode.Windowed;
             set => mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
         }
-        public static FullScreenMode fullScreenMode { get => mode; set => mode = value; }
-        public static Resolution currentResolution => new Resolution { width = Display.SystemWidth, height = Display.SystemHeight, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
+        public static Resolution currentResolution => new Resolution { width = Display.SystemWidth, height = Display.SystemHeight };
         public static Vector2Int mainWindowPosition => windowPosition;
-        public static DisplayInfo mainWindowDisplayInfo => display;
 
         public static void SetResolution(int width, int height, bool fullscreen) =>
             SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
@@ -82,19 +68,10 @@ namespace UnityEngine
     }
 
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
 
     public static class Cursor
     {
-        public static Texture2D texture { get; private set; }
-        public static Vector2 hotspot { get; private set; }
-        public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
-        {
-            Cursor.texture = texture;
-            Cursor.hotspot = hotspot;
-        }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 
     public static class QualitySettings
@@ -103,7 +80,6 @@ namespace UnityEngine
         public static int vSyncCount { get; set; } = 1;
         public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Mathf.Clamp(index, 0, names.Length - 1);
     }
 
     public static class Physics

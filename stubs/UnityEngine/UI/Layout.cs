@@ -1,6 +1,6 @@
-// Stand-in for Unity's UI auto layout (UnityEngine.UI): LayoutElement, Horizontal/Vertical/GridLayoutGroup,
+// Stand-in for Unity's UI auto layout (UnityEngine.UI): LayoutElement, Horizontal/GridLayoutGroup,
 // ContentSizeFitter and LayoutRebuilder. A group places its active children from its top-left corner: in a row
-// (left to right), a column (top to bottom) or a grid, each child at its own size (its LayoutElement's preferred
+// (left to right) or a grid, each child at its own size (its LayoutElement's preferred
 // size when set) plus spacing. Children keep their sizes except in a grid (cellSize). Like Unity, a group lays
 // out again when its children change (added, removed, shown, hidden, reordered, resized), at LateUpdate, or at
 // once through LayoutRebuilder.ForceRebuildLayoutImmediate.
@@ -12,18 +12,10 @@ namespace UnityEngine.UI
 {
     public class LayoutElement : UIBehaviour
     {
-        [SerializeField] private bool m_IgnoreLayout;
-        [SerializeField] private float m_MinWidth = -1f, m_MinHeight = -1f;
         [SerializeField] private float m_PreferredWidth = -1f, m_PreferredHeight = -1f;
-        [SerializeField] private float m_FlexibleWidth = -1f, m_FlexibleHeight = -1f;
 
-        public bool ignoreLayout { get => m_IgnoreLayout; set => m_IgnoreLayout = value; }
-        public float minWidth { get => m_MinWidth; set => m_MinWidth = value; }
-        public float minHeight { get => m_MinHeight; set => m_MinHeight = value; }
         public float preferredWidth { get => m_PreferredWidth; set => m_PreferredWidth = value; }
         public float preferredHeight { get => m_PreferredHeight; set => m_PreferredHeight = value; }
-        public float flexibleWidth { get => m_FlexibleWidth; set => m_FlexibleWidth = value; }
-        public float flexibleHeight { get => m_FlexibleHeight; set => m_FlexibleHeight = value; }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -44,8 +36,6 @@ namespace UnityEngine.UI
             {
                 var child = transform.GetChild(i) as RectTransform;
                 if (child == null || !child.gameObject.activeSelf) continue;
-                var le = child.GetComponent<LayoutElement>();
-                if (le != null && le.enabled && le.ignoreLayout) continue;
                 list.Add(child);
             }
             return list;
@@ -118,7 +108,6 @@ namespace UnityEngine.UI
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         [SerializeField] protected float m_Spacing;
-        public float spacing { get => m_Spacing; set { m_Spacing = value; MarkDirty(); } }
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
@@ -137,48 +126,18 @@ namespace UnityEngine.UI
         }
     }
 
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-        protected override void SetLayout(List<RectTransform> children)
-        {
-            float y = 0f, width = 0f;
-            foreach (RectTransform child in children)
-            {
-                Vector2 size = ChildSize(child);
-                Place(child, 0f, y, size);
-                y += size.y + m_Spacing;
-                width = Mathf.Max(width, size.x);
-            }
-            contentSize = new Vector2(width, children.Count > 0 ? y - m_Spacing : 0f);
-        }
-    }
-
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
-
         [SerializeField] private Vector2 m_CellSize = new Vector2(100f, 100f);
         [SerializeField] private Vector2 m_Spacing = Vector2.zero;
-        [SerializeField] private Constraint m_Constraint = Constraint.Flexible;
-        [SerializeField] private int m_ConstraintCount = 2;
 
         public Vector2 cellSize { get => m_CellSize; set { m_CellSize = value; MarkDirty(); } }
-        public Vector2 spacing { get => m_Spacing; set { m_Spacing = value; MarkDirty(); } }
-        public Constraint constraint { get => m_Constraint; set { m_Constraint = value; MarkDirty(); } }
-        public int constraintCount { get => m_ConstraintCount; set { m_ConstraintCount = Mathf.Max(1, value); MarkDirty(); } }
 
         protected override void SetLayout(List<RectTransform> children)
         {
             int n = children.Count;
-            int columns;
-            if (m_Constraint == Constraint.FixedColumnCount) columns = m_ConstraintCount;
-            else if (m_Constraint == Constraint.FixedRowCount) columns = Mathf.CeilToInt(n / (float)m_ConstraintCount);
-            else
-            {
-                float width = rectTransform != null ? rectTransform.rect.width : 0f;
-                columns = Mathf.FloorToInt((width + m_Spacing.x + 0.001f) / (m_CellSize.x + m_Spacing.x));
-            }
-            columns = Mathf.Max(1, columns);
+            float width = rectTransform != null ? rectTransform.rect.width : 0f;
+            int columns = Mathf.Max(1, Mathf.FloorToInt((width + m_Spacing.x + 0.001f) / (m_CellSize.x + m_Spacing.x)));
             for (int i = 0; i < n; i++)
             {
                 Place(children[i], (i % columns) * (m_CellSize.x + m_Spacing.x), (i / columns) * (m_CellSize.y + m_Spacing.y), m_CellSize);
@@ -197,10 +156,8 @@ namespace UnityEngine.UI
         public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
 
         [SerializeField] private FitMode m_HorizontalFit = FitMode.Unconstrained;
-        [SerializeField] private FitMode m_VerticalFit = FitMode.Unconstrained;
 
         public FitMode horizontalFit { get => m_HorizontalFit; set => m_HorizontalFit = value; }
-        public FitMode verticalFit { get => m_VerticalFit; set => m_VerticalFit = value; }
 
         internal void Fit(Vector2 size)
         {
@@ -211,7 +168,6 @@ namespace UnityEngine.UI
             Vector2 delta = rt.sizeDelta;
             // sizeDelta is the size minus the part the anchors already stretch over.
             if (m_HorizontalFit != FitMode.Unconstrained) delta.x = size.x - parentSize.x * (rt.anchorMax.x - rt.anchorMin.x);
-            if (m_VerticalFit != FitMode.Unconstrained) delta.y = size.y - parentSize.y * (rt.anchorMax.y - rt.anchorMin.y);
             rt.sizeDelta = delta;
         }
     }
@@ -227,16 +183,6 @@ namespace UnityEngine.UI
             foreach (LayoutGroup g in groups)
             {
                 if (g.enabled) g.Rebuild();
-            }
-        }
-
-        /// <summary>Has the groups on rect and above it lay out again at the next LateUpdate.</summary>
-        public static void MarkLayoutForRebuild(RectTransform rect)
-        {
-            for (Transform t = rect; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<LayoutGroup>();
-                if (g != null) g.MarkDirty();
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI widgets (UnityEngine.UI): Selectable, ColorBlock, Button, Toggle, ToggleGroup, Slider,
+// Stand-in for Unity's UI widgets (UnityEngine.UI): Selectable, ColorBlock, Button, Toggle, Slider,
 // Scrollbar and ScrollRect. Values are clamped as Unity does; setting a value fires the change event only when
 // it changes, the *WithoutNotify setters never fire it. Pointer events arrive through ExecuteEvents.
 using System;
@@ -11,18 +11,12 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color normalColor, pressedColor;
 
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = new Color32(255, 255, 255, 255),
-            highlightedColor = new Color32(245, 245, 245, 255),
-            pressedColor = new Color32(200, 200, 200, 255),
-            selectedColor = new Color32(245, 245, 245, 255),
-            disabledColor = new Color32(200, 200, 200, 128),
-            colorMultiplier = 1f,
-            fadeDuration = 0.1f
+            pressedColor = new Color32(200, 200, 200, 255)
         };
     }
 
@@ -35,10 +29,6 @@ namespace UnityEngine.UI
         [SerializeField] private Transition m_Transition = Transition.ColorTint;
         [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
         [SerializeField] private Graphic m_TargetGraphic;
-
-        protected bool isPointerInside { get; set; }
-        protected bool isPointerDown { get; set; }
-        protected bool hasSelection { get; set; }
 
         public bool interactable
         {
@@ -63,12 +53,6 @@ namespace UnityEngine.UI
             if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
         }
 
-        protected override void OnDisable()
-        {
-            isPointerInside = isPointerDown = hasSelection = false;
-            base.OnDisable();
-        }
-
         public virtual bool IsInteractable() => m_Interactable;
 
         public virtual void Select()
@@ -82,18 +66,13 @@ namespace UnityEngine.UI
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
             if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-            isPointerDown = true;
         }
 
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) isPointerDown = false;
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) => isPointerInside = true;
-        public virtual void OnPointerExit(PointerEventData eventData) => isPointerInside = false;
-        public virtual void OnSelect(BaseEventData eventData) => hasSelection = true;
-        public virtual void OnDeselect(BaseEventData eventData) => hasSelection = false;
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler, ISubmitHandler
@@ -122,24 +101,8 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        [SerializeField] private ToggleGroup m_Group;
         [SerializeField] private bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
-
-        public ToggleGroup group
-        {
-            get => m_Group;
-            set
-            {
-                if (m_Group != null) m_Group.UnregisterToggle(this);
-                m_Group = value;
-                if (m_Group != null && IsActive())
-                {
-                    m_Group.RegisterToggle(this);
-                    if (m_IsOn) m_Group.NotifyToggleOn(this);
-                }
-            }
-        }
 
         public bool isOn { get => m_IsOn; set => Set(value, true); }
 
@@ -149,28 +112,7 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
-            if (m_Group != null && IsActive())
-            {
-                // The last toggle of a group that may not be empty stays on.
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
-                {
-                    m_IsOn = true;
-                    m_Group.NotifyToggleOn(this, sendCallback);
-                }
-            }
-            if (sendCallback && m_IsOn == value) onValueChanged.Invoke(m_IsOn);
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            if (m_Group != null) m_Group.RegisterToggle(this);
-        }
-
-        protected override void OnDisable()
-        {
-            if (m_Group != null) m_Group.UnregisterToggle(this);
-            base.OnDisable();
+            if (sendCallback) onValueChanged.Invoke(m_IsOn);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -184,48 +126,11 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ToggleGroup : UIBehaviour
-    {
-        [SerializeField] private bool m_AllowSwitchOff;
-        [NonSerialized] private List<Toggle> m_Toggles;
-        private List<Toggle> toggles => m_Toggles ??= new List<Toggle>();
-
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
-
-        public void RegisterToggle(Toggle toggle) { if (!toggles.Contains(toggle)) toggles.Add(toggle); }
-        public void UnregisterToggle(Toggle toggle) => toggles.Remove(toggle);
-        public bool AnyTogglesOn() => toggles.Exists(t => t != null && t.isOn);
-
-        /// <summary>Turns every other toggle of the group off.</summary>
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
-        {
-            foreach (Toggle t in toggles.ToArray())
-            {
-                if (t == toggle || t == null) continue;
-                if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            }
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (Toggle t in toggles.ToArray())
-            {
-                if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            }
-            m_AllowSwitchOff = old;
-        }
-    }
-
     public class Slider : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
         [SerializeField] private RectTransform m_FillRect;
-        [SerializeField] private RectTransform m_HandleRect;
-        [SerializeField] private Direction m_Direction = Direction.LeftToRight;
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private bool m_WholeNumbers;
@@ -233,20 +138,12 @@ namespace UnityEngine.UI
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
         public RectTransform fillRect { get => m_FillRect; set => m_FillRect = value; }
-        public RectTransform handleRect { get => m_HandleRect; set => m_HandleRect = value; }
-        public Direction direction { get => m_Direction; set => m_Direction = value; }
         public float minValue { get => m_MinValue; set { if (m_MinValue != value) { m_MinValue = value; Set(m_Value); } } }
         public float maxValue { get => m_MaxValue; set { if (m_MaxValue != value) { m_MaxValue = value; Set(m_Value); } } }
         public bool wholeNumbers { get => m_WholeNumbers; set { if (m_WholeNumbers != value) { m_WholeNumbers = value; Set(m_Value); } } }
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
-
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
-            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
-        }
 
         public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
@@ -267,28 +164,17 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
 
-        [SerializeField] private RectTransform m_HandleRect;
-        [SerializeField] private Direction m_Direction = Direction.LeftToRight;
         [SerializeField] private float m_Value;
         [SerializeField] private float m_Size = 0.2f;
-        [SerializeField] private int m_NumberOfSteps;
         [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-        public RectTransform handleRect { get => m_HandleRect; set => m_HandleRect = value; }
-        public Direction direction { get => m_Direction; set => m_Direction = value; }
         public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
-        public int numberOfSteps { get => m_NumberOfSteps; set => m_NumberOfSteps = value; }
         public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
-        /// <summary>0..1; with numberOfSteps &gt; 1 it snaps to the nearest step.</summary>
-        public float value
-        {
-            get => m_NumberOfSteps > 1 ? Mathf.Round(m_Value * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1) : m_Value;
-            set => Set(value, true);
-        }
+        /// <summary>0..1.</summary>
+        public float value { get => m_Value; set => Set(value, true); }
 
         public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
@@ -305,34 +191,17 @@ namespace UnityEngine.UI
     /// follow each other.</summary>
     public class ScrollRect : UIBehaviour, IScrollHandler, IDragHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
-        [SerializeField] private MovementType m_MovementType = MovementType.Elastic;
-        [SerializeField] private float m_ScrollSensitivity = 1f;
-        [SerializeField] private RectTransform m_Viewport;
         [SerializeField] private Scrollbar m_HorizontalScrollbar;
-        [SerializeField] private Scrollbar m_VerticalScrollbar;
-        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        [NonSerialized] private Vector2 m_Velocity;
-        [NonSerialized] private Scrollbar m_HookedH, m_HookedV;
+        [NonSerialized] private Scrollbar m_HookedH;
 
         public RectTransform content { get => m_Content; set => m_Content = value; }
-        public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
         public bool vertical { get => m_Vertical; set => m_Vertical = value; }
-        public MovementType movementType { get => m_MovementType; set => m_MovementType = value; }
-        public float scrollSensitivity { get => m_ScrollSensitivity; set => m_ScrollSensitivity = value; }
-        public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
         public Scrollbar horizontalScrollbar { get => m_HorizontalScrollbar; set { m_HorizontalScrollbar = value; Hook(); } }
-        public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set { m_VerticalScrollbar = value; Hook(); } }
-        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
-        public void StopMovement() => m_Velocity = Vector2.zero;
 
-        private RectTransform viewRect => m_Viewport != null ? m_Viewport : transform as RectTransform;
+        private RectTransform viewRect => transform as RectTransform;
 
         // World-space start and length of a rect along one axis.
         private static void Span(RectTransform rt, int axis, out float min, out float size)
@@ -367,31 +236,18 @@ namespace UnityEngine.UI
             Vector2 p = m_Content.anchoredPosition;
             if (axis == 0) p.x += shift / parentScale; else p.y += shift / parentScale;
             m_Content.anchoredPosition = p;
-            m_OnValueChanged.Invoke(normalizedPosition);
-        }
-
-        public float horizontalNormalizedPosition { get => GetNormalized(0); set => SetNormalized(value, 0); }
-        public float verticalNormalizedPosition { get => GetNormalized(1); set => SetNormalized(value, 1); }
-        public Vector2 normalizedPosition
-        {
-            get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
-            set { SetNormalized(value.x, 0); SetNormalized(value.y, 1); }
         }
 
         private void OnHorizontalScrollbar(float v) => SetNormalized(v, 0);
-        private void OnVerticalScrollbar(float v) => SetNormalized(v, 1);
 
-        // Listens to the linked scrollbars while enabled, as Unity's ScrollRect does.
+        // Listens to the linked scrollbar while enabled, as Unity's ScrollRect does.
         private void Hook()
         {
             if (m_HookedH != null) m_HookedH.onValueChanged.RemoveListener(OnHorizontalScrollbar);
-            if (m_HookedV != null) m_HookedV.onValueChanged.RemoveListener(OnVerticalScrollbar);
-            m_HookedH = m_HookedV = null;
+            m_HookedH = null;
             if (!IsActive()) return;
             m_HookedH = m_HorizontalScrollbar;
-            m_HookedV = m_VerticalScrollbar;
             if (m_HookedH != null) m_HookedH.onValueChanged.AddListener(OnHorizontalScrollbar);
-            if (m_HookedV != null) m_HookedV.onValueChanged.AddListener(OnVerticalScrollbar);
         }
 
         protected override void OnEnable() { base.OnEnable(); Hook(); }
@@ -399,18 +255,15 @@ namespace UnityEngine.UI
         protected override void OnDisable()
         {
             if (m_HookedH != null) m_HookedH.onValueChanged.RemoveListener(OnHorizontalScrollbar);
-            if (m_HookedV != null) m_HookedV.onValueChanged.RemoveListener(OnVerticalScrollbar);
-            m_HookedH = m_HookedV = null;
-            m_Velocity = Vector2.zero;
+            m_HookedH = null;
             base.OnDisable();
         }
 
-        // Keeps the scrollbars showing the content position and the visible share.
+        // Keeps the scrollbar showing the content position and the visible share.
         protected virtual void LateUpdate()
         {
             if (m_Content == null || viewRect == null) return;
             UpdateBar(m_HorizontalScrollbar, 0);
-            UpdateBar(m_VerticalScrollbar, 1);
         }
 
         private void UpdateBar(Scrollbar bar, int axis)
@@ -429,7 +282,7 @@ namespace UnityEngine.UI
             delta.y *= -1f;
             if (m_Vertical && !m_Horizontal) { if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y)) delta.y = delta.x; delta.x = 0f; }
             if (m_Horizontal && !m_Vertical) { if (Mathf.Abs(delta.y) > Mathf.Abs(delta.x)) delta.x = delta.y; delta.y = 0f; }
-            Move(delta * m_ScrollSensitivity);
+            Move(delta);
         }
 
         // The content follows the pointer.
@@ -444,12 +297,8 @@ namespace UnityEngine.UI
             if (m_Horizontal) p.x += delta.x;
             if (m_Vertical) p.y += delta.y;
             m_Content.anchoredPosition = p;
-            if (m_MovementType != MovementType.Unrestricted)
-            {
-                if (m_Horizontal) SetNormalized(Mathf.Clamp01(GetNormalized(0)), 0);
-                if (m_Vertical) SetNormalized(Mathf.Clamp01(GetNormalized(1)), 1);
-            }
-            m_OnValueChanged.Invoke(normalizedPosition);
+            if (m_Horizontal) SetNormalized(Mathf.Clamp01(GetNormalized(0)), 0);
+            if (m_Vertical) SetNormalized(Mathf.Clamp01(GetNormalized(1)), 1);
         }
     }
 }
