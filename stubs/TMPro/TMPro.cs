@@ -1,5 +1,5 @@
 // Stand-in for TextMesh Pro (TMPro): TMP_Text/TextMeshProUGUI keep the text they show; TMP_InputField (text,
-// focus, validation, change/end-edit/submit/select/deselect events) and TMP_Dropdown (options, value, caption).
+// focus, validation, change/end-edit/submit/deselect events) and TMP_Dropdown (options, value).
 // Setting text/value from code fires onValueChanged only on a change; the *WithoutNotify setters never do.
 // TMP_InputField.TypeText is the player's way to type into a field as a user would.
 using System;
@@ -24,12 +24,10 @@ namespace TMPro
     {
         [SerializeField] protected string m_text = "";
         [SerializeField] protected TMP_FontAsset m_fontAsset;
-        [SerializeField] protected float m_fontSize = 36f;
         [SerializeField] protected FontStyles m_fontStyle = FontStyles.Normal;
 
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
         public TMP_FontAsset font { get => m_fontAsset; set => m_fontAsset = value; }
-        public float fontSize { get => m_fontSize; set => m_fontSize = value; }
         public FontStyles fontStyle { get => m_fontStyle; set => m_fontStyle = value; }
     }
 
@@ -58,16 +56,12 @@ namespace TMPro
         [SerializeField] private CharacterValidation m_CharacterValidation = CharacterValidation.None;
         [SerializeField] private TMP_InputValidator m_InputValidator;
         [SerializeField] private int m_CharacterLimit;
-        [SerializeField] private bool m_ReadOnly;
-        [SerializeField] private bool m_ShouldActivateOnSelect = true;
         [SerializeField] protected string m_Text = "";
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
-        [SerializeField] private SelectionEvent m_OnSelect = new SelectionEvent();
         [SerializeField] private SelectionEvent m_OnDeselect = new SelectionEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [NonSerialized] private bool m_IsFocused;
-        [NonSerialized] private int m_CaretPosition;
 
         public string text { get => m_Text; set => SetText(value, true); }
         public void SetTextWithoutNotify(string input) => SetText(input, false);
@@ -75,16 +69,11 @@ namespace TMPro
         public TMP_Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
         public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
         public LineType lineType { get => m_LineType; set => m_LineType = value; }
-        public CharacterValidation characterValidation { get => m_CharacterValidation; set => m_CharacterValidation = value; }
         public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = Math.Max(0, value); }
-        public bool readOnly { get => m_ReadOnly; set => m_ReadOnly = value; }
-        public bool shouldActivateOnSelect { get => m_ShouldActivateOnSelect; set => m_ShouldActivateOnSelect = value; }
         public bool isFocused => m_IsFocused;
-        public int caretPosition { get => m_CaretPosition; set => m_CaretPosition = Mathf.Clamp(value, 0, m_Text.Length); }
 
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public SubmitEvent onSubmit { get => m_OnSubmit; set => m_OnSubmit = value; }
-        public SelectionEvent onSelect { get => m_OnSelect; set => m_OnSelect = value; }
         public SelectionEvent onDeselect { get => m_OnDeselect; set => m_OnDeselect = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
@@ -128,7 +117,6 @@ namespace TMPro
             if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
             if (m_Text == value) return;
             m_Text = value;
-            m_CaretPosition = Math.Min(m_CaretPosition, m_Text.Length);
             UpdateLabel();
             if (sendCallback) m_OnValueChanged.Invoke(m_Text);
         }
@@ -162,7 +150,6 @@ namespace TMPro
             EventSystem es = EventSystem.current;
             if (es != null && es.currentSelectedGameObject != gameObject) es.SetSelectedGameObject(gameObject);
             m_IsFocused = true;
-            m_CaretPosition = m_Text.Length;
         }
 
         /// <summary>Ends the edit: drops the focus and raises onEndEdit.</summary>
@@ -176,8 +163,7 @@ namespace TMPro
         public override void OnSelect(BaseEventData eventData)
         {
             base.OnSelect(eventData);
-            m_OnSelect.Invoke(m_Text);
-            if (m_ShouldActivateOnSelect) ActivateInputField();
+            ActivateInputField();
         }
 
         public override void OnDeselect(BaseEventData eventData)
@@ -197,7 +183,7 @@ namespace TMPro
         /// onEndEdit). False when the field cannot take input.</summary>
         public bool TypeText(string input, bool submit = true)
         {
-            if (!IsActive() || !IsInteractable() || m_ReadOnly) return false;
+            if (!IsActive() || !IsInteractable()) return false;
             ActivateInputField();
             string typed = "";
             int pos = 0;
@@ -216,7 +202,6 @@ namespace TMPro
                 }
             }
             SetText(typed, true);
-            m_CaretPosition = Math.Min(pos, m_Text.Length);
             if (submit)
             {
                 m_OnSubmit.Invoke(m_Text);
@@ -247,35 +232,20 @@ namespace TMPro
         public class OptionData
         {
             [SerializeField] private string m_Text;
-            [SerializeField] private Sprite m_Image;
 
             public string text { get => m_Text; set => m_Text = value; }
-            public Sprite image { get => m_Image; set => m_Image = value; }
 
-            public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
         }
 
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] private RectTransform m_Template;
-        [SerializeField] private TMP_Text m_CaptionText;
-        [SerializeField] private Image m_CaptionImage;
-        [SerializeField] private TMP_Text m_ItemText;
-        [SerializeField] private Image m_ItemImage;
         [SerializeField] private int m_Value;
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
         [NonSerialized] private bool m_Expanded;
 
-        public RectTransform template { get => m_Template; set => m_Template = value; }
-        public TMP_Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get => m_CaptionImage; set { m_CaptionImage = value; RefreshShownValue(); } }
-        public TMP_Text itemText { get => m_ItemText; set => m_ItemText = value; }
-        public Image itemImage { get => m_ItemImage; set => m_ItemImage = value; }
-        public List<OptionData> options { get => m_Options ??= new List<OptionData>(); set { m_Options = value; RefreshShownValue(); } }
+        public List<OptionData> options => m_Options ??= new List<OptionData>();
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public bool IsExpanded => m_Expanded;
 
@@ -289,39 +259,15 @@ namespace TMPro
             if (v > options.Count - 1) v = options.Count - 1;
             if (m_Value == v) return;
             m_Value = v;
-            RefreshShownValue();
             if (sendCallback) m_OnValueChanged.Invoke(m_Value);
         }
 
-        /// <summary>Puts the chosen option's text and image into the caption.</summary>
-        public void RefreshShownValue()
-        {
-            OptionData data = m_Value >= 0 && m_Value < options.Count ? options[m_Value] : null;
-            if (m_CaptionText != null) m_CaptionText.text = data?.text ?? "";
-            if (m_CaptionImage != null)
-            {
-                m_CaptionImage.sprite = data?.image;
-                m_CaptionImage.enabled = m_CaptionImage.sprite != null;
-            }
-        }
-
-        public void AddOptions(List<OptionData> newOptions)
-        {
-            options.AddRange(newOptions);
-            RefreshShownValue();
-        }
+        /// <summary>Nothing is drawn, so there is no caption to refresh: the chosen option is options[value].</summary>
+        public void RefreshShownValue() { }
 
         public void AddOptions(List<string> newOptions)
         {
             foreach (string s in newOptions) options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
         }
 
         /// <summary>Opens the option list (only the state is kept; nothing is drawn).</summary>
@@ -331,12 +277,6 @@ namespace TMPro
         }
 
         public void Hide() => m_Expanded = false;
-
-        protected override void Start()
-        {
-            base.Start();
-            RefreshShownValue();
-        }
 
         protected override void OnDisable()
         {

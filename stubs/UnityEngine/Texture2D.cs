@@ -1,7 +1,7 @@
-// Stand-in for Unity's Texture, Texture2D, TextureFormat, TextureWrapMode, FilterMode, ImageConversion and Sprite.
+// Stand-in for Unity's Texture, Texture2D, TextureFormat, TextureWrapMode, FilterMode and Sprite.
 // Texture2D keeps real pixels: one Color32 per pixel, bottom row first (Unity's order), mip level 0 only.
-// LoadImage decodes with ImageSharp 2.1 (JPEG gives RGB24, others RGBA32); EncodeToJPG/EncodeToPNG encode with it.
-// Raw data (SetPixelData, LoadRawTextureData, GetRawTextureData) is read and written in the texture's format for
+// LoadImage decodes with ImageSharp 2.1 (JPEG gives RGB24, others RGBA32); EncodeToJPG encodes with it.
+// Raw data (SetPixelData) is read in the texture's format for
 // Alpha8, R8, RGB24, RGBA32, ARGB32 and BGRA32; other formats are treated as RGBA32. Nothing is uploaded:
 // Apply only marks the texture unreadable when asked (the pixels stay available to this stand-in).
 using System;
@@ -31,10 +31,7 @@ namespace UnityEngine
         public virtual int height { get => h; set => throw new NotSupportedException("Texture.height is read-only here"); }
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
         public virtual bool isReadable => false;
-        public virtual int mipmapCount => 1;
-        public Vector2 texelSize => new Vector2(w > 0 ? 1f / w : 0f, h > 0 ? 1f / h : 0f);
     }
 
     public class Texture2D : Texture
@@ -45,7 +42,6 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
         public override bool isReadable => readable;
-        public override int mipmapCount => mipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(w, h)), 2)) : 1;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
@@ -54,10 +50,9 @@ namespace UnityEngine
             Reinitialize(width, height, textureFormat, mipChain);
         }
 
-        private static Texture2D black, white;
+        private static Texture2D black;
         // Made again if someone destroyed the shared one (a destroyed Object == null).
         public static Texture2D blackTexture => black != null ? black : black = Filled("UnityBlack", new Color32(0, 0, 0, 0));
-        public static Texture2D whiteTexture => white != null ? white : white = Filled("UnityWhite", new Color32(255, 255, 255, 255));
         private static Texture2D Filled(string name, Color32 c)
         {
             var t = new Texture2D(4, 4, TextureFormat.RGBA32, false) { name = name };
@@ -80,7 +75,6 @@ namespace UnityEngine
             return true;
         }
         public bool Resize(int width, int height) => Reinitialize(width, height);
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) => Reinitialize(width, height, format, hasMipMap);
 
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
@@ -113,25 +107,9 @@ namespace UnityEngine
         }
 
         public Color GetPixel(int x, int y) => w == 0 || h == 0 ? new Color(0, 0, 0, 0) : (Color)pixels[Index(x, y)];
-        public Color GetPixel(int x, int y, int mipLevel) => GetPixel(x, y);
         public void SetPixel(int x, int y, Color color) { if (w > 0 && h > 0) pixels[Index(x, y)] = Fix(color); }
-        public void SetPixel(int x, int y, Color color, int mipLevel) { if (mipLevel == 0) SetPixel(x, y, color); }
 
-        public Color GetPixelBilinear(float u, float v)
-        {
-            if (w == 0 || h == 0) return new Color(0, 0, 0, 0);
-            float fx = u * w - 0.5f, fy = v * h - 0.5f;
-            int x0 = (int)Math.Floor(fx), y0 = (int)Math.Floor(fy);
-            float tx = fx - x0, ty = fy - y0;
-            Color a = Color.LerpUnclamped(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-            Color b = Color.LerpUnclamped(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-            return Color.LerpUnclamped(a, b, ty);
-        }
-
-        public Color32[] GetPixels32() => (Color32[])pixels.Clone();
-        public Color32[] GetPixels32(int miplevel) => GetPixels32();
         public Color[] GetPixels() => GetPixels(0, 0, w, h);
-        public Color[] GetPixels(int miplevel) => GetPixels();
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             CheckBlock(x, y, blockWidth, blockHeight);
@@ -143,7 +121,6 @@ namespace UnityEngine
         }
 
         public void SetPixels(Color[] colors) => SetPixels(0, 0, w, h, colors);
-        public void SetPixels(Color[] colors, int miplevel) { if (miplevel == 0) SetPixels(colors); }
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             CheckBlock(x, y, blockWidth, blockHeight);
@@ -154,7 +131,6 @@ namespace UnityEngine
         }
 
         public void SetPixels32(Color32[] colors) => SetPixels32(0, 0, w, h, colors);
-        public void SetPixels32(Color32[] colors, int miplevel) { if (miplevel == 0) SetPixels32(colors); }
         public void SetPixels32(int x, int y, int blockWidth, int blockHeight, Color32[] colors)
         {
             CheckBlock(x, y, blockWidth, blockHeight);
@@ -177,7 +153,6 @@ namespace UnityEngine
             TextureFormat.Alpha8 => 1, TextureFormat.R8 => 1, TextureFormat.RGB24 => 3, _ => 4
         };
 
-        public void LoadRawTextureData(byte[] data) => SetRaw(data);
         public void SetPixelData<T>(T[] data, int mipLevel, int sourceDataStartIndex = 0) where T : struct
         {
             if (mipLevel != 0) return;
@@ -201,27 +176,6 @@ namespace UnityEngine
                     _ => new Color32(p[0], p[1], p[2], p[3])
                 };
             }
-        }
-
-        public byte[] GetRawTextureData()
-        {
-            int bpp = BytesPerPixel(format);
-            var data = new byte[w * h * bpp];
-            for (int i = 0; i < pixels.Length; i++)
-            {
-                Color32 c = pixels[i];
-                int o = i * bpp;
-                switch (format)
-                {
-                    case TextureFormat.Alpha8: data[o] = c.a; break;
-                    case TextureFormat.R8: data[o] = c.r; break;
-                    case TextureFormat.RGB24: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; break;
-                    case TextureFormat.ARGB32: data[o] = c.a; data[o + 1] = c.r; data[o + 2] = c.g; data[o + 3] = c.b; break;
-                    case TextureFormat.BGRA32: data[o] = c.b; data[o + 1] = c.g; data[o + 2] = c.r; data[o + 3] = c.a; break;
-                    default: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; data[o + 3] = c.a; break;
-                }
-            }
-            return data;
         }
 
         // ---- image files ----
@@ -259,7 +213,6 @@ namespace UnityEngine
             return rgb;
         }
 
-        public byte[] EncodeToJPG() => EncodeToJPG(75);
         public byte[] EncodeToJPG(int quality)
         {
             using ISImage img = ToImage();
@@ -267,37 +220,16 @@ namespace UnityEngine
             img.Save(ms, new JpegEncoder { Quality = Math.Clamp(quality, 1, 100) });
             return ms.ToArray();
         }
-
-        public byte[] EncodeToPNG()
-        {
-            using ISImage img = ToImage();
-            using var ms = new MemoryStream();
-            img.Save(ms, new SixLabors.ImageSharp.Formats.Png.PngEncoder());
-            return ms.ToArray();
-        }
-    }
-
-    public static class ImageConversion
-    {
-        public static bool LoadImage(Texture2D tex, byte[] data, bool markNonReadable = false) => tex.LoadImage(data, markNonReadable);
-        public static byte[] EncodeToJPG(Texture2D tex, int quality = 75) => tex.EncodeToJPG(quality);
-        public static byte[] EncodeToPNG(Texture2D tex) => tex.EncodeToPNG();
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Rect textureRect => rect;
-        /// <summary>Pivot in pixels, relative to the rect's corner (Create takes it normalized).</summary>
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null) throw new ArgumentNullException(nameof(texture));
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { texture = texture };
         }
     }
 }
