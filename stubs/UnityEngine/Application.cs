@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
         public static event Func<bool> wantsToQuit;
-        public static event Action quitting;
 
         private static Assembly Asm => typeof(Application).Assembly;
         public static string companyName => Asm.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company ?? "DefaultCompany";
@@ -56,27 +55,19 @@ namespace UnityEngine
         public static string dataPath => Dir("Data");
         public static string persistentDataPath => Dir("persistent");
         public static string temporaryCachePath => Dir("cache");
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 
         public static RuntimePlatform platform =>
             RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer :
             RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isFocused => true;
-        public static bool runInBackground { get; set; } = true;
-        public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 
-        /// <summary>Asks every wantsToQuit handler (but those of objects destroyed since); any false cancels. Otherwise raises quitting and stops the player.</summary>
-        public static void Quit() { Quit(0); }
-        public static void Quit(int exitCode)
+        /// <summary>Asks every wantsToQuit handler (but those of objects destroyed since); any false cancels. Otherwise stops the player.</summary>
+        public static void Quit()
         {
             if (wantsToQuit != null)
                 foreach (Func<bool> handler in wantsToQuit.GetInvocationList())
                     if ((!(handler.Target is Object owner) || owner != null) && !handler()) return;
-            quitting?.Invoke();
             Engine.QuitRequested = true;
         }
 
@@ -86,7 +77,6 @@ namespace UnityEngine
     public static class Debug
     {
         private static readonly object gate = new object();
-        public static bool isDebugBuild => true;
 
         private static void Write(LogType type, object message, string stackTrace)
         {
@@ -98,18 +88,10 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message, "");
-        public static void Log(object message, Object context) => Write(LogType.Log, message, "");
         public static void LogWarning(object message) => Write(LogType.Warning, message, "");
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, "");
         public static void LogError(object message) => Write(LogType.Error, message, "");
         public static void LogError(object message, Object context) => Write(LogType.Error, message, "");
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), "");
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), "");
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), "");
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", ""); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, ""); }
     }
 
     public static class PlayerPrefs
@@ -153,15 +135,10 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 }

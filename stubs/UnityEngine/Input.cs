@@ -2,7 +2,6 @@
 // buttons, mouse position and scroll from its typed commands (SetKey, SetMouseButton, mousePosition,
 // mouseScrollDelta); Engine.RunFrame calls Input.NextFrame() to clear the per-frame Down/Up edges and the scroll.
 // Each typed command is input: anyKeyDown is true in the frame after it, with no key pressed that code could poll.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,20 +36,14 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
-        public static bool mousePresent => true;
-        public static string inputString { get; set; } = "";
 
         // ---- getters Unity has ----
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKey(string name) => GetKey(KeyFromName(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(KeyFromName(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0 || commanded;
 
         // ---- setters for the player ----
@@ -69,7 +62,6 @@ namespace UnityEngine
             up.Clear();
             commanded = false;
             mouseScrollDelta = Vector2.zero;
-            inputString = "";
         }
 
         /// <summary>Releases everything (tests).</summary>
@@ -78,30 +70,6 @@ namespace UnityEngine
             held.Clear();
             NextFrame();
             mousePosition = Vector3.zero;
-        }
-
-        /// <summary>Unity's key names: "a", "1", "left shift", "up", "[1]", "enter", "mouse 0", or a KeyCode member name.</summary>
-        public static KeyCode KeyFromName(string name)
-        {
-            string n = (name ?? "").Trim().ToLowerInvariant();
-            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
-            if (n.Length == 3 && n[0] == '[' && n[2] == ']' && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
-            switch (n)
-            {
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-                case "enter": return KeyCode.KeypadEnter;
-                case "left ctrl": return KeyCode.LeftControl;
-                case "right ctrl": return KeyCode.RightControl;
-                case "left cmd": return KeyCode.LeftCommand;
-                case "right cmd": return KeyCode.RightCommand;
-                case "page up": return KeyCode.PageUp;
-                case "page down": return KeyCode.PageDown;
-            }
-            if (Enum.TryParse(n.Replace(" ", ""), true, out KeyCode k) && !int.TryParse(n, out _)) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
     }
 }
