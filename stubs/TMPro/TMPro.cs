@@ -39,7 +39,7 @@ namespace TMPro
         public abstract char Validate(ref string text, ref int pos, char ch);
     }
 
-    public class TMP_InputField : Selectable, ISubmitHandler
+    public class TMP_InputField : Selectable
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
@@ -173,11 +173,6 @@ namespace TMPro
             m_OnDeselect.Invoke(m_Text);
         }
 
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (IsActive() && IsInteractable() && !m_IsFocused) ActivateInputField();
-        }
-
         /// <summary>As a user would: focuses the field, replaces its text by typing <paramref name="input"/> character by
         /// character through the field's validation and limit, and, with submit, presses Enter (onSubmit, then
         /// onEndEdit). False when the field cannot take input.</summary>
@@ -226,7 +221,7 @@ namespace TMPro
         }
     }
 
-    public class TMP_Dropdown : Selectable, IPointerClickHandler, ISubmitHandler
+    public class TMP_Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -288,7 +283,5 @@ namespace TMPro
         {
             if (eventData.button == PointerEventData.InputButton.Left) Show();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) => Show();
     }
 }

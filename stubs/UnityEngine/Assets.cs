@@ -25,28 +25,9 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader;
-        public int renderQueue = -1;
 
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            renderQueue = source.renderQueue;
-            foreach (var kv in source.props) props[kv.Key] = kv.Value;
-        }
-
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public bool HasProperty(string name) => props.ContainsKey(name);
         public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => props.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetInt(string name, int value) => props[name] = (float)value;
-        public int GetInt(string name) => (int)GetFloat(name);
-        public void SetColor(string name, Color value) => props[name] = value;
-        public Color GetColor(string name) => props.TryGetValue(name, out object v) && v is Color c ? c : Color.white;
-        public void SetTexture(string name, Texture value) => props[name] = value;
-        public Texture GetTexture(string name) => props.TryGetValue(name, out object v) ? v as Texture : null;
     }
 
     public enum AudioType
@@ -60,13 +41,12 @@ namespace UnityEngine
         public int samples { get; private set; }
         public int channels { get; private set; }
         public int frequency { get; private set; }
-        public bool loadInBackground { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             if (lengthSamples < 0 || channels <= 0 || frequency <= 0) throw new ArgumentException("AudioClip.Create: invalid length, channels or frequency");
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, loadInBackground = stream };
+            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
         }
     }
 
@@ -99,16 +79,13 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private static readonly HttpClient http = new HttpClient();
         private readonly Task<byte[]> download;
 
-        public string url { get; }
-
         public WWW(string url)
         {
-            this.url = url;
             if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 download = http.GetByteArrayAsync(url);
             else
@@ -121,21 +98,11 @@ namespace UnityEngine
 
         public bool isDone => download.IsCompleted;
         public override bool keepWaiting => !isDone;
-        public float progress => isDone ? 1f : 0f;
-        public string error => download.IsFaulted ? download.Exception.InnerException?.Message : null;
         public byte[] bytes => download.IsCompletedSuccessfully ? download.Result : new byte[0];
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
-
-        public Texture2D texture
-        {
-            get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; }
-        }
 
         public void LoadImageIntoTexture(Texture2D texture)
         {
             if (texture != null) texture.LoadImage(bytes);
         }
-
-        public void Dispose() { }
     }
 }
