@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutines and yield instructions (Coroutine, WaitForSeconds, WaitForSecondsRealtime,
-// WaitForEndOfFrame, WaitUntil, WaitWhile, CustomYieldInstruction, AsyncOperation) and MonoBehaviour.Invoke.
+// WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation) and MonoBehaviour.Invoke.
 // A coroutine runs to its first yield at once; a yielded IEnumerator runs nested to completion before the outer one
 // continues. Waits are measured in the simulated Time of Engine.RunFrame.
 using System;
@@ -43,39 +43,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     // Subclasses either call Complete() when done or override isDone.
     public class AsyncOperation : YieldInstruction
     {
         bool m_Done;
-        Action<AsyncOperation> m_Completed;
         public virtual bool isDone => m_Done;
-        public virtual float progress => isDone ? 1f : 0f;
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
-        protected internal void Complete()
-        {
-            if (m_Done) return;
-            m_Done = true;
-            var c = m_Completed; m_Completed = null;
-            c?.Invoke(this);
-        }
+        protected internal void Complete() => m_Done = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -101,7 +74,7 @@ namespace UnityEngine
 
         sealed class Invocation
         {
-            public MonoBehaviour owner; public string name; public float due, rate; public bool done;
+            public MonoBehaviour owner; public string name; public float due; public bool done;
             public System.Reflection.MethodInfo method;
         }
 
@@ -218,7 +191,7 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        internal static void Invoke(MonoBehaviour owner, string name, float delay, float rate)
+        internal static void Invoke(MonoBehaviour owner, string name, float delay)
         {
             var m = Engine.FindMethod(owner.GetType(), name, 0);
             if (m == null)
@@ -226,15 +199,13 @@ namespace UnityEngine
                 Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + name + " couldn't be called.");
                 return;
             }
-            s_Invokes.Add(new Invocation { owner = owner, name = name, method = m, due = Time.time + delay, rate = rate });
+            s_Invokes.Add(new Invocation { owner = owner, name = name, method = m, due = Time.time + delay });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string name)
         {
             foreach (var inv in s_Invokes)
                 if (ReferenceEquals(inv.owner, owner) && (name == null || inv.name == name)) inv.done = true;
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-            => s_Invokes.Exists(inv => !inv.done && ReferenceEquals(inv.owner, owner) && (name == null || inv.name == name));
 
         internal static void RunInvokes()
         {
@@ -244,7 +215,7 @@ namespace UnityEngine
                 if (inv.done) continue;
                 if (!Object.IsAlive(inv.owner)) { inv.done = true; continue; }
                 if (Time.time + 1e-5f < inv.due) continue;
-                if (inv.rate > 0f) inv.due += inv.rate; else inv.done = true;
+                inv.done = true;
                 Engine.Call(inv.method, inv.owner, null);
             }
             s_Invokes.RemoveAll(inv => inv.done);

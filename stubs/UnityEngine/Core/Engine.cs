@@ -231,7 +231,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float unscaledDeltaTime => Engine.FrameStep;
         public static float deltaTime => Engine.FrameStep * timeScale;
 
         internal static void Advance(float dt)

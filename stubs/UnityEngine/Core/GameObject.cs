@@ -17,8 +17,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -200,7 +198,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(type, includeInactive);
@@ -266,14 +263,10 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => CoroutineRunner.Stop(this, c => ReferenceEquals(c.m_Root, routine));
         public void StopCoroutine(Coroutine routine) => CoroutineRunner.Stop(this, c => ReferenceEquals(c, routine));
         public void StopCoroutine(string methodName) => CoroutineRunner.Stop(this, c => c.m_MethodName == methodName);
-        public void StopAllCoroutines() => CoroutineRunner.StopAll(this);
 
-        public void Invoke(string methodName, float time) => CoroutineRunner.Invoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => CoroutineRunner.Invoke(this, methodName, time, repeatRate);
+        public void Invoke(string methodName, float time) => CoroutineRunner.Invoke(this, methodName, time);
         public void CancelInvoke() => CoroutineRunner.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => CoroutineRunner.CancelInvoke(this, methodName);
-        public bool IsInvoking() => CoroutineRunner.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => CoroutineRunner.IsInvoking(this, methodName);
     }
 }
 

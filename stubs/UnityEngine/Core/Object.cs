@@ -51,7 +51,6 @@ namespace UnityEngine
         {
             if (IsAlive(obj)) Engine.DestroyNow(obj);
         }
-        public static void DontDestroyOnLoad(Object target) { }
 
         // ---- Find ----
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
