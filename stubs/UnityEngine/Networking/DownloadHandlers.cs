@@ -25,7 +25,6 @@ namespace UnityEngine.Networking
         [Obsolete("Use ReceiveContentLengthHeader")]
         protected virtual void ReceiveContentLength(int contentLength) { }
         protected virtual void CompleteContent() { }
-        protected virtual float GetProgress() => 0f;
         // Returns an error text when the received body cannot be used (texture or audio that does not decode).
         internal virtual string Finish() => null;
         public virtual void Dispose() { }
