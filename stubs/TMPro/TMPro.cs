@@ -1,5 +1,5 @@
 // Stand-in for TextMesh Pro (TMPro): TMP_Text/TextMeshProUGUI keep the text they show; TMP_InputField (text,
-// focus, validation, change/end-edit/submit/deselect events) and TMP_Dropdown (options, value).
+// focus, validation, change/end-edit/deselect events) and TMP_Dropdown (options, value).
 // Setting text/value from code fires onValueChanged only on a change; the *WithoutNotify setters never do.
 // TMP_InputField.TypeText is the player's way to type into a field as a user would.
 using System;
@@ -50,7 +50,6 @@ namespace TMPro
         [Serializable] public class SelectionEvent : UnityEvent<string> { }
 
         [SerializeField] protected TMP_Text m_TextComponent;
-        [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] private ContentType m_ContentType = ContentType.Standard;
         [SerializeField] private LineType m_LineType = LineType.SingleLine;
         [SerializeField] private CharacterValidation m_CharacterValidation = CharacterValidation.None;
@@ -58,7 +57,6 @@ namespace TMPro
         [SerializeField] private int m_CharacterLimit;
         [SerializeField] protected string m_Text = "";
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
         [SerializeField] private SelectionEvent m_OnDeselect = new SelectionEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [NonSerialized] private bool m_IsFocused;
@@ -67,13 +65,11 @@ namespace TMPro
         public void SetTextWithoutNotify(string input) => SetText(input, false);
 
         public TMP_Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
         public LineType lineType { get => m_LineType; set => m_LineType = value; }
         public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = Math.Max(0, value); }
         public bool isFocused => m_IsFocused;
 
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
-        public SubmitEvent onSubmit { get => m_OnSubmit; set => m_OnSubmit = value; }
         public SelectionEvent onDeselect { get => m_OnDeselect; set => m_OnDeselect = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
@@ -121,12 +117,11 @@ namespace TMPro
             if (sendCallback) m_OnValueChanged.Invoke(m_Text);
         }
 
-        /// <summary>Shows the text (starred for passwords) in the text component; the placeholder only when empty.</summary>
+        /// <summary>Shows the text (starred for passwords) in the text component.</summary>
         private void UpdateLabel()
         {
             if (m_TextComponent != null)
                 m_TextComponent.text = m_ContentType == ContentType.Password ? new string('*', m_Text.Length) : m_Text;
-            if (m_Placeholder != null) m_Placeholder.enabled = m_Text.Length == 0;
         }
 
         public void ForceLabelUpdate() => UpdateLabel();
@@ -174,9 +169,9 @@ namespace TMPro
         }
 
         /// <summary>As a user would: focuses the field, replaces its text by typing <paramref name="input"/> character by
-        /// character through the field's validation and limit, and, with submit, presses Enter (onSubmit, then
-        /// onEndEdit). False when the field cannot take input.</summary>
-        public bool TypeText(string input, bool submit = true)
+        /// character through the field's validation and limit, and presses Enter (onEndEdit). False when the field
+        /// cannot take input.</summary>
+        public bool TypeText(string input)
         {
             if (!IsActive() || !IsInteractable()) return false;
             ActivateInputField();
@@ -197,11 +192,7 @@ namespace TMPro
                 }
             }
             SetText(typed, true);
-            if (submit)
-            {
-                m_OnSubmit.Invoke(m_Text);
-                DeactivateInputField();
-            }
+            DeactivateInputField();
             return true;
         }
 
@@ -271,7 +262,6 @@ namespace TMPro
             if (IsActive() && IsInteractable()) m_Expanded = true;
         }
 
-        public void Hide() => m_Expanded = false;
 
         protected override void OnDisable()
         {
