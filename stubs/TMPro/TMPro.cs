@@ -262,7 +262,6 @@ namespace TMPro
             if (IsActive() && IsInteractable()) m_Expanded = true;
         }
 
-
         protected override void OnDisable()
         {
             m_Expanded = false;
