@@ -1,9 +1,9 @@
 // Stand-in for Unity's Texture, Texture2D, TextureFormat, TextureWrapMode, FilterMode and Sprite.
 // Texture2D keeps real pixels: one Color32 per pixel, bottom row first (Unity's order), mip level 0 only.
 // LoadImage decodes with ImageSharp 2.1 (JPEG gives RGB24, others RGBA32); EncodeToJPG encodes with it.
-// Raw data (SetPixelData) is read in the texture's format for
-// Alpha8, R8, RGB24, RGBA32, ARGB32 and BGRA32; other formats are treated as RGBA32. Nothing is uploaded:
-// Apply only marks the texture unreadable when asked (the pixels stay available to this stand-in).
+// Raw data (SetPixelData) is read in the texture's format for Alpha8, R8, RGB24, RGBA32, ARGB32 and BGRA32; other
+// formats are treated as RGBA32. Nothing is uploaded: Apply only marks the texture unreadable when asked (the pixels
+// stay available to this stand-in).
 using System;
 using System.IO;
 using System.Runtime.InteropServices;

@@ -1,9 +1,9 @@
 // Stand-in for Unity's UI auto layout (UnityEngine.UI): LayoutElement, Horizontal/GridLayoutGroup,
 // ContentSizeFitter and LayoutRebuilder. A group places its active children from its top-left corner: in a row
-// (left to right) or a grid, each child at its own size (its LayoutElement's preferred
-// size when set) plus spacing. Children keep their sizes except in a grid (cellSize). Like Unity, a group lays
-// out again when its children change (added, removed, shown, hidden, reordered, resized), at LateUpdate, or at
-// once through LayoutRebuilder.ForceRebuildLayoutImmediate.
+// (left to right) or a grid, each child at its own size (its LayoutElement's preferred size when set) plus spacing.
+// Children keep their sizes except in a grid (cellSize). Like Unity, a group lays out again when its children change
+// (added, removed, shown, hidden, reordered, resized), at LateUpdate, or at once through
+// LayoutRebuilder.ForceRebuildLayoutImmediate.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
