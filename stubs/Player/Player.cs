@@ -303,15 +303,16 @@ public static class Player
         }
         if (what == "timeline")
         {
-            for (int i = 0; i < Timeline.childCount; i++)
+            Transform timeline = Timeline;
+            for (int i = 0; i < timeline.childCount; i++)
             {
-                GameObject thumb = Timeline.GetChild(i).gameObject;
+                GameObject thumb = timeline.GetChild(i).gameObject;
                 ImageBlueCat cat = thumb.GetComponent<ImageBlueCat>();
                 ImageSelector selector = thumb.GetComponent<ImageSelector>();
                 Console.WriteLine("timeline " + i + ": " + (cat ? cat.imageURL : thumb.name) + (selector && selector.selected ? " [selected]" : "")
                     + (thumb.GetComponent<Button>().interactable ? "" : " [inactive]"));
             }
-            Console.WriteLine("timeline: " + Timeline.childCount + " thumbnails");
+            Console.WriteLine("timeline: " + timeline.childCount + " thumbnails");
             return;
         }
         var (o, _) = Target(what);
