@@ -285,6 +285,8 @@ public static class Scene
         (picker.currentColorImage, picker.newColorImage) = (Add<Image>("CurrentColor", picker.transform), Add<Image>("NewColor", picker.transform));
         // The swatch row under the pick area, its add and remove buttons at either end.
         picker.colorSwatch = Add<ColorSwatch>("Swatch", picker.transform);
+        // A swatch is added from the picker's new colour, and a picked one shows there.
+        (picker.colorSwatch.sourceGraphic, picker.colorSwatch.targetGraphic) = (picker.newColorImage, picker.newColorImage);
         var swatchRect = picker.colorSwatch.GetComponent<RectTransform>();
         (swatchRect.anchoredPosition, swatchRect.sizeDelta) = (new Vector2(0f, -150f), new Vector2(160f, 20f));
         var holder = Make("Buttons", picker.colorSwatch.transform, typeof(GridLayoutGroup));

@@ -275,8 +275,9 @@ public class ProjectTests
         Assert.Equal(2, Player.Timeline.childCount);
 
         output = app.Run("click ProjectManager.CloseProject", "wait", "show CsvManager.authorInputField",
-            "show ProjectManager.titleTextMesh", "show ProjectManager.smallImportScreen");
+            "show ProjectManager.titleTextMesh", "show ProjectManager.smallImportScreen", "menu Close project");
         Assert.Equal(0, Player.Timeline.childCount);
+        Assert.DoesNotContain("GetMenuClickInfoFile: Close project", output);
         Assert.Contains("CsvManager.authorInputField: \n", output.Replace("\r", ""));
         Assert.Contains("titleTextMesh: Untitled.ixvatixGallery", output);
         Assert.Contains("smallImportScreen: shown", output);

@@ -58,13 +58,16 @@ public class UiPackagesTests
         string output = app.Run("drop " + Png(app), "wait", "select 0", "pick GrayOutButtons.sfxDropdown Hot Air Balloons",
             "click GrayOutButtons.colorPicker", "type ColorPicker.hexInput 3366ff", "mouse down 850 390", "mouse up 850 390", "click ColorPicker.Cancel",
             "show GrayOutButtons.environmentEffectColor", "click GrayOutButtons.colorPicker", "type ColorPicker.hexInput 00ff00",
+            "mouse down 850 390", "mouse up 850 390", "type ColorPicker.hexInput 123456", "mouse down 850 390", "mouse up 850 390",
+            "type ColorPicker.hexInput ffffff", "mouse down 930 390", "mouse up 930 390", "show ColorPicker.hexInput",
             "mouse down 890 390", "mouse up 890 390", "mouse down 1070 390", "mouse up 1070 390", "click ColorPicker.Confirm",
             "show GrayOutButtons.environmentEffectColor");
 
         Assert.Contains("environmentEffectColor: color RGBA(1.000, 1.000, 1.000, 1.000)\n", output);
+        Assert.Contains("ColorPicker.hexInput: 123456", output);
         Assert.Contains("environmentEffectColor: color RGBA(0.200, 0.400, 1.000, 1.000)", output);
         Assert.Equal(new Color(0.2f, 0.4f, 1f), ImageSelector.currentlySelected.Single().imageEnvironmentEffectColor);
-        Assert.Empty(app.Find<ColorSwatch>().colors);
+        Assert.Equal(new[] { Color.green, new Color(0x12 / 255f, 0x34 / 255f, 0x56 / 255f) }, app.Find<ColorSwatch>().colors);
         Assert.False(app.Find<ColorPicker>().gameObject.activeSelf);
     }
 
@@ -167,7 +170,6 @@ public class UiPackagesTests
         (bool maskable, bool scrollRect) = (thumb.GetComponentInChildren<RawImage>().maskable, thumb.GetComponent<ScrollRect>().enabled);
         string moved = app.Run(bar, "mouse up 1720 80", "mouse move 900 500");
         Player.Execute("mouse scroll 900 80 1");
-        Player.Frames(1);
         bool triggerDuringWheel = Player.Timeline.GetChild(0).GetComponent<EventTrigger>().enabled;
         string[] byItself = Values(app.Run(Enumerable.Repeat(new[] { "frames 17", bar }, 24).SelectMany(command => command).ToArray()));
 

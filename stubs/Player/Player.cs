@@ -51,8 +51,6 @@ public static class Player
             if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
             try { Execute(line.Trim()); }
             catch (Exception e) { Console.WriteLine("Command failed: " + (e.InnerException ?? e).Message); }
-            // Input is handled within a frame, so what it destroyed is gone at that frame's end, before the next FixedUpdate.
-            Engine.ProcessDestroys();
             if (!Engine.QuitRequested) Frames(FramesAfterCommand);
         }
     }
@@ -78,23 +76,40 @@ public static class Player
         string[] words = line.Split(' ', 2);
         string rest = words.Length > 1 ? words[1].Trim() : "";
         Input.TypedCommand();
-        switch (words[0])
+        // Input is handled within a frame, after its FixedUpdate and before its Update, so what it destroys is gone at
+        // that frame's end; wait, frames and show run between frames.
+        bool input = words[0] != "wait" && words[0] != "frames" && words[0] != "show";
+        if (input) Engine.BeginFrame();
+        try
         {
-            case "menu": Menu(rest); break;
-            case "click": Click(rest); break;
-            case "type": { var (o, text) = Target(rest); if (!((TMP_InputField)o).TypeText(text.Replace("\\n", "\n"))) Console.WriteLine("Cannot type into " + rest.Split(' ')[0]); break; }
-            case "toggle": { var (o, v) = Target(rest); ((Toggle)o).isOn = v == "on"; break; }
-            case "pick": { var (o, v) = Target(rest); Pick((TMP_Dropdown)o, v); break; }
-            case "slide": { var (o, v) = Target(rest); ((Slider)o).value = float.Parse(v, CultureInfo.InvariantCulture); break; }
-            case "select": Select(rest); break;
-            case "key": Key(rest); break;
-            case "drop": DropEventHub.Drop(Paths(rest)); break;
-            case "mouse": Mouse(rest); break;
-            case "show": Show(rest); break;
-            case "wait": Wait(); break;
-            case "frames": Frames(int.Parse(rest)); break;
-            default: Console.WriteLine("Unknown command: " + words[0]); break;
+            switch (words[0])
+            {
+                case "menu": Menu(rest); break;
+                case "click": Click(rest); break;
+                case "type": { var (o, text) = Target(rest); if (!((TMP_InputField)o).TypeText(text.Replace("\\n", "\n"))) Console.WriteLine("Cannot type into " + rest.Split(' ')[0]); break; }
+                case "toggle": { var (o, v) = Target(rest); ((Toggle)o).isOn = v == "on"; break; }
+                case "pick": { var (o, v) = Target(rest); Pick((TMP_Dropdown)o, v); break; }
+                case "slide": { var (o, v) = Target(rest); ((Slider)o).value = float.Parse(v, CultureInfo.InvariantCulture); break; }
+                case "select": Select(rest); break;
+                case "key": Key(rest); break;
+                case "drop": DropEventHub.Drop(Paths(rest)); break;
+                case "mouse": Mouse(rest); break;
+                case "show": Show(rest); break;
+                case "wait": Wait(); break;
+                case "frames": Frames(int.Parse(rest)); break;
+                default: Console.WriteLine("Unknown command: " + words[0]); break;
+            }
         }
+        finally { if (input) Engine.EndFrame(); }
+    }
+
+    // An input that spans frames (a menu opened, then its item; a key down, then up) goes on in a later frame, after
+    // the given number of whole frames.
+    static void NextFrame(int between = 0)
+    {
+        Engine.EndFrame();
+        Frames(between);
+        Engine.BeginFrame();
     }
 
     // Paths separated by spaces; a path with spaces is written in double quotes.
@@ -113,7 +128,8 @@ public static class Player
             foreach (MenuBarItemUI bar in UnityEngine.Object.FindObjectsOfType<MenuBarItemUI>())
             {
                 Pointer(bar.gameObject, ExecuteEvents.pointerDownHandler);
-                Frames(1);
+                // The opened menu starts and draws its items (greyed or not) before one is clicked.
+                NextFrame(1);
                 if ((item = FindMenuItem(label)) != null) break;
             }
         if (item == null) { Console.WriteLine("No menu item: " + label); return; }
@@ -191,7 +207,7 @@ public static class Player
         KeyCode modifier = Modifier(parts);
         if (modifier != KeyCode.None) Input.SetKey(modifier, true);
         Pointer(Timeline.GetChild(int.Parse(parts[0])).gameObject, ExecuteEvents.pointerClickHandler);
-        Frames(1);
+        NextFrame();
         if (modifier != KeyCode.None) Input.SetKey(modifier, false);
     }
 
@@ -209,9 +225,9 @@ public static class Player
         KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), parts[0], true);
         if (modifier != KeyCode.None) Input.SetKey(modifier, true);
         Input.SetKey(key, true);
-        Frames(1);
+        NextFrame();
         Input.SetKey(key, false);
-        Frames(1);
+        NextFrame();
         if (modifier != KeyCode.None) Input.SetKey(modifier, false);
     }
 

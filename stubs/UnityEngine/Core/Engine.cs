@@ -48,11 +48,23 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
+            BeginFrame();
+            EndFrame();
+        }
+
+        // A frame up to its FixedUpdate; the player handles an input command between this and EndFrame.
+        public static void BeginFrame()
+        {
             StartPending();
             s_FixedAccum += Time.deltaTime;
             int steps = Math.Max(1, (int)(s_FixedAccum / Time.fixedDeltaTime));
             s_FixedAccum = Math.Max(0f, s_FixedAccum - steps * Time.fixedDeltaTime);
             for (int i = 0; i < steps; i++) Broadcast("FixedUpdate");
+        }
+
+        // The rest of the frame: Update, invokes and coroutines, LateUpdate, then what was destroyed in it goes.
+        public static void EndFrame()
+        {
             Broadcast("Update");
             CoroutineRunner.RunInvokes();
             CoroutineRunner.Resume(false);
