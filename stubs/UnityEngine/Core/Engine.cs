@@ -169,7 +169,7 @@ namespace UnityEngine
         // ---- destroy ----
         internal static void ScheduleDestroy(Object obj, float due) => s_PendingDestroy.Add((obj, due));
 
-        internal static void ProcessDestroys()
+        static void ProcessDestroys()
         {
             for (int pass = 0; pass < 100; pass++)
             {
