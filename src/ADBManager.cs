@@ -192,6 +192,7 @@ public class ADBManager : MonoBehaviour
         {
             // Guards against starting a second polling coroutine while one is still running; the
             // flag is cleared only when the running one exits.
+            closeCoroutine = false;
             if (!isConnectedToQuest) {
                 StartCoroutine (DeviceStatusRoutine (1f));
                 isConnectedToQuest = true;
