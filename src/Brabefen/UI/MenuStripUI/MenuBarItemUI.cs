@@ -19,7 +19,7 @@ namespace Brabefen.UI.MenuStripUI {
 
         void IPointerClickHandler.OnPointerClick(PointerEventData eventData) {
             clickedMenuActive = !clickedMenuActive;
-            if (clickedMenuActive == false)
+            if (clickedMenuActive == false && MenuStripEventSystem.instance != null)
                 MenuStripEventSystem.instance.CloseAllMenu();
         }
 
@@ -51,7 +51,7 @@ namespace Brabefen.UI.MenuStripUI {
             // menu mode. Menu mode ends only if the press happened off every menu item.
             if (Input.GetMouseButtonDown(0) && clickedMenuActive) {
                 if (hoveringOnMenu == false) clickedMenuActive = false;
-                MenuStripEventSystem.instance.CloseAllMenu();
+                if (MenuStripEventSystem.instance != null) MenuStripEventSystem.instance.CloseAllMenu();
             }
         }
 
