@@ -86,13 +86,14 @@ namespace Brabefen.UI.MenuStripUI
                 u.menuBarData = gd;
                 u.theme = theme;
                 u.menuBarUI = this;
+                gd.menuBarUI = o;
                 if (t != null)
                 {
                     t.text = gd.name;
                     t.color = theme.menuBarTextColor;
                 }
 
-                if (gd.itemData != null && gd.itemData.Count > 0)
+                if ((gd.itemData != null && gd.itemData.Count > 0) || !string.IsNullOrEmpty(gd.itemText))
                 {
                     // The drop-down goes under the canvas, apart from the label row, and stays
                     // hidden until opened.
@@ -105,8 +106,7 @@ namespace Brabefen.UI.MenuStripUI
                         s.menuTemplate = menuTemplate;
                         s.menuItemTemplate = menuItemTemplate;
                         s.canvasTransform = canvasTransform;
-                        // Sub-items come from gd.itemText, even though the item count is checked
-                        // on itemData.
+                        // Sub-items come from gd.itemText.
                         s.items = MenuTextParser.ParseLineMenu(gd.itemText);
                     }
                     gd.menuBarUI = o;
