@@ -175,7 +175,7 @@ namespace Brabefen.UI.MenuStripUI
                 //设置图标图片
                 icon.sprite = itemData.icon;
             }
-            else
+            else if (icon != null)
             {
                 //否则隐藏图标
                 icon.gameObject.SetActive(false);
@@ -500,7 +500,7 @@ namespace Brabefen.UI.MenuStripUI
             if (text != null)
             {
                 text.color = menuStripUI.theme.itemTheme.normalTextColor;
-                textShortcut.color = menuStripUI.theme.itemTheme.normalTextColor;
+                if (textShortcut != null) textShortcut.color = menuStripUI.theme.itemTheme.normalTextColor;
             }
             //更改菜单箭头颜色
             if (arrow != null)
@@ -546,7 +546,7 @@ namespace Brabefen.UI.MenuStripUI
             if (text != null)
             {
                 text.color = menuStripUI.theme.itemTheme.enterTextColor;
-                textShortcut.color = menuStripUI.theme.itemTheme.enterTextColor;
+                if (textShortcut != null) textShortcut.color = menuStripUI.theme.itemTheme.enterTextColor;
             }
             //更改当前菜单箭头颜色
             if (arrow != null)
@@ -624,7 +624,7 @@ namespace Brabefen.UI.MenuStripUI
             if (text != null)
             {
                 text.color = menuStripUI.theme.itemTheme.normalTextColor;
-                textShortcut.color = menuStripUI.theme.itemTheme.normalTextColor;
+                if (textShortcut != null) textShortcut.color = menuStripUI.theme.itemTheme.normalTextColor;
             }
             //隐藏菜单边框显示
             if (border != null)
