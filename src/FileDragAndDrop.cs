@@ -30,7 +30,9 @@ public class FileDragAndDrop : MonoBehaviour
 
     private void OnDisable()
     {
-        // This does not remove the OnDroppedFiles handler added in OnEnable.
+        // Remove the OnDroppedFiles handler added in OnEnable and stop any pending re-registration.
+        StopAllCoroutines();
+        DropEventHub.OnDroppedFiles -= OnFilesWindows;
         DropEventHub.ExternalDeinitWindowsDragAndDrop();
     }
 

@@ -263,6 +263,7 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => CoroutineRunner.Stop(this, c => ReferenceEquals(c.m_Root, routine));
         public void StopCoroutine(Coroutine routine) => CoroutineRunner.Stop(this, c => ReferenceEquals(c, routine));
         public void StopCoroutine(string methodName) => CoroutineRunner.Stop(this, c => c.m_MethodName == methodName);
+        public void StopAllCoroutines() => CoroutineRunner.StopAll(this);
 
         public void Invoke(string methodName, float time) => CoroutineRunner.Invoke(this, methodName, time);
         public void CancelInvoke() => CoroutineRunner.CancelInvoke(this, null);
