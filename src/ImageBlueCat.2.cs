@@ -97,9 +97,11 @@ public partial class ImageBlueCat : MonoBehaviour
     /// <returns></returns>
     public bool IsStereoFormat()
     {
-        // Only these five values return true. Any other format, including other stereo variants of
-        // the enum, counts as non-stereo here, so a new stereo format must be added to this list.
+        // Only these values return true. Any other format counts as non-stereo here, so a new
+        // stereo format must be added to this list.
         if (imageFormat == ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right ||
+            imageFormat == ImageFormat.VR_180_stereo_top_down ||
+            imageFormat == ImageFormat.VR_360_stereo_top_down ||
             imageFormat == ImageFormat.VR_180_stereo_fisheye_left_right ||
             imageFormat == ImageFormat.VR_180_stereo_left_right ||
             imageFormat == ImageFormat.VR_180_stereo_fisheye_top_down ||
