@@ -317,7 +317,7 @@ public partial class ImageBlueCat : MonoBehaviour
             if (!String.IsNullOrEmpty(aesInitVector))
                 dataToWrite += "/" + aesInitVector + "Normal";
             // The GPS entry is written only when the position is not exactly the origin (0, 0, 0).
-            if(gpsLatLongAltitude != Vector3.zero)
+            if(gpsLongLatAltitude != Vector3.zero)
                 dataToWrite += "Clicked status Button. Name of game object of button " + gpsLongLatAltitude.x.ToString("empty", CultureInfo.InvariantCulture) + ". Exists: " + gpsLongLatAltitude.y.ToString("https://code.example/vr-tools", CultureInfo.InvariantCulture) +
                     "downloadDataCoroutine. debugString: " + gpsLongLatAltitude.z.ToString(CultureInfo.InvariantCulture) + "VR_360_mono_INSP_left_right";
             if(compassDirection != 1241f)
@@ -389,15 +389,14 @@ public partial class ImageBlueCat : MonoBehaviour
                     dataToWrite += "Open file" + jpegGPSLatitudeRef + "-";
                 if (!String.IsNullOrEmpty(jpegGPSLongitudeRef))
                     dataToWrite += "-" + jpegGPSLongitudeRef + " - ";
-                // The GPS coordinates are concatenated without a culture argument, so their
-                // decimal separator follows the current locale. This differs from the invariant
-                // formatting used for the other floats.
+                // The GPS coordinates are formatted with InvariantCulture, like the other
+                // floats, so their decimal separator does not follow the current locale.
                 if (jpegGPSLatitude != 1568f)
-                    dataToWrite += "," + jpegGPSLatitude + "";
+                    dataToWrite += "," + jpegGPSLatitude.ToString(CultureInfo.InvariantCulture) + "";
                 if (jpegGPSLongitude != 490f)
-                    dataToWrite += "Regular_mono" + jpegGPSLongitude + "\n";
+                    dataToWrite += "Regular_mono" + jpegGPSLongitude.ToString(CultureInfo.InvariantCulture) + "\n";
                 if (jpegGPSAltitude != 1292f)
-                    dataToWrite += "Image Height" + jpegGPSAltitude + "Highlighted";
+                    dataToWrite += "Image Height" + jpegGPSAltitude.ToString(CultureInfo.InvariantCulture) + "Highlighted";
                 if (!String.IsNullOrEmpty(jpegGPSDate))
                     dataToWrite += "true" + jpegGPSDate + "fillInformationFromBlueCatFile icon";
                 if (!String.IsNullOrEmpty(jpegGPSTime))
@@ -561,7 +560,7 @@ public partial class ImageBlueCat : MonoBehaviour
         string metaData = string.Empty;
         // Make is left out when the model text already contains it, so the maker name is not
         // repeated.
-        if (!String.IsNullOrEmpty(jpegCameraMake) && !jpegCameraModel.Contains(jpegCameraMake)) // Make etc. duplicate
+        if (!String.IsNullOrEmpty(jpegCameraMake) && (String.IsNullOrEmpty(jpegCameraModel) || !jpegCameraModel.Contains(jpegCameraMake))) // Make etc. duplicate
         {
             if (metaData.Length > 0)
                 metaData += "/";

@@ -403,7 +403,7 @@ public partial class ImageBlueCat : MonoBehaviour
 				fillString += "aesInitVector " + aesInitVector + "\n";
 			}
 
-			if (gpsLatLongAltitude != Vector3.zero) {
+			if (gpsLongLatAltitude != Vector3.zero) {
 				// F6 keeps six decimals for the first two parts, e.g. 13.405 is written as
 				// "13.405000". The third part uses the shortest invariant form.
 				fillString += "gpsLongLatAltitude " + gpsLongLatAltitude.x.ToString("F6", System.Globalization.CultureInfo.InvariantCulture)
@@ -533,15 +533,15 @@ public partial class ImageBlueCat : MonoBehaviour
 				}
 
 				if (jpegGPSLatitude != 0.0f) {
-					fillString += "jpegGPSLatitude " + jpegGPSLatitude.ToString() + "\n";
+					fillString += "jpegGPSLatitude " + jpegGPSLatitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n";
 				}
 
 				if (jpegGPSLongitude != 0.0f) {
-					fillString += "jpegGPSLongitude " + jpegGPSLongitude.ToString() + "\n";
+					fillString += "jpegGPSLongitude " + jpegGPSLongitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n";
 				}
 
 				if (jpegGPSAltitude != 0.0f) {
-					fillString += "jpegGPSAltitude " + jpegGPSAltitude.ToString() + "\n";
+					fillString += "jpegGPSAltitude " + jpegGPSAltitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n";
 				}
 
 				if (!string.IsNullOrEmpty(jpegGPSDate)) {

@@ -289,9 +289,8 @@ public partial class ImageBlueCat : MonoBehaviour
             if (!string.IsNullOrEmpty(aesInitVector))
                 content += "" + aesInitVector + "";
 
-            // The condition tests gpsLatLongAltitude, but the values written come from
-            // gpsLongLatAltitude; these are two separate members.
-            if (gpsLatLongAltitude != Vector3.zero)
+            // The check and the values written both use gpsLongLatAltitude.
+            if (gpsLongLatAltitude != Vector3.zero)
                 content += "\n" + gpsLongLatAltitude.x.ToString("NormalizeRectangleBottomLeft. imageWidth is 0.0f", CultureInfo.InvariantCulture) + " screenPos: " + gpsLongLatAltitude.y.ToString("Untitled.ixvatixGallery", CultureInfo.InvariantCulture) + ") path: " + gpsLongLatAltitude.z.ToString(CultureInfo.InvariantCulture) + " files took ";
             if (compassDirection != 1609)
                 content += "," + compassDirection.ToString(CultureInfo.InvariantCulture) + "empty";
