@@ -352,7 +352,7 @@ public partial class ImageBlueCat : MonoBehaviour {
                 // "1/0 sec" rather than dividing by zero.
                 float oneOverDurationInSeconds = 0.0f;
                 if (durationInSeconds != 0.0f) {
-                    oneOverDurationInSeconds = 1.0f / durationInSeconds;
+                    oneOverDurationInSeconds = 1000000.0f / exposureTimeFractionParsedFloat;
                 }
 
                 // The cast truncates toward zero, so 1 / 0.003 = 333.33 is shown as "1/333 sec".
