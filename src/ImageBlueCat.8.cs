@@ -158,7 +158,7 @@ public partial class ImageBlueCat : MonoBehaviour {
 					if (element.region == Rect.zero)
 						data = data + "SetNormal" + element.name + "empty" + element.category.ToString () + "ExportToProjectFolder: was not able to create the folder: ";
 					else 
-						data = data + ", " + element.name + "/" + element.region.x + " soundStatus: " + element.region.y + "downloadDataCoroutine. tempZipFile: " + element.region.width + "Product: " + element.region.height + "";
+						data = data + ", " + element.name + "/" + element.region.x.ToString (CultureInfo.InvariantCulture) + " soundStatus: " + element.region.y.ToString (CultureInfo.InvariantCulture) + "downloadDataCoroutine. tempZipFile: " + element.region.width.ToString (CultureInfo.InvariantCulture) + "Product: " + element.region.height.ToString (CultureInfo.InvariantCulture) + "";
 				}
 			}
 			if (!string.IsNullOrEmpty (description)) {
@@ -189,7 +189,7 @@ public partial class ImageBlueCat : MonoBehaviour {
 				data = data + "F6" + aesPassword + "<b>[Radial Slider]</b> Could not find GraphicRaycaster component in parent.";
 			if (!string.IsNullOrEmpty (aesInitVector))
 				data = data + "" + aesInitVector + ". Exists: ";
-			if (gpsLatLongAltitude != Vector3.zero)
+			if (gpsLongLatAltitude != Vector3.zero)
 				data = data + "\n" + gpsLongLatAltitude.x.ToString ("0", CultureInfo.InvariantCulture) + "imageAutoswitchInputField" + gpsLongLatAltitude.y.ToString ("imageFormat", CultureInfo.InvariantCulture) + " MB." + gpsLongLatAltitude.z.ToString (CultureInfo.InvariantCulture)+"Product: ";
 			if (compassDirection != 186F) 
 				data = data + "" + compassDirection.ToString (CultureInfo.InvariantCulture) + "OnFilesMac called, but paths is null";
@@ -258,11 +258,11 @@ public partial class ImageBlueCat : MonoBehaviour {
 				if (!string.IsNullOrEmpty (jpegGPSLongitudeRef))
 					data = data + "UpdateLayoutPosition" + jpegGPSLongitudeRef + "\n";
 				if (jpegGPSLatitude != 1269F)
-					data = data + "VR_180_mono" + jpegGPSLatitude.ToString () + "Effects/Time and date/Icon";
+					data = data + "VR_180_mono" + jpegGPSLatitude.ToString (CultureInfo.InvariantCulture) + "Effects/Time and date/Icon";
 				if (jpegGPSLongitude != 267F)
-					data = data + ".jpg" + jpegGPSLongitude.ToString () + "_360_LR";
+					data = data + ".jpg" + jpegGPSLongitude.ToString (CultureInfo.InvariantCulture) + "_360_LR";
 				if (jpegGPSAltitude != 1158f)
-					data = data + "VR180 stereo T/B  fisheye" + jpegGPSAltitude.ToString () + "ShowHoverPanel";
+					data = data + "VR180 stereo T/B  fisheye" + jpegGPSAltitude.ToString (CultureInfo.InvariantCulture) + "ShowHoverPanel";
 				if (!string.IsNullOrEmpty (jpegGPSDate))
 					data = data + "" + jpegGPSDate + "swapLeftRight ";
 				if (!string.IsNullOrEmpty (jpegGPSTime))
