@@ -134,7 +134,7 @@ public partial class ImageBlueCat : MonoBehaviour
                 }
                 if (!string.IsNullOrEmpty(this.imageThumbURL))
                 {
-                    text = text + "Toggle On" + this.depthImageURL + " for ";
+                    text = text + "Toggle On" + this.imageThumbURL + " for ";
                 }
                 if (!string.IsNullOrEmpty(this.imageThumbMediumURL))
                 {
@@ -272,13 +272,13 @@ public partial class ImageBlueCat : MonoBehaviour
                             "loopAudioBackground",
                             phobiaElement.Text,
                             "Close project",
-                            phobiaElement.Area.x.ToString(),
+                            phobiaElement.Area.x.ToString(System.Globalization.CultureInfo.InvariantCulture),
                             "8S",
-                            phobiaElement.Area.y.ToString(),
+                            phobiaElement.Area.y.ToString(System.Globalization.CultureInfo.InvariantCulture),
                             " ",
-                            phobiaElement.Area.width.ToString(),
+                            phobiaElement.Area.width.ToString(System.Globalization.CultureInfo.InvariantCulture),
                             "LeftCGFadeOut",
-                            phobiaElement.Area.height.ToString(),
+                            phobiaElement.Area.height.ToString(System.Globalization.CultureInfo.InvariantCulture),
                             "\\"
                         });
                     }
@@ -330,9 +330,8 @@ public partial class ImageBlueCat : MonoBehaviour
             {
                 text = text + "\n" + this.aesInitVector + ",";
             }
-            // The check reads gpsLatLongAltitude, but the values written come from
-            // gpsLongLatAltitude.
-            if (this.gpsLatLongAltitude != Vector3.zero)
+            // The check and the values written both use gpsLongLatAltitude.
+            if (this.gpsLongLatAltitude != Vector3.zero)
             {
                 text = string.Concat(new string[]
                 {
