@@ -109,9 +109,9 @@ public partial class ImageBlueCat : MonoBehaviour
                 using (var sr = new StreamReader(fs))
                 {
                     var contents = sr.ReadToEnd();
-                    // The empty second argument is passed as it stands to the parser that fills in
+                    // The file's folder is passed as the second argument to the parser that fills in
                     // the fields.
-                    fillInformationFromBlueCatFile(contents, "");
+                    fillInformationFromBlueCatFile(contents, directory);
                 }
             }
         }
