@@ -670,7 +670,7 @@ public partial class ImageBlueCat : MonoBehaviour
                     {
                         Debug.Log ("Warning. Item description found for " + imageURL + ", but no first quote");
                     }
-                    else if (lastQuoteIndex == -1)
+                    else if (lastQuoteIndex == startQuoteIndex)
                     {
                         Debug.Log ("Warning. Item description found for " + imageURL + ". Found first quote, but no closing second quote. Newlines are not allowed.");
                     }
@@ -695,7 +695,7 @@ public partial class ImageBlueCat : MonoBehaviour
                     {
                         Debug.Log ("Warning. Item copyright found for " + imageURL + ", but no first quote");
                     }
-                    else if (lastQuoteIndex == -1)
+                    else if (lastQuoteIndex == startQuoteIndex)
                     {
                         Debug.Log ("Warning. Item copyright found for " + imageURL + ". Found first quote, but no closing second quote. Newlines are not allowed.");
                     }
@@ -716,7 +716,7 @@ public partial class ImageBlueCat : MonoBehaviour
                     {
                         Debug.Log("Warning. Item imageName found for " + imageURL + ", but no first quote");
                     }
-                    else if (lastQuoteIndex == -1)
+                    else if (lastQuoteIndex == startQuoteIndex)
                     {
                         Debug.Log("Warning. Item imageName found for " + imageURL + ". Found first quote, but no closing second quote. Newlines are not allowed.");
                     }
