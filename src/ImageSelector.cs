@@ -153,8 +153,20 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             bool flag2 = !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl);
             if (flag2)
             {
+                List<ImageBlueCat> previous = ImageSelector.currentlySelected.Where(c => c != null).ToList();
                 this.DeselectAll();
-                this.SelectFromClickedTo();
+                foreach (ImageBlueCat c in previous)
+                {
+                    c.gameObject.GetComponent<ImageSelector>().selected = true;
+                }
+                this.AddAllImagesFromTo(this.transform.GetSiblingIndex());
+                foreach (ImageBlueCat c in previous)
+                {
+                    if (!ImageSelector.currentlySelected.Contains(c))
+                    {
+                        c.gameObject.GetComponent<ImageSelector>().Deselect();
+                    }
+                }
             }
             else
             {
