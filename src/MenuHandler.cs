@@ -194,7 +194,10 @@ public class MenuHandler: MonoBehaviour
     {
         FileBrowser fileBrowser = Singleton<FileBrowser>.Instance;
         // Replaces the missing entry in place, so its position in the project order is kept.
-        filenames[counter] = fileBrowser.OpenSingleFile("Open file", "", "", new string[] {"jpg"});
+        string selectedPath = fileBrowser.OpenSingleFile("Open file", "", "", new string[] {"jpg"});
+        if (string.IsNullOrEmpty(selectedPath))
+            return;
+        filenames[counter] = selectedPath;
         
         somethingChangeDuringOpeningProject = true;
         FileNotFoundIgnore();
