@@ -26,8 +26,8 @@ public class MenuTextParser
                 {
                     for (int s = 1; s < parts.Length; s++)
                     {
-                        // Options are lowercased but not trimmed, so "Open, bold" yields " bold"
-                        // and falls through to the default branch.
+                        // Options are trimmed and lowercased, so "Open, bold" yields "bold".
+                        parts[s] = parts[s].Trim();
                         string option = parts[s].ToLower();
                         switch (option)
                         {
