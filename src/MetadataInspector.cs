@@ -374,7 +374,9 @@ public class MetadataInspector : MonoBehaviour
         }
         // This runs even when reading failed. It fills the capture date from whatever date strings
         // the record holds.
-        handleJpegDateAndTime(imageBlueCat);
+        if (imageBlueCat != null) {
+            handleJpegDateAndTime(imageBlueCat);
+        }
     }
 
     /// <summary>
