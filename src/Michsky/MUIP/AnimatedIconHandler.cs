@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 namespace Michsky.MUIP
 {
     [RequireComponent(typeof(Animator))]
-    public class AnimatedIconHandler : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+    public class AnimatedIconHandler : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
     {
         [HeaderAttribute("Settings")]
         public PlayTrigger playType;
@@ -39,6 +39,11 @@ namespace Michsky.MUIP
             {
                 iconAnimator.Play("In");
             }
+        }
+
+        void IPointerClickHandler.OnPointerClick(PointerEventData eventData)
+        {
+            OnPointerClickOld(eventData);
         }
 
         public void OnPointerClickOld(UnityEngine.EventSystems.PointerEventData eventData)
