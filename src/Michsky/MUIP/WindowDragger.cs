@@ -56,9 +56,10 @@ namespace Michsky.MUIP
             startPosition = rectTransform.localPosition;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(canvasRectTransform, eventData.position, eventData.pressEventCamera, out pointerOffset);
 
-            // This always raises the dragger itself. The dragObject is raised only when topOnDrag
+            // The dragger itself and the dragObject are raised only when topOnDrag
             // is set.
-            this.gameObject.transform.SetAsLastSibling();
+            if (topOnDrag == true)
+                this.gameObject.transform.SetAsLastSibling();
 
             if (topOnDrag == true && dragObject != null)
                 dragObject.transform.SetAsLastSibling();
