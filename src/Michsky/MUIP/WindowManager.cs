@@ -249,6 +249,7 @@ namespace Michsky.MUIP
                 currentWindowIndex = 0;
                 targetWindowID = 0;
                 currentWindow = windows[currentWindowIndex].windowObject;
+                currentWindow.SetActive(true);
                 currentWindowAnimator = currentWindow.GetComponent<Animator>();
                 currentWindowAnimator.Play(animationIn);
                 if (windows[currentWindowIndex].firstSelected != null) { EventSystem.current.firstSelectedGameObject = windows[currentWindowIndex].firstSelected; }
