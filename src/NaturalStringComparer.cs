@@ -28,15 +28,18 @@ public class NaturalStringComparer : IComparer<string>
         {
             if (Char.IsDigit(x[i]) && Char.IsDigit(y[j]))
             {
-                int num1 = 0;
-                int num2 = 0;
+                int start1 = i;
+                int start2 = j;
                 while (i < x.Length && Char.IsDigit(x[i]))
-                    num1 = num1 * 10 + (x[i++] - '0');
+                    i++;
                 while (j < y.Length && Char.IsDigit(y[j]))
-                    num2 = num2 * 10 + (y[j++] - '0');
+                    j++;
+                string num1 = x.Substring(start1, i - start1).TrimStart('0');
+                string num2 = y.Substring(start2, j - start2).TrimStart('0');
                 // Equal values with different digit text, such as "007" and "7", fall through here
                 // and are settled by total length at the end.
-                if (num1 != num2) return num1.CompareTo(num2);
+                if (num1.Length != num2.Length) return num1.Length.CompareTo(num2.Length);
+                if (num1 != num2) return String.CompareOrdinal(num1, num2);
             }
             else
             {
