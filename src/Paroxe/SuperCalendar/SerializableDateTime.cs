@@ -34,7 +34,8 @@ namespace Paroxe.SuperCalendar {
         public void OnAfterDeserialize() {
             // Parsing with the fixed en-US culture matches the save format, so assets read the
             // same on machines with other regional settings.
-            this.m_DateTime = DateTime.Parse(this.m_ProxyDate, (IFormatProvider) new CultureInfo("en-US"));
+            if (!string.IsNullOrEmpty(this.m_ProxyDate))
+                this.m_DateTime = DateTime.Parse(this.m_ProxyDate, (IFormatProvider) new CultureInfo("en-US"));
         }
 
         public void OnBeforeSerialize() {
