@@ -11,8 +11,8 @@ public class PhobiaButtonColorChanger : MonoBehaviour
     public PhobiaRect.PhobiaType phobiaType = PhobiaRect.PhobiaType.None;
 
     /// <summary>
-    /// Static, so it is shared by every instance in the scene; only non-X buttons join it. Nothing
-    /// ever removes an entry, so a destroyed button would stay listed.
+    /// Static, so it is shared by every instance in the scene; only non-X buttons join it. A
+    /// button leaves it when destroyed.
     /// </summary>
     private static List<PhobiaButtonColorChanger> instances = new List<PhobiaButtonColorChanger>();
     private Button _button;
@@ -35,6 +35,11 @@ public class PhobiaButtonColorChanger : MonoBehaviour
         {
             Debug.LogError("phobiaType must be a defined value");
         }
+    }
+
+    void OnDestroy()
+    {
+        instances.Remove(this);
     }
 
     public static void EnableAllPhobiasButtons()
