@@ -848,6 +848,11 @@ public partial class ProjectManager : MonoBehaviour
         FileBrowser.Instance.OnSaveFileComplete -= OnProjectSavePathChosen;
         SaveDialogPending = true;
 
+        if (string.IsNullOrEmpty(savedFileNameAndPath))
+        {
+            return;
+        }
+
         projectFileNameAndPath = savedFileNameAndPath;
         // Collapses repeated dots before the extension in the chosen path, e.g.
         // "name..ixvatixGallery" becomes "name.ixvatixGallery".
@@ -915,11 +920,13 @@ public partial class ProjectManager : MonoBehaviour
             catch (Exception e)
             {
                 Debug.Log("\\\\?\\" + path + " - " + e.Message);
+                return;
             }
         }
         catch (Exception e)
         {
             Debug.Log("ExecuteClickOnNextViableThumb. No viable thumb active anymore! disabling RawImage" + projectFileNameAndPath + "showCopyright " + e.Message);
+            return;
         }
 
         PlayerPrefs.SetString(" --- Double FormatException parsing error.", projectFileNameAndPath);
