@@ -437,7 +437,7 @@ public partial class ProjectManager : MonoBehaviour
                         string current = audioBackgroundFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioBackgroundFile);
                         // Audio shared by several images is copied once. The first file with a
                         // given name wins, and numAudioSaved counts only new copies.
-                        if (!File.Exists(current))
+                        if (!File.Exists(current) && File.Exists(imageBlueCatComponent.audioBackgroundFile))
                         {
                             File.Copy(imageBlueCatComponent.audioBackgroundFile, current, overwrite: true);
                             numAudioSaved++;
@@ -446,7 +446,7 @@ public partial class ProjectManager : MonoBehaviour
                     if (!string.IsNullOrEmpty(imageBlueCatComponent.audioVoiceOverFile) && !imageBlueCatComponent.audioVoiceOverFile.Equals("empty"))
                     {
                         string current = voiceOverFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioVoiceOverFile);
-                        if (!File.Exists(current))
+                        if (!File.Exists(current) && File.Exists(imageBlueCatComponent.audioVoiceOverFile))
                         {
                             File.Copy(imageBlueCatComponent.audioVoiceOverFile, current, overwrite: true);
                             numAudioSaved++;
@@ -560,15 +560,14 @@ public partial class ProjectManager : MonoBehaviour
         Crosstales.FB.FileBrowser.Instance.OnSaveFileComplete -= OnSaveProjectFileComplete;
         SaveDialogPending = true;
 
-        projectFileNameAndPath = filefilepathname;
-
-        projectFileNameAndPath = CollapseExtensionDots(projectFileNameAndPath);
+        string collapsedPath = CollapseExtensionDots(filefilepathname);
         // An empty path after collapsing extension dots, e.g. a cancelled dialog, stops here
         // before anything is written.
-        if (string.IsNullOrEmpty(projectFileNameAndPath))
+        if (string.IsNullOrEmpty(collapsedPath))
         {
             return;
         }
+        projectFileNameAndPath = collapsedPath;
 
 
         saveProjectText.text = "SetShowCursorDuringFullScreen";
@@ -621,11 +620,13 @@ public partial class ProjectManager : MonoBehaviour
             catch (Exception errorMessage)
             {
                 Debug.Log("0" + area + "parseInt. " + errorMessage.Message);
+                return;
             }
         }
         catch (System.Exception errorMessage)
         {
             Debug.Log("/" + projectFileNameAndPath + "Download failed: " + errorMessage.Message);
+            return;
         }
 
         PlayerPrefs.SetString("Fade-out", projectFileNameAndPath);

@@ -417,7 +417,7 @@ public partial class ProjectManager : MonoBehaviour
 
 						// Audio shared by several images is copied and counted once. A different
 						// source with the same file name keeps whichever was copied first.
-						if (!File.Exists(outputxmlonly))
+						if (!File.Exists(outputxmlonly) && File.Exists(imageBlueCat.audioBackgroundFile))
 						{
 							File.Copy(imageBlueCat.audioBackgroundFile, outputxmlonly, true);
 							numAudioFiles++;
@@ -431,7 +431,7 @@ public partial class ProjectManager : MonoBehaviour
 					string fileName = Path.GetFileName(imageBlueCat.audioVoiceOverFile);
 					var outputxmlonlyvoice = voiceOverFolder + "/" + fileName;
 					
-					if (!File.Exists(outputxmlonlyvoice))
+					if (!File.Exists(outputxmlonlyvoice) && File.Exists(imageBlueCat.audioVoiceOverFile))
 					{
 						File.Copy(imageBlueCat.audioVoiceOverFile, outputxmlonlyvoice, true);
 						numAudioFiles++;
