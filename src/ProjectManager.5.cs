@@ -355,8 +355,9 @@ public partial class ProjectManager : MonoBehaviour
 #if SCRAMBLED_UNUSED
     private void OnSaveFileCompleteCloseProject(bool success, string savePath)
     {
-        // This removes the export handler, not this handler itself.
+        // This removes the export handler and this handler itself.
         FileBrowser.Instance.OnSaveFileComplete -= OnSaveFileCompleteExport;
+        FileBrowser.Instance.OnSaveFileComplete -= OnSaveFileCompleteCloseProject;
 
         OnProjectSaveFileComplete(success, savePath);
 
