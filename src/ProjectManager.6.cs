@@ -108,7 +108,13 @@ public partial class ProjectManager : MonoBehaviour {
 					if ((audioBackgroundFolder != string.Empty) && (!string.IsNullOrEmpty(ibc.audioBackgroundFile)) && (!ibc.audioBackgroundFile.Equals("empty")) && (!FileHelper.isResourceFile(ibc.audioBackgroundFile))) {
 						string filename = Path.GetFileName(ibc.audioBackgroundFile);
 						string destPath = audioBackgroundFolder + "/" + filename;
-						if (!File.Exists(destPath)) {
+						if (!File.Exists(ibc.audioBackgroundFile)) {
+							numErrors++;
+							string oneError = "Audio file not found: " + ibc.audioBackgroundFile;
+							UnityEngine.Debug.Log(oneError);
+							errorMessage = errorMessage + oneError + "\n";
+						}
+						else if (!File.Exists(destPath)) {
 							File.Copy(ibc.audioBackgroundFile, destPath, true);
 							numAudioFiles++;
 						}
@@ -118,7 +124,13 @@ public partial class ProjectManager : MonoBehaviour {
 					if ((voiceOverFolder != string.Empty) && (!string.IsNullOrEmpty(ibc.audioVoiceOverFile)) && (!ibc.audioVoiceOverFile.Equals("empty"))) {
 						string filename = Path.GetFileName(ibc.audioVoiceOverFile);
 						string destPath = voiceOverFolder + "/" + filename;
-						if (!File.Exists(destPath)) {
+						if (!File.Exists(ibc.audioVoiceOverFile)) {
+							numErrors++;
+							string oneError = "Audio file not found: " + ibc.audioVoiceOverFile;
+							UnityEngine.Debug.Log(oneError);
+							errorMessage = errorMessage + oneError + "\n";
+						}
+						else if (!File.Exists(destPath)) {
 							File.Copy(ibc.audioVoiceOverFile, destPath, true);
 							numAudioFiles++;
 						}
@@ -215,6 +227,10 @@ public partial class ProjectManager : MonoBehaviour {
                                     catch (System.Exception exception) { UnityEngine.Debug.Log("CheckForDuplicateNames exception: " + exception.Message); }
                                 }
                                 filenameWithoutExt2.TrimEnd();
+                                if (trimOriginalPrefixToggle.isOn) {
+                                    fileNameWithoutExt = TrimLeadingNumberPrefix(fileNameWithoutExt);
+                                    filenameWithoutExt2 = TrimLeadingNumberPrefix(filenameWithoutExt2);
+                                }
                                 if (fileNameWithoutExt == filenameWithoutExt2) {
                                     UnityEngine.Debug.Log("string1 was " + fileNameWithoutExt + ", and string2 was " + filenameWithoutExt2 + ", i was " + i + ", j was " + j);
                                     return true;
