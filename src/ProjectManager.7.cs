@@ -77,14 +77,16 @@ public partial class ProjectManager : MonoBehaviour
 			catch (Exception ex)
 			{
 				Debug.Log("Save. Exception for " + sFileName + " " + ex.Message);
+				return;
 			}
 		} catch (Exception e)
         {
 			Debug.Log("onSaveFileCompleteSaveProject. Exception for " + projectFileNameAndPath + " " + e.Message);
+			return;
 		}
 
-		// This runs even if the write above threw. Both exceptions are only logged, so the project
-		// is still remembered as the last one and marked saved.
+		// This runs only when the write above succeeded; then the project is remembered as the
+		// last one and marked saved.
 		PlayerPrefs.SetString("lastProjectFilenameAndPath", projectFileNameAndPath);
 		openLastProjectButton.interactable = true;
 		string sNameWithoutExtension = GetProjectName(projectFileNameAndPath);
