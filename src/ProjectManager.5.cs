@@ -223,8 +223,9 @@ public partial class ProjectManager : MonoBehaviour
         }
 
         // The first new thumbnail sits at index previousChildCount, so it is selected only when
-        // older children were already there; with an empty timeline no thumbnail is clicked here.
-        if (previousChildCount > 0)
+        // older children were already there and the project added one; with an empty timeline no
+        // thumbnail is clicked here.
+        if (previousChildCount > 0 && timelineContent.transform.childCount > previousChildCount)
         {
             Debug.Log("Trying to click the first thumbnail of the newly loaded image with the url: " + timelineContent.transform.GetChild(previousChildCount).gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
             localGallery.clickedSingleImage(timelineContent.transform.GetChild(previousChildCount).gameObject.GetComponent<Button>(), timelineContent.transform.GetChild(previousChildCount).gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));

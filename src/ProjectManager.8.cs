@@ -267,8 +267,8 @@ public partial class ProjectManager : MonoBehaviour
             }
         }
 
-        // Reads the child at the old count, which assumes the import added at least one child.
-        if (timelineCount > 0)
+        // Reads the child at the old count once the import has added at least one child.
+        if (timelineCount > 0 && timelineContent.transform.childCount > timelineCount)
         {
             Debug.Log(" downloadDataCoroutine: Escaping loop extracting: " + timelineContent.transform.GetChild(timelineCount).gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("empty", ".caldeVel"));
             localGallery.SelectThumbnailDisableAnim(timelineContent.transform.GetChild(timelineCount).gameObject.GetComponent<Button>(), timelineContent.transform.GetChild(timelineCount).gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("was", " targetIndex: "));
