@@ -26,6 +26,10 @@ public class ShowSliderValue : MonoBehaviour {
 	void ChangeText(float value){
 		// Invariant culture always gives a dot separator; "0.0" rounds to one decimal, so 3.14
 		// shows "3.1".
-		textMeshProUGUI.text = slider.value.ToString("0.0", CultureInfo.InvariantCulture);
+		string valueText = slider.value.ToString("0.0", CultureInfo.InvariantCulture);
+		if (textMeshProUGUI != null)
+			textMeshProUGUI.text = valueText;
+		else
+			text.text = valueText;
 	}
 }
