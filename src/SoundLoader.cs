@@ -144,12 +144,12 @@ public IEnumerator loadClip (string url, ImageBlueCat imageBlueCat, bool backgro
 	using (UnityWebRequest request = UnityWebRequestMultimedia.GetAudioClip (url, audioType)) {
 		((DownloadHandlerAudioClip)request.downloadHandler).streamAudio = true;
 		request.SendWebRequest ();
-		// Streaming is on, so the clip is taken once 1024 bytes have arrived rather than after the
-		// whole download.
-		while (!request.isNetworkError && request.downloadedBytes < 1024UL) {
+		// Streaming is on; the clip is taken once the download has finished, before the request
+		// is disposed.
+		while (!request.isDone) {
 			yield return null;
 		}
-		if (request.isNetworkError) {
+		if (request.isNetworkError || request.isHttpError) {
 			entry.Status = LoadStatus.error;
 			Debug.LogError ("loadClip www_audio.error: " + request.error + " for url: " + url);
 		} else {

@@ -51,6 +51,7 @@ namespace UnityEngine.Networking
         public Result result { get { Pump(); return state; } }
         public string error { get { Pump(); return errorText; } }
         public bool isNetworkError => result == Result.ConnectionError;
+        public bool isHttpError => result == Result.ProtocolError;
         public ulong downloadedBytes { get { Pump(); return received; } }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
