@@ -59,7 +59,7 @@ public class WindowController {
         public int Bottom;
     }
     public static void ShowFrameDefault() {
-        ApplyStyleVisibleE();
+        ApplyStyleVisibleC();
     }
 
     public static void EnableFrameStyleA() {
@@ -161,7 +161,7 @@ public class WindowController {
     }
 
     public static void ShowFrame() {
-        ApplyStyleVisibleE();
+        ApplyStyleVisibleC();
     }
 
     public static void MoveWindowAtOriginRepaint(Vector2 offset, int width, int height) {
@@ -185,7 +185,7 @@ public class WindowController {
     }
 
     public static void ResetFrame() {
-        ApplyStyleHiddenF();
+        ApplyStyleHidden();
     }
 
     public static void ApplyStyleHiddenE() {
@@ -290,7 +290,7 @@ public class WindowController {
     }
 
     public static void HideFrameB() {
-        ApplyStyleHiddenB();
+        ApplyStyleHidden();
     }
 
     public static void ShowWindowCommandNeg() {
@@ -298,7 +298,7 @@ public class WindowController {
     }
 
     public static void RestoreFrame() {
-        ApplyStyleVisibleF();
+        ApplyStyleVisibleC();
     }
 
     public static void HideWindowCommandB() {
