@@ -388,7 +388,9 @@ public class IxvatixConverter : MonoBehaviour
         // Apply a erode mask if needed
         if (erodeSize > 0)
         {
-            this.img_panoEqui_1 = SoftenBlackareas(this.img_panoEqui_1, erodeSize, sigma);            
+            var softened = SoftenBlackareas(this.img_panoEqui_1, erodeSize, sigma);
+            this.img_panoEqui_1.Dispose();
+            this.img_panoEqui_1 = softened;
         }
         
         // load input image here
@@ -413,6 +415,8 @@ public class IxvatixConverter : MonoBehaviour
             // Copy camera, exposure and location metadata to the saved file
             copyExifData(input, output);
         }
+        img_input.Dispose();
+        img_panoEqui2.Dispose();
     }
     
     /// <summary>
@@ -669,6 +673,15 @@ public class IxvatixConverter : MonoBehaviour
             }
         }
 
+        foreach (var channel in channels)
+        {
+            channel.Dispose();
+        }
+        fromRed.Dispose();
+        dst.Dispose();
+        element.Dispose();
+        dstEroded.Dispose();
+
         return newImage;
     }
 
@@ -887,6 +900,14 @@ public class IxvatixConverter : MonoBehaviour
         // Lanczos interpolation samples an 8x8 neighbourhood. Coordinates near the edge partly
         // read the black constant border.
         Imgproc.remap(img_input, unwarped, xMat, flippedCloudY, Imgproc.INTER_LANCZOS4, Core.BORDER_CONSTANT, new Scalar(0, 0, 0));
+        foreach (var channel in channels)
+        {
+            channel.Dispose();
+        }
+        xMat.Dispose();
+        oneMat.Dispose();
+        resultMat.Dispose();
+        flippedCloudY.Dispose();
 
         return unwarped;
     }

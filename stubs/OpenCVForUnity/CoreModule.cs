@@ -26,7 +26,7 @@ namespace OpenCVForUnity.CoreModule
         public Scalar(double v0, double v1, double v2) { val[0] = v0; val[1] = v1; val[2] = v2; }
     }
 
-    public class Mat
+    public class Mat : IDisposable
     {
         int _rows, _cols, _type;
         internal byte[] b;
@@ -71,6 +71,7 @@ namespace OpenCVForUnity.CoreModule
         public bool empty() => length == 0;
         public Size size() => new Size(_cols, _rows);
         public void release() { _rows = _cols = 0; b = null; f = null; }
+        public void Dispose() => release();
 
         public Mat clone()
         {
