@@ -89,6 +89,18 @@ public class ExportTests
     }
 
     [Fact]
+    public void ExportScreenReopenedWithinAPollKeepsUpdatingTheHeadsetStatus()
+    {
+        FreshAdbState();
+        using var app = new App();
+        app.Run("menu Android Debug Bridge (ADB)...", "type ADBManager.pathInputField " + Adb(), "click ADBManager.CloseADBDialogue", Import, TwoImages(app), "wait",
+            "menu Export...", "frames 2", "click MenuHandler.exportScreen/Close", "menu Export...", "frames 70");
+        Environment.SetEnvironmentVariable("ADB_NO_DEVICE", "1");
+        try { Assert.Contains("ADBManager.connectedDeviceText: Meta Quest not connected", app.Run("frames 70", "show ADBManager.connectedDeviceText")); }
+        finally { Environment.SetEnvironmentVariable("ADB_NO_DEVICE", null); }
+    }
+
+    [Fact]
     public void ExportToDropboxWritesTheGalleryAndItsZipAndOnlyZipRemovesTheFolder()
     {
         using var app = new App();
@@ -128,6 +140,27 @@ public class ExportTests
             Path.Combine(app.Root, "pc/Show"));
 
         Assert.Equal(new[] { "01_beach.caldeVel", "01_beach.jpg", "02_hill.caldeVel", "02_hill.jpg", "Show.zip" }, Names(Path.Combine(app.Root, "pc/Show")));
+    }
+
+    // A sound deleted after it was chosen is left out, and names that differ only in the trimmed prefix stay apart.
+    [Fact]
+    public void ExportsGoOnWithoutADeletedSoundAndKeepPrefixTrimmedNamesApart()
+    {
+        using var app = new App();
+        string dropbox = Directory.CreateDirectory(Path.Combine(app.Root, "Dropbox")).FullName;
+        app.File("XDG_DATA_HOME/Dropbox/info.json", System.Text.Encoding.UTF8.GetBytes("{\"personal\": {\"path\": \"" + dropbox + "\", \"is_team\": false}}"));
+        string wav = app.File("media/sea.wav", App.Wav(0.1f));
+        app.Run(Import, app.File("media/01 beach.jpg", App.Picture(64, 32)) + "|" + app.File("media/02 beach.jpg", App.Picture(64, 32)), "wait",
+            "click AudioFileBrowser.OpenBackgroundAudioFile", wav, "wait");
+        File.Delete(wav);
+        string output = app.Run("toggle ProjectManager.trimOriginalPrefixToggle on", "menu Save project...", Path.Combine(app.Root, "proj/Beach"),
+            "click ExportButton.thisButton", "click ProjectManager.exportToProjectButton", "click MenuHandler.exportScreen/ExportToPC", Path.Combine(app.Root, "pc/Show"),
+            "click GrayOutButtons.exportToDropbox");
+
+        Assert.DoesNotContain("Command failed", output);
+        Assert.Equal(new[] { "01 beach.caldeVel", "01 beach.jpg", "02 beach.caldeVel", "02 beach.jpg", "backgroundAudio" }, Names(Path.Combine(app.Root, "pc/Show")));
+        Assert.Single(Directory.GetDirectories(Path.Combine(app.Root, "proj/Beach/Export")));
+        Assert.Single(Directory.GetDirectories(Path.Combine(dropbox, "ixvatixGenerator/Beach")));
     }
 
     [Fact]

@@ -106,6 +106,15 @@ public class ProjectTests
     }
 
     [Fact]
+    public void DropOrdersNumbersInNamesByValueAlsoPastTenDigits()
+    {
+        using var app = new App();
+        string[] files = Images(app, "p3000000000.jpg", "p2.jpg");
+        app.Run("drop " + files[0] + " " + files[1], "wait");
+        Assert.Equal(new[] { "p2.jpg", "p3000000000.jpg" }, TimelineNames());
+    }
+
+    [Fact]
     public void SaveWritesTheProjectFileAndOneSettingsFilePerImageAndSaveAsAsksForANewPath()
     {
         using var app = new App();
@@ -141,6 +150,31 @@ public class ProjectTests
         Assert.Equal(project, app.Find<ProjectManager>().projectFileNameAndPath);
         Assert.Equal(2, output.Split("Dialog: Save file").Length - 1);
         Assert.Equal(2, output.Split("Now we save to file: " + project).Length - 1);
+    }
+
+    [Fact]
+    public void SaveThatCannotWriteTheProjectFileLeavesTheProjectUnsaved()
+    {
+        using var app = new App();
+        string output = app.Run("menu Import media", Images(app, "a.jpg")[0], "wait", "menu Save project", Path.Combine(app.Root, "nodir/p"),
+            "show title", "show ProjectManager.openLastProjectButton");
+
+        Assert.Contains("title: *ixvatixGenerator", output);
+        Assert.Contains("openLastProjectButton: disabled", output);
+    }
+
+    // A line with an opening quote only is skipped and the lines after it are read; GPS on the equator is saved back.
+    [Fact]
+    public void SettingsFileLinesAfterAnUnclosedQuoteAreReadAndGpsOnTheEquatorIsSavedBack()
+    {
+        using var app = new App();
+        string[] files = Images(app, "a.png", "b.png");
+        app.File("b.caldeVel", System.Text.Encoding.UTF8.GetBytes("description   \"no end\ncopyright   \"no end\nimageName \"Sea\"\ngpsLongLatAltitude 13.4 0 0\n"));
+
+        app.Run("menu Import media", string.Join("|", files), "wait", "menu Save project", Path.Combine(app.Root, "trip.ixvatixGallery"));
+
+        Assert.Equal("Sea", Thumb(1).imageName);
+        Assert.Contains("gpsLongLatAltitude 13.400000 0.000000 0\n", File.ReadAllText(Path.Combine(app.Root, "trip", files[1].Replace('/', '_') + ".caldeVel")));
     }
 
     [Fact]
@@ -202,7 +236,8 @@ public class ProjectTests
         Assert.Equal(new[] { "a.jpg" }, TimelineNames());
         Assert.Contains("title: *ixvatixGenerator", output);
 
-        output = app.Run("menu Open project", "click ProjectManager.OpenProject", project, "click MenuHandler.FileNotFoundBrowse", files[1],
+        output = app.Run("menu Open project", "click ProjectManager.OpenProject", project, "click MenuHandler.FileNotFoundBrowse", "",
+            "click MenuHandler.FileNotFoundBrowse", files[1],
             "click MenuHandler.FileNotFoundRemove", "show MenuHandler.fileNotFoundText", "click MenuHandler.FileNotFoundIgnore",
             "click MenuHandler.FileNotFoundIgnoreAll", "wait", "show MenuHandler.fileNotFoundScreen");
         Assert.Contains("File: \n" + Missing(3) + "\n not found", output);
@@ -214,9 +249,9 @@ public class ProjectTests
     public void OpeningAProjectThatListsNoImageFinishesOpeningAndTheNextImportIsNew()
     {
         using var app = new App();
-        string project = Project(app, "empty.ixvatixGallery");
+        string project = Project(app, "empty.ixvatixGallery"), full = Project(app, "full.ixvatixGallery", Images(app, "b.jpg"));
 
-        string output = app.Run("menu Open project", project, "wait", "show ProjectManager.titleTextMesh",
+        string output = app.Run("menu Open project", full, "wait", "menu Open project", project, "wait", "show ProjectManager.titleTextMesh",
             "menu Import media", Images(app, "a.jpg")[0] + "|" + Path.Combine(app.Root, "gone.jpg"), "wait", "show title");
 
         Assert.DoesNotContain("Command failed", output);

@@ -171,6 +171,17 @@ public class SettingsPanelTests : IDisposable
     }
 
     [Fact]
+    public void SoundShorterThanOneKilobyteLoads()
+    {
+        string wav = Path.Combine(folder, "click.wav");
+        File.WriteAllBytes(wav, App.Wav(0.05f));
+        using var app = new App();
+        Import(app);
+        app.Run("click GrayOutButtons.backgroundBrowseButton", wav, "frames 30");
+        Assert.NotNull(Player.Timeline.GetChild(0).GetComponent<ImageBlueCat>().audioBackgroundClip);
+    }
+
+    [Fact]
     public void PhobiaRectanglesDrawnWithTheMouseSurviveSwitchingAndReopening()
     {
         var culture = CultureInfo.CurrentCulture;
