@@ -5,7 +5,7 @@ using Michsky.MUIP;
 using UnityEngine;
 using Xunit;
 
-// Issue 13: the UI package parts that only the example scene (examples/Widgets.cs) uses, driven there by typed commands.
+// The UI package parts that only the example scene (examples/Widgets.cs) uses, driven there by typed commands.
 public class ExampleSceneTests
 {
     // A tab opens its window and culls the other; the change event selects the demo element and its title; the other

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// The export screen's jobs (issue 6): exports to the project folder, the headset, Dropbox and a chosen folder, the
+// The export screen's jobs: exports to the project folder, the headset, Dropbox and a chosen folder, the
 // ADB dialog, CSV export/append/import, remembered export settings and the export button state.
 public class ExportTests
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Project and timeline jobs (issue 4): import, drop, save, new, open, close, the unsaved marker and the thumbnails.
+// Project and timeline jobs: import, drop, save, new, open, close, the unsaved marker and the thumbnails.
 public class ProjectTests
 {
     const string Header = "// ixvatixGenerator Project File. Company: ixvatix Product: ixvatixGenerator Version: 1.0.0 10 2025-06-06\n";

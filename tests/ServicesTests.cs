@@ -11,7 +11,7 @@ using SixLabors.ImageSharp.PixelFormats;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: gallery submission, version check, the dual-fisheye converter and the debug panel unlock, against the
+// Gallery submission, version check, the dual-fisheye converter and the debug panel unlock, against the
 // web server stand-in (stubs/webserver/server.py) reached through PLAYER_HOSTS.
 public class ServicesTests
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 5: the per-image settings panel. Each control edits the selected images, Save project writes it and
+// The per-image settings panel. Each control edits the selected images, Save project writes it and
 // Open project brings it back into the panel.
 public class SettingsPanelTests : IDisposable
 {

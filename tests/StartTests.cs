@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The start: the scene built, frames run, the start-up state as issue 3 describes it.
+// The start: the scene built, frames run, and the state the program starts in.
 public class StartTests
 {
     [Fact]

@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 8: the UI packages (menu strip, colour picker, calendar, Modern UI Pack) and the window and input helpers.
+// The UI packages (menu strip, colour picker, calendar, Modern UI Pack) and the window and input helpers.
 // Widgets that no scene object holds are built here with their real components, as a scene would hold them.
 public class UiPackagesTests
 {
