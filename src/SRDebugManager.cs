@@ -355,8 +355,8 @@ public class SRDebugManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The Show and Hide helpers differ only by name. Each one opens or closes the panel through
-    /// SRDebug.Instance.ShowDebugPanel, which takes true to open and false to close.
+    /// The Show and Hide helpers differ only by name. Each one calls SRDebug.Instance.ShowDebugPanel,
+    /// whose argument says whether the entry code is asked for.
     /// </summary>
     private void ShowPanelFromLogo()
     {
