@@ -38,9 +38,9 @@ public partial class ImageBlueCat : MonoBehaviour
     private const int DefaultFormatCode2 = 60;
     private const int DefaultFormatCode = 100;
     // Upper bounds for the description, copyright and image name texts read by fillInformationFromBlueCatFile.
-    private const int CJBKAOJFHPC = 10000;
-    private const int LJGHKGJKGPK = 10000;
-    private const int JBMANIPKKJA = 10000;
+    private const int maxDescriptionLength = 10000;
+    private const int maxCopyrightLength = 10000;
+    private const int maxImageNameLength = 10000;
     public bool showCopyright;
     public bool showOnlyYear;
     public bool blueCatInfoHasBeenLoaded;

@@ -677,9 +677,9 @@ public partial class ImageBlueCat : MonoBehaviour
                     // found the quotes 
                     else if(startQuoteIndex > "description".Length && lastQuoteIndex > ("description".Length + 2))
                     {
-                        // The stored text is capped at CJBKAOJFHPC characters. A pair of empty
+                        // The stored text is capped at maxDescriptionLength characters. A pair of empty
                         // quotes gives an empty string.
-                        int foundSize = Mathf.Min(CJBKAOJFHPC, lastQuoteIndex - startQuoteIndex - 1);
+                        int foundSize = Mathf.Min(maxDescriptionLength, lastQuoteIndex - startQuoteIndex - 1);
                         description = line.Substring(startQuoteIndex+ 1, foundSize);
                         description = description.Replace("\\n", "\n");
                     }
@@ -702,7 +702,7 @@ public partial class ImageBlueCat : MonoBehaviour
                     // found the quotes 
                     else if(startQuoteIndex > "copyright".Length && lastQuoteIndex > ("copyright".Length + 2))
                     {
-                        int foundSizeCr       = Mathf.Min(LJGHKGJKGPK, lastQuoteIndex - startQuoteIndex - 1);
+                        int foundSizeCr       = Mathf.Min(maxCopyrightLength, lastQuoteIndex - startQuoteIndex - 1);
                         copyright= line.Substring(startQuoteIndex+ 1, foundSizeCr);
                     }
                 }
@@ -723,8 +723,8 @@ public partial class ImageBlueCat : MonoBehaviour
                     // found the quotes 
                     else if (startQuoteIndex > "imageName".Length && lastQuoteIndex > ("imageName".Length + 2))
                     {
-                        // The image name is capped at JBMANIPKKJA characters.
-                        int foundSizeCr       = Mathf.Min(JBMANIPKKJA, lastQuoteIndex - startQuoteIndex - 1);
+                        // The image name is capped at maxImageNameLength characters.
+                        int foundSizeCr       = Mathf.Min(maxImageNameLength, lastQuoteIndex - startQuoteIndex - 1);
                         imageName             = line.Substring(startQuoteIndex + 1, foundSizeCr);
                     }
                 }
