@@ -240,7 +240,7 @@ public partial class ImageBlueCat : MonoBehaviour
                         Parsers.     parseFloat(tokens[1], ref new_val, "fillInformationFromBlueCatFile autoSwitchToNextImageSeconds");
                     
                     // Intervals under 3 seconds are ignored and the previous setting stays.
-                    if (new_val >= 3f)
+                    if (new_val >= minTimeAutoSwitchSeconds)
                     {
                         this.autoSwitchToNextImageSeconds = new_val;
                     }
