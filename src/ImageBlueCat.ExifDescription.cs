@@ -50,84 +50,84 @@ public partial class ImageBlueCat : MonoBehaviour {
     /// gets the Rain effect. A name that matches nothing leaves the current effect unchanged, and a
     /// null argument throws.
     /// </summary>
-    public void SetImageEnvironment(string JJJBLLNKBPN) {
-        if (JJJBLLNKBPN.Equals("Meadow", StringComparison.OrdinalIgnoreCase)) {
+    public void SetImageEnvironment(string environmentName) {
+        if (environmentName.Equals("Meadow", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Meadow;
             return;
         }
-        if (JJJBLLNKBPN.Equals("MeadowNoButterflies", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("MeadowNoButterflies", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.MeadowNoButterflies;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Snow", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Snow", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Snow;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Rain", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Rain", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Rain;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Thunderstorm", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Thunderstorm", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Rain;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Underwater", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Underwater", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Underwater;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Halloween", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Halloween", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Halloween;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Leaves", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Leaves", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Leaves;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Xmas", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Xmas", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Xmas;
             return;
         }
-        if (JJJBLLNKBPN.Equals("StPatricksDay", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("StPatricksDay", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.StPatricksDay;
             return;
         }
-        if (JJJBLLNKBPN.Equals("HotAirBalloons", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("HotAirBalloons", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.HotAirBalloons;
             return;
         }
-        if (JJJBLLNKBPN.Equals("HotAirBalloonsBirds", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("HotAirBalloonsBirds", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.HotAirBalloonsBirds;
             return;
         }
-        if (JJJBLLNKBPN.Equals("HotAirBalloonsEgo", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("HotAirBalloonsEgo", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.HotAirBalloonsEgo;
             return;
         }
-        if (JJJBLLNKBPN.Equals("HotAirBalloonsBirdsEgo", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("HotAirBalloonsBirdsEgo", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.HotAirBalloonsBirdsEgo;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Birds", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Birds", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Birds;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Easter", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Easter", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Easter;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Unknown", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Unknown", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Unknown;
             return;
         }
-        if (JJJBLLNKBPN.Equals("Egypt", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("Egypt", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.Egypt;
             return;
         }
-        if (JJJBLLNKBPN.Equals("UnderwaterNoAnimals", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("UnderwaterNoAnimals", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.UnderwaterNoAnimals;
             return;
         }
-        if (JJJBLLNKBPN.Equals("HotAirBalloonsOnlyEgo", StringComparison.OrdinalIgnoreCase)) {
+        if (environmentName.Equals("HotAirBalloonsOnlyEgo", StringComparison.OrdinalIgnoreCase)) {
             this.imageEnvironment = ImageBlueCat.ImageEnvironment.HotAirBalloonsOnlyEgo;
             return;
         }
