@@ -469,25 +469,25 @@ public partial class ImageBlueCat : MonoBehaviour
                 else if (tokens[0].Equals("phobia", System.StringComparison.OrdinalIgnoreCase))
                 {
                     // success with intensity
-                    PhobiaElement.IntensityLevel ppE          = PhobiaElement.IntensityLevel.unknown;
+                    PhobiaElement.IntensityLevel intensity    = PhobiaElement.IntensityLevel.unknown;
                     // An intensity word other than low, medium or high leaves the level unknown,
                     // but the entry is still added.
                     if (tokens[2].Equals("low", System.StringComparison.OrdinalIgnoreCase))
                     {
-                        ppE = PhobiaElement.IntensityLevel.low;
+                        intensity = PhobiaElement.IntensityLevel.low;
                     }
                     else if (tokens[2].Equals("medium", System.StringComparison.OrdinalIgnoreCase))
                     {
-                        ppE = PhobiaElement.IntensityLevel.medium;
+                        intensity = PhobiaElement.IntensityLevel.medium;
                     }
                     else if (tokens[2].Equals("high", System.StringComparison.OrdinalIgnoreCase))
                     {
-                        ppE = PhobiaElement.IntensityLevel.high;
+                        intensity = PhobiaElement.IntensityLevel.high;
                     }
 
-                    PhobiaElement phobiaElement = new PhobiaElement(tokens[1].ToLower(), ppE);
+                    PhobiaElement phobiaElement = new PhobiaElement(tokens[1].ToLower(), intensity);
                     phobiaElements.Add(phobiaElement);
-                    Debug.Log ("New phobia " + tokens[1].ToLower() + " with intensity " + ppE +" was added to image " + imageURL);
+                    Debug.Log ("New phobia " + tokens[1].ToLower() + " with intensity " + intensity +" was added to image " + imageURL);
                 }
             }
             else if (tokens.Length == 4)
@@ -556,23 +556,23 @@ public partial class ImageBlueCat : MonoBehaviour
                 if (tokens[0].Equals("phobia", System.StringComparison.OrdinalIgnoreCase))
                 {
                     // success with mitigated
-                    float col1                    = 0f;
-                    float col2                    = 0f;
-                    float col3                    = 0f;
-                    float col4                    = 0f;
-                        Parsers.                     parseFloat(tokens[2], ref col1, "fillInformationFromBlueCatFile phobia");
-                        Parsers.                     parseFloat(tokens[3], ref col2, "fillInformationFromBlueCatFile phobia");
-                        Parsers.                     parseFloat(tokens[4], ref col3, "fillInformationFromBlueCatFile phobia");
-                        Parsers.                     parseFloat(tokens[5], ref col4, "fillInformationFromBlueCatFile phobia");
+                    float x                       = 0f;
+                    float y                       = 0f;
+                    float width                   = 0f;
+                    float height                  = 0f;
+                        Parsers.                     parseFloat(tokens[2], ref x, "fillInformationFromBlueCatFile phobia");
+                        Parsers.                     parseFloat(tokens[3], ref y, "fillInformationFromBlueCatFile phobia");
+                        Parsers.                     parseFloat(tokens[4], ref width, "fillInformationFromBlueCatFile phobia");
+                        Parsers.                     parseFloat(tokens[5], ref height, "fillInformationFromBlueCatFile phobia");
                     
                     // Unity's Rect takes x, y, width and height in that order. The tokens map to
                     // those fields with no check on range or sign.
-                    Rect mitigationArea           = new Rect(col1, col2, col3, col4);
+                    Rect mitigationArea           = new Rect(x, y, width, height);
                     var rd                        = new PhobiaElement(tokens[1].ToLower(), mitigationArea, true);
                     phobiaElements.Add(rd);
                     // Logged with the invariant culture so decimals print with a point whatever
                     // the device locale.
-                    Debug.Log("New phobia " + tokens[1].ToLower() + " was added with mitigated true and rect: " + col1.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + col2.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + col3.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + col4.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + imageURL);
+                    Debug.Log("New phobia " + tokens[1].ToLower() + " was added with mitigated true and rect: " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + y.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + width.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + height.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + imageURL);
                 }
             }
             else if (tokens.Length == 12 || tokens.Length == 13)
@@ -724,8 +724,8 @@ public partial class ImageBlueCat : MonoBehaviour
                     else if (startQuoteIndex > "imageName".Length && lastQuoteIndex > ("imageName".Length + 2))
                     {
                         // The image name is capped at maxImageNameLength characters.
-                        int foundSizeCr       = Mathf.Min(maxImageNameLength, lastQuoteIndex - startQuoteIndex - 1);
-                        imageName             = line.Substring(startQuoteIndex + 1, foundSizeCr);
+                        int foundSize         = Mathf.Min(maxImageNameLength, lastQuoteIndex - startQuoteIndex - 1);
+                        imageName             = line.Substring(startQuoteIndex + 1, foundSize);
                     }
                 }
                 else if (tokens[0].Equals("phobiaBackgroundAudio"))
