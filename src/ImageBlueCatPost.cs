@@ -406,10 +406,9 @@ public partial class ImageBlueCat : MonoBehaviour
                 else if (tokens[0].Equals("phobia", System.StringComparison.OrdinalIgnoreCase))
                 {
                     // success without intensity
-                    PhobiaElement pE            = new PhobiaElement (tokens[1].ToLower(), false); 
                     // The name is stored lowercased with no intensity and no masked area. Repeated
                     // lines add repeated entries.
-                    phobiaElements.Add(pE);
+                    phobiaElements.Add(new PhobiaElement(tokens[1].ToLower(), false));
                     Debug.Log ("New phobia " + tokens[1].ToLower () + " was added to image " + imageURL);
                 }
             } 
@@ -485,8 +484,7 @@ public partial class ImageBlueCat : MonoBehaviour
                         intensity = PhobiaElement.IntensityLevel.high;
                     }
 
-                    PhobiaElement phobiaElement = new PhobiaElement(tokens[1].ToLower(), intensity);
-                    phobiaElements.Add(phobiaElement);
+                    phobiaElements.Add(new PhobiaElement(tokens[1].ToLower(), intensity));
                     Debug.Log ("New phobia " + tokens[1].ToLower() + " with intensity " + intensity +" was added to image " + imageURL);
                 }
             }
@@ -568,8 +566,7 @@ public partial class ImageBlueCat : MonoBehaviour
                     // Unity's Rect takes x, y, width and height in that order. The tokens map to
                     // those fields with no check on range or sign.
                     Rect mitigationArea           = new Rect(x, y, width, height);
-                    var rd                        = new PhobiaElement(tokens[1].ToLower(), mitigationArea, true);
-                    phobiaElements.Add(rd);
+                    phobiaElements.Add(new PhobiaElement(tokens[1].ToLower(), mitigationArea, true));
                     // Logged with the invariant culture so decimals print with a point whatever
                     // the device locale.
                     Debug.Log("New phobia " + tokens[1].ToLower() + " was added with mitigated true and rect: " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + y.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + width.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + height.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + imageURL);
