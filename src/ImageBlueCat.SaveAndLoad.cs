@@ -648,10 +648,10 @@ public partial class ImageBlueCat : MonoBehaviour
 			// FileShare.ReadWrite | FileShare.Delete lets other handles write to or delete the
 			// file while it is being read.
 			using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-			using (var tw = new StreamReader(fs)) {
+			using (var reader = new StreamReader(fs)) {
 				// The whole file is read before parsing, so a read failure happens before any
 				// setting is applied.
-				String content = tw.ReadToEnd().ToString();
+				String content = reader.ReadToEnd();
 
 				fillInformationFromBlueCatFile(content, "0 mm"); // use 0 mm as the default
 			}
