@@ -92,29 +92,29 @@ public class PhobiaRect : MonoBehaviour
     private void UpdateRectangleSize()
     {
         RectTransform parentRect = transform.parent.GetComponent<RectTransform>();
-        Vector2 localMousePosition;
+        Vector2 localStartPos;
         // The null camera matches a Screen Space Overlay canvas, where screen and canvas points
         // need no camera.
         RectTransformUtility.ScreenPointToLocalPointInRectangle(
-            parentRect, drawingStartPos, null, out localMousePosition
+            parentRect, drawingStartPos, null, out localStartPos
         );
-        Vector2 localMousePosition2;
+        Vector2 localEndPos;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(
-            parentRect, drawingEndPos, null, out localMousePosition2
+            parentRect, drawingEndPos, null, out localEndPos
         );
     
         // Clamping both corners keeps the drawn rectangle inside the parent image, even when the
         // mouse is dragged outside it.
-        localMousePosition = ClampToRect(localMousePosition, parentRect.rect);
-        localMousePosition2 = ClampToRect(localMousePosition2, parentRect.rect);
+        localStartPos = ClampToRect(localStartPos, parentRect.rect);
+        localEndPos = ClampToRect(localEndPos, parentRect.rect);
     
         // Now, calculate the width, height, and midpoint.
         Vector2 size = new Vector2(
-            Mathf.Abs(localMousePosition.x - localMousePosition2.x),
-            Mathf.Abs(localMousePosition.y - localMousePosition2.y)
+            Mathf.Abs(localStartPos.x - localEndPos.x),
+            Mathf.Abs(localStartPos.y - localEndPos.y)
         );
 
-        Vector2 midpoint = (localMousePosition + localMousePosition2) / 2;
+        Vector2 midpoint = (localStartPos + localEndPos) / 2;
 
         // Set this element to the midpoint and size.
         rectTransform.sizeDelta = size;
