@@ -173,27 +173,27 @@ public class PhobiaRect : MonoBehaviour
     Color GetPhobiaColor(PhobiaType phobiaRectType)
     {
         // None and unknown types fall through to the default Color, which is transparent black.
-        Color white = new Color();
+        Color color = new Color();
         switch (this.phobiaRectType)
         {
             case PhobiaType.Arachnophobia:
-                white = arachnophobiaColor;
+                color = arachnophobiaColor;
                 break;
 
             case PhobiaType.Carnophobia:
-                white = carnophobiaColor;
+                color = carnophobiaColor;
                 break;
 
             case PhobiaType.Cynophobia:
-                white = cynophobiaColor;
+                color = cynophobiaColor;
                 break;
 
             case PhobiaType.Entomophobia:
-                white = entomophobiaColor;
+                color = entomophobiaColor;
                 break;
 
             case PhobiaType.Hematophobia:
-                white = hematophobiaColor;
+                color = hematophobiaColor;
                 break;
 
             case PhobiaType.None:
@@ -201,7 +201,7 @@ public class PhobiaRect : MonoBehaviour
                 break;
         }
         
-        return white;
+        return color;
     }
 
     // Convert from relative coordinates into normalized coordinates [0.0, 1.0]
