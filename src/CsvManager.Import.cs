@@ -164,11 +164,11 @@ public partial class CsvManager : MonoBehaviour
         // Splits on the commas outside double quotes, so a quoted value (QuoteIfComma) keeps its commas.
         string[] wordsInLine = System.Text.RegularExpressions.Regex.Split(myStr, commaSeparatorStr + "(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 
-        // Fewer fields than DotCharCode aborts the import before any field is set, so the form is
+        // Fewer fields than ExpectedWordsInLine aborts the import before any field is set, so the form is
         // never left half-filled.
-        if (wordsInLine.Length < DotCharCode)
+        if (wordsInLine.Length < ExpectedWordsInLine)
         {
-            Debug.Log("ImportCSV. ERROR!! wordsInLine.Length: " + wordsInLine.Length + " < expectedWordsInLine " + DotCharCode);
+            Debug.Log("ImportCSV. ERROR!! wordsInLine.Length: " + wordsInLine.Length + " < expectedWordsInLine " + ExpectedWordsInLine);
             return;
         }
 

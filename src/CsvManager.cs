@@ -46,7 +46,7 @@ public partial class CsvManager : MonoBehaviour {
 		stringShortTitleInputField;
 	public ProjectManager projectManager;
 	public TMP_InputField inputFieldAppendCSV;
-	private const int DotCharCode = 46;
+	private const int ExpectedWordsInLine = 46;
 
 #if SCRAMBLED_UNUSED
 	public void ExportProject(){
