@@ -158,9 +158,7 @@ public partial class CsvManager : MonoBehaviour
         //  remove white spaces at begin and end of string; the row is the line under the two header lines
         string[] csvLines = importedCSV.Trim().Split('\n');
         var myStr = csvLines.Length > 2 ? csvLines[2].Trim() : "";
-        char[] commaSeparator;
         var commaSeparatorStr = ",";
-        commaSeparator = commaSeparatorStr.ToCharArray();
         // Splits on the commas outside double quotes, so a quoted value (QuoteIfComma) keeps its commas.
         string[] wordsInLine = System.Text.RegularExpressions.Regex.Split(myStr, commaSeparatorStr + "(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 
