@@ -115,14 +115,11 @@ public partial class CsvManager : MonoBehaviour
         string projectDirectoryPath = Path.GetDirectoryName(projectManager.projectFileNameAndPath);
         string projectFileNameWithoutEnding = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
 
-        string csvfilePathAndName = projectDirectoryPath + "/" + projectFileNameWithoutEnding + "/" + projectFileNameWithoutEnding + ".csv";
+        string csvFilePath = projectDirectoryPath + "/" + projectFileNameWithoutEnding + "/" + projectFileNameWithoutEnding + ".csv";
 
         // Backslashes are turned into forward slashes so the path has a single separator style
         // before the length check and the long-path prefix are applied.
-        csvfilePathAndName = csvfilePathAndName.Replace("\\", "/");
-
-        string csvFilePath = csvfilePathAndName;
-
+        csvFilePath = csvFilePath.Replace("\\", "/");
 
         // Check the length of csvFilePath. If greater than 260 characters, the following lines will throw
         // an exception, so we need to do something about it.
