@@ -154,10 +154,10 @@ public partial class CsvManager : MonoBehaviour
 
         //  remove white spaces at begin and end of string; the row is the line under the two header lines
         string[] csvLines = importedCSV.Trim().Split('\n');
-        var myStr = csvLines.Length > 2 ? csvLines[2].Trim() : "";
+        var dataLine = csvLines.Length > 2 ? csvLines[2].Trim() : "";
         var commaSeparatorStr = ",";
         // Splits on the commas outside double quotes, so a quoted value (QuoteIfComma) keeps its commas.
-        string[] wordsInLine = System.Text.RegularExpressions.Regex.Split(myStr, commaSeparatorStr + "(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
+        string[] wordsInLine = System.Text.RegularExpressions.Regex.Split(dataLine, commaSeparatorStr + "(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 
         // Fewer fields than ExpectedWordsInLine aborts the import before any field is set, so the form is
         // never left half-filled.
