@@ -11,10 +11,10 @@ public partial class CsvManager : MonoBehaviour
     /// </summary>
     void SelectDropdownOption2(TMP_Dropdown dropdown, string optionName)
     {
-        var thisOptionData = new OptionTextMatcher();
-        thisOptionData.optionText = optionName;
+        var matcher = new OptionTextMatcher();
+        matcher.optionText = optionName;
 
-        int valueIndex = dropdown.options.FindIndex(thisOptionData.MatchesOptionText);
+        int valueIndex = dropdown.options.FindIndex(matcher.MatchesOptionText);
         if (valueIndex != -1)
         {
             dropdown.value = valueIndex;
@@ -23,10 +23,10 @@ public partial class CsvManager : MonoBehaviour
 
     void SetDropdownValue(TMP_Dropdown dropdown, string optionName)
     {
-        var thisOptionData = new OptionTextMatcher();
-        thisOptionData.optionText = optionName;
+        var matcher = new OptionTextMatcher();
+        matcher.optionText = optionName;
 
-        int valueIndex = dropdown.options.FindIndex(thisOptionData.MatchesOptionText);
+        int valueIndex = dropdown.options.FindIndex(matcher.MatchesOptionText);
         if (valueIndex != -1)
         {
             dropdown.value = valueIndex;
@@ -35,10 +35,10 @@ public partial class CsvManager : MonoBehaviour
 
     void SetDropdownSelection(TMP_Dropdown dropdown, string optionName)
     {
-        var thisOptionData = new OptionTextMatcher();
-        thisOptionData.optionText = optionName;
+        var matcher = new OptionTextMatcher();
+        matcher.optionText = optionName;
 
-        int valueIndex = dropdown.options.FindIndex(thisOptionData.MatchesOptionText);
+        int valueIndex = dropdown.options.FindIndex(matcher.MatchesOptionText);
         if (valueIndex != -1)
         {
             dropdown.value = valueIndex;
