@@ -50,7 +50,7 @@ public partial class CsvManager : MonoBehaviour
     /// Appends two lines of 53 comma-separated entries for column indices 0 to 52: the titles
     /// first, then the data types, each line ending in "\n".
     /// </summary>
-    void AppendCsvHeaderLines(ref string descriptionLine)
+    void AppendCsvHeaderLines(ref string fileContent)
     {
         try
         {
@@ -61,20 +61,20 @@ public partial class CsvManager : MonoBehaviour
                 string columnName;
                 if (YadeCommon.ColumnTitles.TryGetValue(i, out columnName))
                 {
-                    descriptionLine = descriptionLine + columnName;
+                    fileContent = fileContent + columnName;
                 }
                 else
                 {
                     Debug.Log($"Column index {i} does not have a corresponding title.");
                     // "Unknown" keeps the slot, so every later column stays under its own index.
-                    descriptionLine = descriptionLine + "Unknown";
+                    fileContent = fileContent + "Unknown";
                 }
 
                 // No comma after index 52, so each line holds exactly 52 separators.
-                if (i < 52) descriptionLine = descriptionLine + ",";
+                if (i < 52) fileContent = fileContent + ",";
             }
 
-            descriptionLine = descriptionLine + "\n";
+            fileContent = fileContent + "\n";
         }
         catch (Exception ex)
         {
@@ -88,17 +88,17 @@ public partial class CsvManager : MonoBehaviour
                 string columnDataType;
                 if (YadeCommon.ColumnDataTypes.TryGetValue(i, out columnDataType))
                 {
-                    descriptionLine = descriptionLine + columnDataType;
+                    fileContent = fileContent + columnDataType;
                 }
                 else
                 {
                     Debug.Log($"Column index {i} does not have a corresponding data type.");
-                    descriptionLine = descriptionLine + "Unknown";
+                    fileContent = fileContent + "Unknown";
                 }
 
-                if (i < 52) descriptionLine = descriptionLine + ",";
+                if (i < 52) fileContent = fileContent + ",";
             }
-            descriptionLine = descriptionLine + "\n";
+            fileContent = fileContent + "\n";
         }
         catch (Exception ex)
         {
