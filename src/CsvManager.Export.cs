@@ -38,7 +38,7 @@ public partial class CsvManager : MonoBehaviour
             return;
         }
 
-        string filename2 = outputFolder + "/" + projectName + ".csv";
+        string csvFilename = outputFolder + "/" + projectName + ".csv";
 
         try
         {
@@ -130,22 +130,22 @@ public partial class CsvManager : MonoBehaviour
 
             if (!appendFunctionalityEnabled)
             {
-                string param_filename2 = filename2;
+                string outputPath = csvFilename;
                 // Paths of 260 or more characters get the "\\?\" prefix, which lets Windows file
                 // APIs accept long paths. The prefix is added only once.
-                if (param_filename2.Length >= 260 &&
-                    !param_filename2.StartsWith(@"\\?\"))
+                if (outputPath.Length >= 260 &&
+                    !outputPath.StartsWith(@"\\?\"))
                 {
-                    var numCharacters = param_filename2.Length;
-                    param_filename2 = @"\\?\" + param_filename2;
-                    Debug.Log("ExportCsv. Changed fileName due to length (" + numCharacters + "): " + param_filename2);
+                    var numCharacters = outputPath.Length;
+                    outputPath = @"\\?\" + outputPath;
+                    Debug.Log("ExportCsv. Changed fileName due to length (" + numCharacters + "): " + outputPath);
                 }
 
                 try
                 {
                     // FileMode.Create truncates an existing file, so a second export replaces the
                     // earlier output instead of adding to it.
-                    using (var fileStream = new FileStream(param_filename2, FileMode.Create, FileAccess.Write,
+                    using (var fileStream = new FileStream(outputPath, FileMode.Create, FileAccess.Write,
                                FileShare.ReadWrite))
                     {
                         using (StreamWriter streamWriter = new StreamWriter(fileStream))
@@ -158,20 +158,20 @@ public partial class CsvManager : MonoBehaviour
                 {
                     // A failed write is only logged. The user gets no other sign, and no partial
                     // result is cleaned up.
-                    Debug.Log(@"ExportCsv. Exception for " + param_filename2 + " " + e.Message);
+                    Debug.Log(@"ExportCsv. Exception for " + outputPath + " " + e.Message);
                 }
             }
             //Else if we are in append-functionality:
             else
             {
-                string param_filename2 = appendFilename;
+                string appendPath = appendFilename;
 
-                if (param_filename2.Length >= 260 &&
-                    !param_filename2.StartsWith(@"\\?\"))
+                if (appendPath.Length >= 260 &&
+                    !appendPath.StartsWith(@"\\?\"))
                 {
-                    var numCharacters = param_filename2.Length;
-                    param_filename2 = @"\\?\" + param_filename2;
-                    Debug.Log("ExportCsv. Changed appendFilename due to length (" + numCharacters + "): " + param_filename2);
+                    var numCharacters = appendPath.Length;
+                    appendPath = @"\\?\" + appendPath;
+                    Debug.Log("ExportCsv. Changed appendFilename due to length (" + numCharacters + "): " + appendPath);
                 }
 
                 //Read existing csv to append into a string
@@ -179,7 +179,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (var fileStream = new FileStream(param_filename2, FileMode.Open, FileAccess.Read,
+                    using (var fileStream = new FileStream(appendPath, FileMode.Open, FileAccess.Read,
                                FileShare.ReadWrite))
                     {
                         using (var streamReader = new StreamReader(fileStream))
@@ -195,7 +195,7 @@ public partial class CsvManager : MonoBehaviour
                 }
                 catch (Exception e)
                 {
-                    Debug.Log(@"ExportCsv. Error reading file " + param_filename2 + " : " + e.Message);
+                    Debug.Log(@"ExportCsv. Error reading file " + appendPath + " : " + e.Message);
                     return;
                 }
 
@@ -205,7 +205,7 @@ public partial class CsvManager : MonoBehaviour
                 {
                     Debug.Log(
                         "ExportCsv. The existing CSV file to append does not contain header lines: " +
-                        param_filename2);
+                        appendPath);
                     return;
                 }
 
@@ -225,19 +225,19 @@ public partial class CsvManager : MonoBehaviour
 
                 // The combined content goes to the project's own CSV path, not back to the append
                 // file.
-                string param_filename21 = filename2;
-                if (param_filename21.Length >= 260 &&
-                    !param_filename21.StartsWith(@"\\?\"))
+                string outputPath = csvFilename;
+                if (outputPath.Length >= 260 &&
+                    !outputPath.StartsWith(@"\\?\"))
                 {
-                    var numCharacters = param_filename21.Length;
-                    param_filename21 = @"\\?\" + param_filename21;
-                    Debug.Log("ExportCsv. Changed fileName due to length (" + numCharacters + "): " + param_filename21);
+                    var numCharacters = outputPath.Length;
+                    outputPath = @"\\?\" + outputPath;
+                    Debug.Log("ExportCsv. Changed fileName due to length (" + numCharacters + "): " + outputPath);
                 }
 
                 //Generate 'new' CSV-file by writing the full contents:
                 try
                 {
-                    using (var fileStream = new FileStream(param_filename21, FileMode.Create, FileAccess.Write,
+                    using (var fileStream = new FileStream(outputPath, FileMode.Create, FileAccess.Write,
                                FileShare.ReadWrite))
                     {
                         using (StreamWriter streamWriter = new StreamWriter(fileStream))
@@ -248,23 +248,23 @@ public partial class CsvManager : MonoBehaviour
                 }
                 catch (Exception e)
                 {
-                    Debug.Log(@"ExportCsv. Error writing file " + param_filename21 + " : " + e.Message);
+                    Debug.Log(@"ExportCsv. Error writing file " + outputPath + " : " + e.Message);
                 }
             }
 
         }
         catch (IOException eIO)
         {
-            Debug.Log(@"ExportCsv. IOException for " + filename2 + " " + eIO.Message);
+            Debug.Log(@"ExportCsv. IOException for " + csvFilename + " " + eIO.Message);
         }
         catch (UnauthorizedAccessException eU)
         {
-            Debug.Log(@"ExportCsv. UnauthorizedAccessException for " + filename2 + " " +
+            Debug.Log(@"ExportCsv. UnauthorizedAccessException for " + csvFilename + " " +
                       eU.Message);
         }
         catch (Exception e)
         {
-            Debug.Log(@"ExportCsv. Exception for " + filename2 + " " + e.Message);
+            Debug.Log(@"ExportCsv. Exception for " + csvFilename + " " + e.Message);
         }
     }
 }
