@@ -368,7 +368,7 @@ public partial class CsvManager : MonoBehaviour
     void SetDropdownByText3(TMP_Dropdown dropdown, string optionText)
     {
         // Find the index of the specified option
-        int index = dropdown.options.FindIndex(new Predicate<TMP_Dropdown.OptionData>(option => option.text == optionText));
+        int index = dropdown.options.FindIndex(option => option.text == optionText);
 
         // Check if the option was found and update the dropdown value
         if (index != -1)
@@ -451,7 +451,7 @@ public partial class CsvManager : MonoBehaviour
     void SetDropdownByTextAgain(TMP_Dropdown dropdown, string optionText)
     {
         // Find the index of the specified option
-        int index = dropdown.options.FindIndex(new Predicate<TMP_Dropdown.OptionData>(option => option.text == optionText));
+        int index = dropdown.options.FindIndex(option => option.text == optionText);
 
         // Check if the option was found and update the dropdown value
         if (index != -1)
