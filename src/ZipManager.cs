@@ -19,34 +19,34 @@ public partial class ZipManager : MonoBehaviour
 	}
 #endif
 
-	private void WriteFolderTreeBackslash(ZipOutputStream s, string sourceDirectory, string entryName, string excludeName)
+	private void WriteFolderTreeBackslash(ZipOutputStream zipStream, string sourceDirectory, string entryName, string excludeName)
 	{
 		string[] files = Directory.GetFiles(sourceDirectory);
-		foreach (string text in files)
+		foreach (string filePath in files)
 		{
 			// Exclusion compares the forward-slash form, so excludeName must use forward slashes
 			// to match.
-			string text2 = text.Replace("\\", "/");
-			if (text2 != excludeName)
+			string forwardSlashPath = filePath.Replace("\\", "/");
+			if (forwardSlashPath != excludeName)
 			{
-				ZipEntry entry = new ZipEntry(Path.Combine(entryName, Path.GetFileName(text2)));
-				s.PutNextEntry(entry);
-				using (FileStream input = File.OpenRead(text2))
+				ZipEntry entry = new ZipEntry(Path.Combine(entryName, Path.GetFileName(forwardSlashPath)));
+				zipStream.PutNextEntry(entry);
+				using (FileStream input = File.OpenRead(forwardSlashPath))
 				{
 					byte[] buffer = new byte[4096];
-					StreamUtils.Copy(input, s, buffer);
+					StreamUtils.Copy(input, zipStream, buffer);
 				}
-				s.CloseEntry();
+				zipStream.CloseEntry();
 			}
 		}
 		string[] directories = Directory.GetDirectories(sourceDirectory);
-		foreach (string text3 in directories)
+		foreach (string directory in directories)
 		{
 			// Trailing slash makes this a directory entry; children are named under it.
-			string text4 = Path.Combine(entryName, Path.GetFileName(text3) + "/");
-			ZipEntry entry2 = new ZipEntry(text4);
-			s.PutNextEntry(entry2);
-			WriteFolderTreeBackslash(s, text3, text4, excludeName);
+			string directoryEntryName = Path.Combine(entryName, Path.GetFileName(directory) + "/");
+			ZipEntry directoryEntry = new ZipEntry(directoryEntryName);
+			zipStream.PutNextEntry(directoryEntry);
+			WriteFolderTreeBackslash(zipStream, directory, directoryEntryName, excludeName);
 		}
 	}
 }
