@@ -73,7 +73,6 @@ public partial class ZipManager : MonoBehaviour
             stringChars[i] = chars[random.Next(chars.Length)];
         }
 
-        var finalString = new String(stringChars);
-        return finalString;
+        return new String(stringChars);
     }
 }
