@@ -32,13 +32,13 @@ using System.Security.Cryptography.X509Certificates;
 public partial class ZipManager : MonoBehaviour 
 {
 
-    public static int ExtractZipContentSpecificOutputFolder(string targetZipPath, string password, string outFolder, ref string resultDetails, ref int fileCount, out bool savedBeforeNewProjectDialogue)
+    public static int ExtractZipContentSpecificOutputFolder(string targetZipPath, string password, string outFolder, ref string resultDetails, ref int fileCount, out bool finished)
     {
         // The return value of ExtractZipContent is ignored; the count comes from fileCount as that
         // call leaves it.
         ExtractZipContent(targetZipPath, password, outFolder, ref resultDetails, ref fileCount, false);
         // Set to true on every path, whatever the extraction reported.
-        savedBeforeNewProjectDialogue = true;
+        finished = true;
         return fileCount;
     }
 
