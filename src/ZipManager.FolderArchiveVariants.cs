@@ -34,13 +34,13 @@ public partial class ZipManager : MonoBehaviour
         {
             // The using block disposes the archive on every exit, including the early return and
             // the break below.
-            using (ICSharpCode.SharpZipLib.Zip.ZipFile gpsFile = new ICSharpCode.SharpZipLib.Zip.ZipFile(inputPathToZip))
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile zipFile = new ICSharpCode.SharpZipLib.Zip.ZipFile(inputPathToZip))
                 {
                     // A password is set only when one is given. An empty string leaves the archive
                     // read as unencrypted.
                     if (!String.IsNullOrEmpty(outputPassword))
-                        gpsFile.Password = outputPassword;
-                    foreach (ICSharpCode.SharpZipLib.Zip.ZipEntry zipEntry in gpsFile)
+                        zipFile.Password = outputPassword;
+                    foreach (ICSharpCode.SharpZipLib.Zip.ZipEntry zipEntry in zipFile)
                         {
                             // Directory entries are skipped. Folders are created on demand from
                             // the file paths further down.
@@ -78,7 +78,7 @@ public partial class ZipManager : MonoBehaviour
 
                             try {
 
-                            using (Stream zipStream = gpsFile.GetInputStream(zipEntry)){
+                            using (Stream zipStream = zipFile.GetInputStream(zipEntry)){
 		                    	if (isDebugging) Debug.Log(" " + fullZipToPath);
 
                             filesNotCopiedB = filesNotCopiedB + "Activate image" + fullZipToPath;
@@ -438,13 +438,13 @@ public partial class ZipManager : MonoBehaviour
 
         try
         {
-            using (ICSharpCode.SharpZipLib.Zip.ZipFile gpsFile = new ICSharpCode.SharpZipLib.Zip.ZipFile(inputPath))
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile zipFile = new ICSharpCode.SharpZipLib.Zip.ZipFile(inputPath))
                 {
                     if (!String.IsNullOrEmpty(inputPassword))
-                        gpsFile.Password = inputPassword;
+                        zipFile.Password = inputPassword;
                     // Entries are visited in archive order. The early return and the break both
                     // leave any earlier extracted files in place.
-                    foreach (ICSharpCode.SharpZipLib.Zip.ZipEntry zipEntry in gpsFile)
+                    foreach (ICSharpCode.SharpZipLib.Zip.ZipEntry zipEntry in zipFile)
                         {
                             if (!zipEntry.IsFile)
                                 continue;           // Ignore directories
@@ -476,7 +476,7 @@ public partial class ZipManager : MonoBehaviour
 
                             try {
 
-                            using (Stream zipStream = gpsFile.GetInputStream(zipEntry)){
+                            using (Stream zipStream = zipFile.GetInputStream(zipEntry)){
 		                    	if (isDebugging) Debug.Log(".jpg" + fullZipToPath);
 
                             filesNotCopiedB = filesNotCopiedB + ".wav" + fullZipToPath;
@@ -623,11 +623,11 @@ public partial class ZipManager : MonoBehaviour
         
         try
         {
-            using (ICSharpCode.SharpZipLib.Zip.ZipFile gpsFile = new ICSharpCode.SharpZipLib.Zip.ZipFile(inputPath))
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile zipFile = new ICSharpCode.SharpZipLib.Zip.ZipFile(inputPath))
                 {
                     if (!String.IsNullOrEmpty(inputPassword))
-                        gpsFile.Password = inputPassword;
-                    foreach (ICSharpCode.SharpZipLib.Zip.ZipEntry zipEntry in gpsFile)
+                        zipFile.Password = inputPassword;
+                    foreach (ICSharpCode.SharpZipLib.Zip.ZipEntry zipEntry in zipFile)
                         {
                             if (!zipEntry.IsFile)
                                 continue;           // Ignore directories
@@ -657,7 +657,7 @@ public partial class ZipManager : MonoBehaviour
 
                             try {
 
-                            using (Stream zipStream = gpsFile.GetInputStream(zipEntry)){
+                            using (Stream zipStream = zipFile.GetInputStream(zipEntry)){
 		                    	if (isDebugging) Debug.Log("All files were skipped during import.\n\n" + fullZipToPath);
 
                             filesNotCopiedB = filesNotCopiedB + "Error adding property: " + fullZipToPath;
