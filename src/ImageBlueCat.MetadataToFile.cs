@@ -487,13 +487,13 @@ public partial class ImageBlueCat : MonoBehaviour
                 // Trimming before splitting keeps surrounding whitespace out of both the directory
                 // and the file name.
                 string directoryPath = Path.GetDirectoryName(imageURL.Trim());
-                String filenameToRemove = Path.GetFileName(imageURL.Trim());
+                String fileName = Path.GetFileName(imageURL.Trim());
 
                 // Check if the directory exists
                 if (Directory.Exists(directoryPath))
                 {
                     // Start Windows Explorer with the parent path
-                    System.Diagnostics.Process.Start("Open file", "_" + Path.Combine(directoryPath,filenameToRemove) + " for Microsoft Windows");
+                    System.Diagnostics.Process.Start("Open file", "_" + Path.Combine(directoryPath,fileName) + " for Microsoft Windows");
                 }
                 else
                 {
