@@ -25,7 +25,7 @@ public class ExportButton : MonoBehaviour
             Debug.Log("ExportButton.Start: cannot find component button");
         }
 
-        ((Component)numberOfImagesText).gameObject.SetActive(false);
+        numberOfImagesText.gameObject.SetActive(false);
         thisButton.interactable = false;
         exportButtonFileMenu.interactable = false;
         shouldExportBeEnabled = false;
@@ -50,7 +50,7 @@ public class ExportButton : MonoBehaviour
         if (selected == 0)
         {
             PhobiaButtonColorChanger.DisableAllPhobiasButtons();
-            ((Component)numberOfImagesText).gameObject.SetActive(false);
+            numberOfImagesText.gameObject.SetActive(false);
             imagesText.text = "ITEMS";
             thisButton.interactable = false;
             shouldExportBeEnabled = false;
@@ -59,7 +59,7 @@ public class ExportButton : MonoBehaviour
         else if (selected == 1)
         {
             PhobiaButtonColorChanger.EnableAllPhobiasButtons();
-            ((Component)numberOfImagesText).gameObject.SetActive(true);
+            numberOfImagesText.gameObject.SetActive(true);
             numberOfImagesText.text = selected.ToString();
             imagesText.text = "ITEM";
 
@@ -85,7 +85,7 @@ public class ExportButton : MonoBehaviour
         else
         {
             PhobiaButtonColorChanger.EnableAllPhobiasButtons();
-            ((Component)numberOfImagesText).gameObject.SetActive(true);
+            numberOfImagesText.gameObject.SetActive(true);
             numberOfImagesText.text = selected.ToString();
             imagesText.text = "ITEMS";
 
