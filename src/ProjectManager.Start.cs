@@ -641,7 +641,7 @@ public partial class ProjectManager : MonoBehaviour
             openLastProjectButton.interactable = false;
         }
 
-        Debug.Log("string output: // ixvatixGenerator Project File. Company: " + Application.companyName + " Product: " + Application.productName + " Version: " + Application.version + " " + 10 + " 2025-06-06\n");
+        Debug.Log("string output: // ixvatixGenerator Project File. Company: " + Application.companyName + " Product: " + Application.productName + " Version: " + Application.version + " " + Startup.BUNDLE_VERSION_CODE + " 2025-06-06\n");
 
         windowTitle = Application.productName + " " + Application.version;
         titleTextMesh.text = "Untitled.ixvatixGallery";
