@@ -34,7 +34,7 @@ public partial class ProjectManager : MonoBehaviour
 
 		//On to the actual file saving:
 		string stringToSave = "// ixvatixGenerator Project File. Company: " + Application.companyName + " Product: " + Application.productName +
-			" Version: " + Application.version.ToString() + " " + Startup.BUNDLE_VERSION_CODE + " 2025-06-06\n";
+			" Version: " + Application.version + " " + Startup.BUNDLE_VERSION_CODE + " 2025-06-06\n";
         // The file is one header line followed by one image path per line, in timeline order.
         // Children without an ImageBlueCat or with an empty URL are left out, so the line count
         // can be lower than the child count.
