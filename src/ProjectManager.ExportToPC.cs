@@ -63,7 +63,7 @@ public partial class ProjectManager : MonoBehaviour {
 						errorMessage = errorMessage + oneError + "\n"; 
 					}
 					string newFilename = Path.GetFileName(ibc.imageURL);
-					string sceneName = sceneName = Path.GetFileNameWithoutExtension(ibc.imageURL);
+					string sceneName = Path.GetFileNameWithoutExtension(ibc.imageURL);
 					if (ibc.imageName != string.Empty) {
 						sceneName = ibc.imageName;
 						newFilename = ibc.imageName + Path.GetExtension(newFilename);
