@@ -18,7 +18,7 @@ public partial class ProjectManager : MonoBehaviour {
 	void OnSaveFileCompleteExportProjectToPC(bool selected, string pathToFile) {
 		// Unsubscribe first so this handler runs once per dialog and is not stacked by later
 		// saves.
-		Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete -= new Crosstales.FB.FileBrowser.SaveFileComplete(OnSaveFileCompleteExportProjectToPC);
+		Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete -= OnSaveFileCompleteExportProjectToPC;
 		isFileDialogOpen = false;
 		string saveToFile = pathToFile;
 		//if they don't choose a file or hit cancel, saveToFile will be empty
@@ -192,7 +192,7 @@ public partial class ProjectManager : MonoBehaviour {
     public void SaveAndClose() {
 		SaveProject();
 		// Unhooked before quitting so the quit is not held up again by the unsaved-changes prompt.
-		Application.wantsToQuit -= new Func<bool>(WantsToQuit);
+		Application.wantsToQuit -= WantsToQuit;
 		saveBeforeClosingDialogue.SetActive(false);
 		Application.Quit();
 
