@@ -205,14 +205,12 @@ public partial class ProjectManager : MonoBehaviour
                     if (!imageBlueCat.imageTimelineActive) selectionManager.ClickedStatusButton(imageBlueCat.gameObject);
                     if (!string.IsNullOrEmpty(imageBlueCat.audioBackgroundFile))
                     {
-                        string backgroundSoundPathAndFilename = imageBlueCat.audioBackgroundFile;
-                        StartCoroutine(soundLoader.loadClip(backgroundSoundPathAndFilename, imageBlueCat, true));
+                        StartCoroutine(soundLoader.loadClip(imageBlueCat.audioBackgroundFile, imageBlueCat, true));
                     }
                     
                     if (!string.IsNullOrEmpty(imageBlueCat.audioVoiceOverFile))
                     {
-                        string voiceOverSoundPathAndFilename = imageBlueCat.audioVoiceOverFile;
-                        StartCoroutine(soundLoader.loadClip(voiceOverSoundPathAndFilename, imageBlueCat, false));
+                        StartCoroutine(soundLoader.loadClip(imageBlueCat.audioVoiceOverFile, imageBlueCat, false));
                     }
                 }
                 else
