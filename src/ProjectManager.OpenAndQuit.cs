@@ -422,8 +422,8 @@ public partial class ProjectManager : MonoBehaviour
         OpenProject(selectedPath);
 
         // The import screens are shown only when loading added no thumbnails.
-        smallImportScreen.SetActive(timelineContent.transform.childCount == 0 ? true : false);
-        welcomeImportScreen.SetActive(timelineContent.transform.childCount == 0 ? true : false);
+        smallImportScreen.SetActive(timelineContent.transform.childCount == 0);
+        welcomeImportScreen.SetActive(timelineContent.transform.childCount == 0);
 
         Debug.Log("Starting Coroutine ClickFirstThumbOnceLoaded");
         StartCoroutine(localGallery.clickFirstThumbOnceLoaded(0));
