@@ -413,13 +413,13 @@ public partial class ProjectManager : MonoBehaviour
 					if (!FileHelper.isResourceFile(imageBlueCat.audioBackgroundFile))
 					{
 						string fileName = Path.GetFileName(imageBlueCat.audioBackgroundFile);
-						var outputxmlonly = audioBackgroundFolder + "/" + fileName;
+						var backgroundAudioOutputPath = audioBackgroundFolder + "/" + fileName;
 
 						// Audio shared by several images is copied and counted once. A different
 						// source with the same file name keeps whichever was copied first.
-						if (!File.Exists(outputxmlonly) && File.Exists(imageBlueCat.audioBackgroundFile))
+						if (!File.Exists(backgroundAudioOutputPath) && File.Exists(imageBlueCat.audioBackgroundFile))
 						{
-							File.Copy(imageBlueCat.audioBackgroundFile, outputxmlonly, true);
+							File.Copy(imageBlueCat.audioBackgroundFile, backgroundAudioOutputPath, true);
 							numAudioFiles++;
 						}
 					}
@@ -429,11 +429,11 @@ public partial class ProjectManager : MonoBehaviour
 				    !imageBlueCat.audioVoiceOverFile.Equals("empty"))
 				{
 					string fileName = Path.GetFileName(imageBlueCat.audioVoiceOverFile);
-					var outputxmlonlyvoice = voiceOverFolder + "/" + fileName;
+					var voiceOverOutputPath = voiceOverFolder + "/" + fileName;
 					
-					if (!File.Exists(outputxmlonlyvoice) && File.Exists(imageBlueCat.audioVoiceOverFile))
+					if (!File.Exists(voiceOverOutputPath) && File.Exists(imageBlueCat.audioVoiceOverFile))
 					{
-						File.Copy(imageBlueCat.audioVoiceOverFile, outputxmlonlyvoice, true);
+						File.Copy(imageBlueCat.audioVoiceOverFile, voiceOverOutputPath, true);
 						numAudioFiles++;
 					}
 				}

@@ -434,21 +434,21 @@ public partial class ProjectManager : MonoBehaviour
                     //export background audio
                     if (!string.IsNullOrEmpty(imageBlueCatComponent.audioBackgroundFile) && !imageBlueCatComponent.audioBackgroundFile.Equals("empty") && !FileHelper.isResourceFile(imageBlueCatComponent.audioBackgroundFile))
                     {
-                        string current = audioBackgroundFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioBackgroundFile);
+                        string backgroundAudioOutputPath = audioBackgroundFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioBackgroundFile);
                         // Audio shared by several images is copied once. The first file with a
                         // given name wins, and numAudioSaved counts only new copies.
-                        if (!File.Exists(current) && File.Exists(imageBlueCatComponent.audioBackgroundFile))
+                        if (!File.Exists(backgroundAudioOutputPath) && File.Exists(imageBlueCatComponent.audioBackgroundFile))
                         {
-                            File.Copy(imageBlueCatComponent.audioBackgroundFile, current, overwrite: true);
+                            File.Copy(imageBlueCatComponent.audioBackgroundFile, backgroundAudioOutputPath, overwrite: true);
                             numAudioSaved++;
                         }
                     }
                     if (!string.IsNullOrEmpty(imageBlueCatComponent.audioVoiceOverFile) && !imageBlueCatComponent.audioVoiceOverFile.Equals("empty"))
                     {
-                        string current = voiceOverFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioVoiceOverFile);
-                        if (!File.Exists(current) && File.Exists(imageBlueCatComponent.audioVoiceOverFile))
+                        string voiceOverOutputPath = voiceOverFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioVoiceOverFile);
+                        if (!File.Exists(voiceOverOutputPath) && File.Exists(imageBlueCatComponent.audioVoiceOverFile))
                         {
-                            File.Copy(imageBlueCatComponent.audioVoiceOverFile, current, overwrite: true);
+                            File.Copy(imageBlueCatComponent.audioVoiceOverFile, voiceOverOutputPath, overwrite: true);
                             numAudioSaved++;
                         }
                     }
