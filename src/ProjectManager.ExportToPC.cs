@@ -45,7 +45,7 @@ public partial class ProjectManager : MonoBehaviour {
 		int numAudioFiles = 0;
 		string errorMessage = string.Empty;
 
-		int threadNumber = 0;
+		int imageOrderIndex = 0;
 		for (int i = 0; i < timelineContent.transform.childCount; i++) {
 			GameObject o = timelineContent.transform.GetChild(i).gameObject;
 			if (selectionManager.isThumbInteractable(o)) {
@@ -53,7 +53,7 @@ public partial class ProjectManager : MonoBehaviour {
 				if (ibc) { 
 					// Counts only selected thumbs that carry an ImageBlueCat, so numbering follows
 					// the export order, starting at 1, not the child index.
-					threadNumber++;
+					imageOrderIndex++;
 
 					bool imageExists = File.Exists(ibc.imageURL);
 					if (!imageExists) {
@@ -75,19 +75,19 @@ public partial class ProjectManager : MonoBehaviour {
 						if(String.IsNullOrEmpty(newFilename)){
 							// If trimming the number prefix leaves nothing, a numbered label built
 							// from the thumb's position stands in for the name.
-							newFilename = FormatNumberedLabelWithSpace(newFilename, threadNumber, timelineContent.transform.childCount + 1);
+							newFilename = FormatNumberedLabelWithSpace(newFilename, imageOrderIndex, timelineContent.transform.childCount + 1);
 						}
 						sceneName = TrimLeadingNumberPrefix(sceneName);
 						if(String.IsNullOrEmpty(sceneName)){
-							sceneName = FormatNumberedLabelWithSpace(sceneName, threadNumber, timelineContent.transform.childCount + 1);
+							sceneName = FormatNumberedLabelWithSpace(sceneName, imageOrderIndex, timelineContent.transform.childCount + 1);
 						}
 						imageURLInProject = projectFilesDir2 + "/" + sceneName + ".caldeVel";
 					}
                     // Numbering is forced whenever any two selected images share a name, so copies
                     // and scene files cannot overwrite each other in the flat project folder.
                     if ((renameToggle.isOn || appendImageOrder)) {
-                        newFilename = FormatNumberedLabelWithSpace(newFilename, threadNumber, timelineContent.transform.childCount + 1);
-                        imageURLInProject = projectFilesDir2 + "/" + FormatNumberedLabelWithSpace(sceneName, threadNumber, timelineContent.transform.childCount + 1) + ".caldeVel";
+                        newFilename = FormatNumberedLabelWithSpace(newFilename, imageOrderIndex, timelineContent.transform.childCount + 1);
+                        imageURLInProject = projectFilesDir2 + "/" + FormatNumberedLabelWithSpace(sceneName, imageOrderIndex, timelineContent.transform.childCount + 1) + ".caldeVel";
                     }
                     else {
                         imageURLInProject = projectFilesDir2 + "/" + sceneName + ".caldeVel";
