@@ -29,17 +29,17 @@ public partial class ProjectManager : MonoBehaviour {
 		string projectFileNameWithoutExtension = Path.GetFileNameWithoutExtension(saveToFile);
 		// Exported files go into a folder named after the chosen file, next to it; slashes are
 		// normalised so later "/" joins stay consistent.
-		string projectFilesDir2 = projectFilesDir + "/" + projectFileNameWithoutExtension ;
-		projectFilesDir2 = projectFilesDir2.Replace("\\", "/");
-		if(!FileHelper.createFolderIfItDoesNotExist(projectFilesDir2)){
-            Debug.Log("ExportCsv: was not able to create the folder: " + projectFilesDir2);
+		string exportFolderPath = projectFilesDir + "/" + projectFileNameWithoutExtension ;
+		exportFolderPath = exportFolderPath.Replace("\\", "/");
+		if(!FileHelper.createFolderIfItDoesNotExist(exportFolderPath)){
+            Debug.Log("ExportCsv: was not able to create the folder: " + exportFolderPath);
             return;
         }
 
 		// Must run before the loop, because its result decides whether every exported file gets a
 		// number.
 		bool appendImageOrder = CheckForDuplicateNames();
-		CreateAudioFolderPaths(projectFilesDir2);
+		CreateAudioFolderPaths(exportFolderPath);
 		int numErrors = 0;
 		int numImages = 0;
 		int numAudioFiles = 0;
@@ -81,23 +81,23 @@ public partial class ProjectManager : MonoBehaviour {
 						if(String.IsNullOrEmpty(sceneName)){
 							sceneName = FormatNumberedLabelWithSpace(sceneName, imageOrderIndex, timelineContent.transform.childCount + 1);
 						}
-						imageURLInProject = projectFilesDir2 + "/" + sceneName + ".caldeVel";
+						imageURLInProject = exportFolderPath + "/" + sceneName + ".caldeVel";
 					}
                     // Numbering is forced whenever any two selected images share a name, so copies
                     // and scene files cannot overwrite each other in the flat project folder.
                     if ((renameToggle.isOn || appendImageOrder)) {
                         newFilename = FormatNumberedLabelWithSpace(newFilename, imageOrderIndex, timelineContent.transform.childCount + 1);
-                        imageURLInProject = projectFilesDir2 + "/" + FormatNumberedLabelWithSpace(sceneName, imageOrderIndex, timelineContent.transform.childCount + 1) + ".caldeVel";
+                        imageURLInProject = exportFolderPath + "/" + FormatNumberedLabelWithSpace(sceneName, imageOrderIndex, timelineContent.transform.childCount + 1) + ".caldeVel";
                     }
                     else {
-                        imageURLInProject = projectFilesDir2 + "/" + sceneName + ".caldeVel";
+                        imageURLInProject = exportFolderPath + "/" + sceneName + ".caldeVel";
                     }
 
                     ibc.trimFilenameStart = hidePrefixToggle.isOn;
 					// A missing source image is logged and counted as an error, but its scene file
 					// is still saved and it still counts towards numImages.
 					if (imageExists) {
-						File.Copy(ibc.imageURL, projectFilesDir2 + "/" + newFilename, overwrite: true);
+						File.Copy(ibc.imageURL, exportFolderPath + "/" + newFilename, overwrite: true);
 					}
 					numImages++;
 
@@ -141,7 +141,7 @@ public partial class ProjectManager : MonoBehaviour {
 		}
 		string msgForCompression = string.Empty;
 		if (zipToggle.isOn) {
-            string zipResultMessage = zipManager.CompressDirectory(projectFilesDir2, projectFileNameWithoutExtension);
+            string zipResultMessage = zipManager.CompressDirectory(exportFolderPath, projectFileNameWithoutExtension);
             FileInfo fi = new FileInfo(zipResultMessage);
             // Integer division rounds down, so a 1.9 MB zip reports 1 MB and anything under 1 MB
             // reports 0.
@@ -153,9 +153,9 @@ public partial class ProjectManager : MonoBehaviour {
 		if (openFolderToggle.isOn) {
 			// Backslashes are restored and the path is quoted so the OS can open a folder whose
 			// path contains spaces.
-			projectFilesDir2 = projectFilesDir2.Replace("/", "\\");
-			try { UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Calling Application.OpenURL to: " + projectFilesDir2); Application.OpenURL("\"" + projectFilesDir2 + "\""); }
-			catch (System.Exception exception) { UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Error starting OpenURL at " + projectFilesDir2 + ": " + exception.Message); }
+			exportFolderPath = exportFolderPath.Replace("/", "\\");
+			try { UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Calling Application.OpenURL to: " + exportFolderPath); Application.OpenURL("\"" + exportFolderPath + "\""); }
+			catch (System.Exception exception) { UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Error starting OpenURL at " + exportFolderPath + ": " + exception.Message); }
 		}
 
 		ActivateSendGalleryScreen();
