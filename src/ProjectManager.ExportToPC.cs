@@ -141,12 +141,12 @@ public partial class ProjectManager : MonoBehaviour {
 		}
 		string msgForCompression = string.Empty;
 		if (zipToggle.isOn) {
-            string zipResultMessage = zipManager.CompressDirectory(exportFolderPath, projectFileNameWithoutExtension);
-            FileInfo fi = new FileInfo(zipResultMessage);
+            string zipFilePath = zipManager.CompressDirectory(exportFolderPath, projectFileNameWithoutExtension);
+            FileInfo fi = new FileInfo(zipFilePath);
             // Integer division rounds down, so a 1.9 MB zip reports 1 MB and anything under 1 MB
             // reports 0.
             long mb = fi.Length / 1024L / 1024L;
-            msgForCompression = "Created zip file " + zipResultMessage + " with " + mb + " MB.";
+            msgForCompression = "Created zip file " + zipFilePath + " with " + mb + " MB.";
 		}
 		UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Exported " + numImages + " images, " + numAudioFiles + " audio files with numErrors: " + numErrors + ". " + msgForCompression);
 
