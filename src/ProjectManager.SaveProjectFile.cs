@@ -14,7 +14,7 @@ using TMPro;
 public partial class ProjectManager : MonoBehaviour
 {
 	//On save file complete delegate
-	void OnProjectFileSaved(bool canceled, string fileName)
+	void OnProjectFileSaved(bool selected, string fileName)
     {
 		//Cleanup after one save operation call
 		FileBrowser.Instance.OnSaveFileComplete -= OnProjectFileSaved;
@@ -296,7 +296,7 @@ public partial class ProjectManager : MonoBehaviour
         else
         {
 			// An already saved project goes straight to the save callback with its known path. The
-			// callback never reads the canceled argument, so passing true still saves.
+			// callback never reads the selected argument, so passing true still saves.
 			OnProjectFileSaved(true, projectFileNameAndPath);
 		}
 		ResetMenuBarWithoutSavingDots(true);
