@@ -120,13 +120,13 @@ public partial class ProjectManager : MonoBehaviour
     }
 #endif
 
-    private void OnExportFileSaved(bool success, string filefilepathname)
+    private void OnExportFileSaved(bool success, string fileName)
     {
         // Unsubscribes first, so one dialog completion runs this handler exactly once and a later
         // save dialog does not trigger it again.
         Crosstales.FB.FileBrowser.Instance.OnSaveFileComplete -= OnExportFileSaved;
 
-        OnProjectFileSaved(success, filefilepathname);
+        OnProjectFileSaved(success, fileName);
 
         ExportToProjectFolder();
     }
