@@ -51,49 +51,49 @@ public class MenuHandler: MonoBehaviour
     }
 
     // ReSharper disable Unity.PerformanceAnalysis
-    public void GetMenuClickInfoFile(MenuStripItemData GetMenuClick)
+    public void GetMenuClickInfoFile(MenuStripItemData menuItem)
     {
-        Debug.Log($"GetMenuClickInfoFile: {GetMenuClick.name}");
+        Debug.Log($"GetMenuClickInfoFile: {menuItem.name}");
         
         // Matching is on the exact label text, including tabs and shortcut hints, so renaming a
         // menu entry silently disconnects it here.
-        if (GetMenuClick.name == "New project...\t\tCtrl+N")
+        if (menuItem.name == "New project...\t\tCtrl+N")
         {
             projectManager.RequestNewProject();
         }
         
-        if (GetMenuClick.name == "Open project...\t\tCtrl+O")
+        if (menuItem.name == "Open project...\t\tCtrl+O")
         {
             projectManager.RequestOpenProject();
         }
         
-        if (GetMenuClick.name == "Open last project")
+        if (menuItem.name == "Open last project")
         {
             projectManager.RequestOpenLastProject();
         }
         
-        if (GetMenuClick.name == "Save project...\t\tCtrl+S")
+        if (menuItem.name == "Save project...\t\tCtrl+S")
         {
             projectManager.SaveProject();
         }
         
         // Two save labels are matched because the entry's text can differ; both save in place.
-        if (GetMenuClick.name == "Save project \t\tCtrl+S")
+        if (menuItem.name == "Save project \t\tCtrl+S")
         {
             projectManager.SaveProject();
         }
 
-        if (GetMenuClick.name == "Save project as...")
+        if (menuItem.name == "Save project as...")
         {
             projectManager.SaveProjectAs();
         }
         
-        if (GetMenuClick.name == "Import media...")
+        if (menuItem.name == "Import media...")
         {
             fileDialog.OpenFiles();
         }
 
-        if (GetMenuClick.name == "Import media after selection...")
+        if (menuItem.name == "Import media after selection...")
         {
             // this will get changed to false once we collect the files
             FileDialogAsync.insertMediaAfterSelection = true;
@@ -101,37 +101,37 @@ public class MenuHandler: MonoBehaviour
             
         }
         
-        if (GetMenuClick.name == "Export...")
+        if (menuItem.name == "Export...")
         {
             OpenExportScreen();
         }
 
-        if (GetMenuClick.name == "Close project")
+        if (menuItem.name == "Close project")
         {
             projectManager.RequestCloseProject();
         }
         
-        if (GetMenuClick.name == "Exit")
+        if (menuItem.name == "Exit")
         {
             projectManager.RequestQuitConfirmation();
         }
         
-        if (GetMenuClick.name == "Android Debug Bridge (ADB)...")
+        if (menuItem.name == "Android Debug Bridge (ADB)...")
         {
             adbManager.OpenADBDialogue();
         }
         
-        if (GetMenuClick.name == "ixvatixConverter for 3D Canon...")
+        if (menuItem.name == "ixvatixConverter for 3D Canon...")
         {
             dualFisheyeScreen.SetActive(true);
         }
         
-        if (GetMenuClick.name == "Report a bug...")
+        if (menuItem.name == "Report a bug...")
         {
             reportBugScreen.SetActive(true);
         }
 
-        if (GetMenuClick.name == "About ixvatixGenerator...")
+        if (menuItem.name == "About ixvatixGenerator...")
         {
             aboutScreen.SetActive(true);
         }
