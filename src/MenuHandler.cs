@@ -138,13 +138,13 @@ public class MenuHandler: MonoBehaviour
     }
     
     /// <summary>
-    /// Checks the entry at counterManager; an existing file advances to the next one, a missing one
+    /// Checks the entry at index; an existing file advances to the next one, a missing one
     /// stops and waits for a button on the not-found screen. An empty list finishes at once.
     /// </summary>
-    public void CheckForMissingFiles(List<string> filenamesManager, int counterManager)
+    public void CheckForMissingFiles(List<string> filenamesToCheck, int index)
     {
-        counter = counterManager;
-        filenames = filenamesManager;
+        counter = index;
+        filenames = filenamesToCheck;
         
         if (filenames.Count == 0) { FinishedFileCheck(); return; }
         if (!File.Exists(filenames[counter]))
