@@ -36,9 +36,9 @@ public class Startup : MonoBehaviour
     }
     void LogQualityLevel()
     {
-        int myIndex = QualitySettings.GetQualityLevel();
-        string myString = QualitySettings.names[myIndex];
-        Debug.Log("Current Quality Level: " + myString);
+        int qualityLevel = QualitySettings.GetQualityLevel();
+        string qualityName = QualitySettings.names[qualityLevel];
+        Debug.Log("Current Quality Level: " + qualityName);
     }
     void Update()
     {
