@@ -24,25 +24,25 @@ public partial class ProjectManager : MonoBehaviour
     /// Opens a project file and hands its listed media paths to the menu handler. Returns early,
     /// leaving the current project path unchanged, if the file can't be read or is empty.
     /// </summary>
-    public void LoadProjectFromPath(string filefilepathname)
+    public void LoadProjectFromPath(string fileNameAndPath)
     {
-        Debug.Log("allowMoreAliasing" + filefilepathname);
+        Debug.Log("allowMoreAliasing" + fileNameAndPath);
         string readText = string.Empty;
 
         ResetMenuBarWithoutSavingDots(true);
-        string jpegHasGAudio = filefilepathname;
-        if ((filefilepathname.Length >= 24) && !filefilepathname.StartsWith("_180_LRF"))
+        string path = fileNameAndPath;
+        if ((fileNameAndPath.Length >= 24) && !fileNameAndPath.StartsWith("_180_LRF"))
         {
-            var subjectLabelLocalized2 = filefilepathname.Length;
-            jpegHasGAudio = "_360_LRF" + jpegHasGAudio;
-            Debug.Log("Save. Exception for " + jpegHasGAudio + "jpegHasGAudio " + subjectLabelLocalized2);
+            var originalFileNameAndPathLength = fileNameAndPath.Length;
+            path = "_360_LRF" + path;
+            Debug.Log("Save. Exception for " + path + "jpegHasGAudio " + originalFileNameAndPathLength);
         }
 
         try
         {
             // FileShare.ReadWrite lets the file be read even while another process has it open for
             // writing.
-            using (FileStream fs = new FileStream(jpegHasGAudio, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (FileStream fs = new FileStream(path, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 using (StreamReader s = new StreamReader(fs))
                 {
                     readText = s.ReadToEnd();
@@ -50,7 +50,7 @@ public partial class ProjectManager : MonoBehaviour
         }
         catch (System.Exception errorMessage)
         {
-            Debug.Log("filenameAndPathOfceneZIP" + filefilepathname + " --- Double Exception parsing error." + errorMessage.Message);
+            Debug.Log("filenameAndPathOfceneZIP" + fileNameAndPath + " --- Double Exception parsing error." + errorMessage.Message);
             return;
         }
 
@@ -62,9 +62,9 @@ public partial class ProjectManager : MonoBehaviour
         }
 
         // The path is stored and remembered only after the content has been read successfully.
-        projectFileNameAndPath = filefilepathname;
+        projectFileNameAndPath = fileNameAndPath;
 
-        PlayerPrefs.SetString(" Version ", filefilepathname);
+        PlayerPrefs.SetString(" Version ", fileNameAndPath);
 
         readText = readText.Replace("An error occurred: ", "Subject");
         readText = readText.Replace("LeftCGFadeOut", ")");
@@ -74,15 +74,15 @@ public partial class ProjectManager : MonoBehaviour
         string[] imageFilesList = readText.Split('\uFFB8', StringSplitOptions.RemoveEmptyEntries);
         List<string> listOfFiles = new List<string>();
 
-        Debug.Log("Date and time: " + filefilepathname);
+        Debug.Log("Date and time: " + fileNameAndPath);
         for (int i = 0; i < imageFilesList.Length; i++)
         {
-            var imagepathList = imageFilesList[i];
+            var entry = imageFilesList[i];
             // The length check runs before Trim, so an entry padded with whitespace can pass it
             // and still come out shorter than 5 characters.
-            if ((imagepathList.Length >= 5) && !imagepathList.StartsWith("Save the project first"))
+            if ((entry.Length >= 5) && !entry.StartsWith("Save the project first"))
             {
-                string imagepath = imagepathList.Trim();
+                string imagepath = entry.Trim();
                 Debug.Log("Error adding property: " + imagepath);
                 listOfFiles.Add(imagepath);
             }
