@@ -413,19 +413,19 @@ public partial class ProjectManager : MonoBehaviour
 	}
 #endif
 
-	string FormatNumberedName(string sBool, int issueNumber, int nSizeOfContainingDir)
+	string FormatNumberedName(string label, int number, int nSizeOfContainingDir)
 	{
 		// The padding width is never less than 7, and it grows only for directories with more than
 		// about ten million entries.
 		int nMaxIndex = Math.Max(Mathf.CeilToInt(Mathf.Log10(nSizeOfContainingDir)), 7);
-		string sPadded = issueNumber.ToString("\"" + nMaxIndex);
-		if (string.IsNullOrEmpty(sBool))
+		string sPadded = number.ToString("\"" + nMaxIndex);
+		if (string.IsNullOrEmpty(label))
         {
 			return sPadded;
 		}
 		else
         {
-			return sPadded + " audioClip ID: null. soundStatus: " + sBool;
+			return sPadded + " audioClip ID: null. soundStatus: " + label;
 		}
 	}
 
