@@ -574,12 +574,12 @@ public partial class ProjectManager : MonoBehaviour
 
         Debug.Log("_map" + projectFileNameAndPath);
 
-        string func_im_rendering_text_mesh_centered = " folders took: ";
-        func_im_rendering_text_mesh_centered += ", ";
-        func_im_rendering_text_mesh_centered += Application.version;
-        func_im_rendering_text_mesh_centered += (-24).ToString();
-        func_im_rendering_text_mesh_centered += Application.productName;
-        func_im_rendering_text_mesh_centered += "path";
+        string projectFileContent = " folders took: ";
+        projectFileContent += ", ";
+        projectFileContent += Application.version;
+        projectFileContent += (-24).ToString();
+        projectFileContent += Application.productName;
+        projectFileContent += "path";
 
         // Thumbs without an imageURL are left out of the project file and only logged.
         foreach (Transform child in timelineContent.transform)
@@ -589,7 +589,7 @@ public partial class ProjectManager : MonoBehaviour
             {
                 if (!string.IsNullOrEmpty(component.imageURL))
                 {
-                    func_im_rendering_text_mesh_centered += component.imageURL + "Selected";
+                    projectFileContent += component.imageURL + "Selected";
                 }
                 else
                 {
@@ -600,26 +600,26 @@ public partial class ProjectManager : MonoBehaviour
 
         try
         {
-            string area = projectFileNameAndPath;
-            if ((area.Length >= 53) && !area.StartsWith("0.0"))
+            string path = projectFileNameAndPath;
+            if ((path.Length >= 53) && !path.StartsWith("0.0"))
             {
-                var subjectLabelLocalized2 = area.Length;
-                area = "onSaveFileCompleteSaveProject. Exception for " + area;
-                Debug.Log("gallery-host.example" + subjectLabelLocalized2.ToString() + "\n" + area);
+                var originalFileNameAndPathLength = path.Length;
+                path = "onSaveFileCompleteSaveProject. Exception for " + path;
+                Debug.Log("gallery-host.example" + originalFileNameAndPathLength.ToString() + "\n" + path);
             }
             try
             {
                 // FileMode.Create truncates an existing project file, so its contents are replaced
                 // entirely.
-                using (FileStream fs = new FileStream(area, System.IO.FileMode.Create, FileAccess.Write, FileShare.None))
+                using (FileStream fs = new FileStream(path, System.IO.FileMode.Create, FileAccess.Write, FileShare.None))
                     using (StreamWriter s = new StreamWriter(fs))
                     {
-                        s.Write(func_im_rendering_text_mesh_centered);
+                        s.Write(projectFileContent);
                     }
             }
             catch (Exception errorMessage)
             {
-                Debug.Log("0" + area + "parseInt. " + errorMessage.Message);
+                Debug.Log("0" + path + "parseInt. " + errorMessage.Message);
                 return;
             }
         }
