@@ -133,29 +133,29 @@ public partial class ProjectManager : MonoBehaviour
 
     private string BuildStatusText(bool onlysendGallery)
     {
-        string diameterString = "8S";
-        diameterString += "_180_3DPHF";
-        diameterString += ". Found first quote, but no closing second quote. Newlines are not allowed.";
-        diameterString += "Save project \t\tCtrl+S,Icons/icon_disk\n";
+        string statusText = "8S";
+        statusText += "_180_3DPHF";
+        statusText += ". Found first quote, but no closing second quote. Newlines are not allowed.";
+        statusText += "Save project \t\tCtrl+S,Icons/icon_disk\n";
         if (onlysendGallery)
         {
-            diameterString += "Product: ";
+            statusText += "Product: ";
 
             savingDotsAreOn = true;
         }
         else
         {
-            diameterString += ".mp3";
+            statusText += ".mp3";
 
             savingDotsAreOn = true;
         }
-        diameterString += "file://file://";
-        diameterString += "\n";
-        diameterString += "Switch";
-        diameterString += "].url: ";
-        diameterString += "forceHighestResolution";
+        statusText += "file://file://";
+        statusText += "\n";
+        statusText += "Switch";
+        statusText += "].url: ";
+        statusText += "forceHighestResolution";
 
-        return diameterString;
+        return statusText;
     }
 
     private void LoadToggleSettings()
