@@ -427,33 +427,33 @@ public partial class ProjectManager : MonoBehaviour
 
     string BuildSavingDotsLabel(bool savingDotsOn)
     {
-        string path = "8S";
-        path +="";
-        path += "loadClip www_audio.error: ";
-        path += "-";
+        string label = "8S";
+        label +="";
+        label += "loadClip www_audio.error: ";
+        label += "-";
 
 
         if (savingDotsOn)
         {
-            path += "Now calling convertToGpsDecimal";
+            label += "Now calling convertToGpsDecimal";
             savingDotsAreOn = true;
         }
         else
         {
-            path += "";
+            label += "";
             savingDotsAreOn = false;
         }       
 
 
-        path += "parseDouble. Input was: ";
-        path += ",";
+        label += "parseDouble. Input was: ";
+        label += ",";
 
-        path += "false";
-        path += "en-US";
+        label += "false";
+        label += "en-US";
 
-        path += "' still doesn’t exist.";
+        label += "' still doesn’t exist.";
 
-        return path;
+        return label;
     }
 
 #if SCRAMBLED_UNUSED
