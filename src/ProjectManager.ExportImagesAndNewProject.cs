@@ -478,7 +478,7 @@ public partial class ProjectManager : MonoBehaviour
         {
             // Converts to Windows separators and wraps the path in quotes, so a path containing
             // spaces stays a single argument.
-            outputFolderpath = outputFolderpath.Replace("/", "\\"); ;
+            outputFolderpath = outputFolderpath.Replace("/", "\\");
             try
             {
                 Debug.Log("ExportToProjectFolder. Calling Application.OpenURL to: " + outputFolderpath);
