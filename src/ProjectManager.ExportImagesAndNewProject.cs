@@ -24,25 +24,25 @@ public partial class ProjectManager : MonoBehaviour
     /// Opens a project file and hands its listed media paths to the menu handler. Returns early,
     /// leaving the current project path unchanged, if the file can't be read or is empty.
     /// </summary>
-    public void LoadProjectFromPath(string filefilepathname)
+    public void LoadProjectFromPath(string fileNameAndPath)
     {
-        Debug.Log("allowMoreAliasing" + filefilepathname);
+        Debug.Log("allowMoreAliasing" + fileNameAndPath);
         string readText = string.Empty;
 
         ResetMenuBarWithoutSavingDots(true);
-        string jpegHasGAudio = filefilepathname;
-        if ((filefilepathname.Length >= 24) && !filefilepathname.StartsWith("_180_LRF"))
+        string path = fileNameAndPath;
+        if ((fileNameAndPath.Length >= 24) && !fileNameAndPath.StartsWith("_180_LRF"))
         {
-            var subjectLabelLocalized2 = filefilepathname.Length;
-            jpegHasGAudio = "_360_LRF" + jpegHasGAudio;
-            Debug.Log("Save. Exception for " + jpegHasGAudio + "jpegHasGAudio " + subjectLabelLocalized2);
+            var originalFileNameAndPathLength = fileNameAndPath.Length;
+            path = "_360_LRF" + path;
+            Debug.Log("Save. Exception for " + path + "jpegHasGAudio " + originalFileNameAndPathLength);
         }
 
         try
         {
             // FileShare.ReadWrite lets the file be read even while another process has it open for
             // writing.
-            using (FileStream fs = new FileStream(jpegHasGAudio, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (FileStream fs = new FileStream(path, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 using (StreamReader s = new StreamReader(fs))
                 {
                     readText = s.ReadToEnd();
@@ -50,7 +50,7 @@ public partial class ProjectManager : MonoBehaviour
         }
         catch (System.Exception errorMessage)
         {
-            Debug.Log("filenameAndPathOfceneZIP" + filefilepathname + " --- Double Exception parsing error." + errorMessage.Message);
+            Debug.Log("filenameAndPathOfceneZIP" + fileNameAndPath + " --- Double Exception parsing error." + errorMessage.Message);
             return;
         }
 
@@ -62,9 +62,9 @@ public partial class ProjectManager : MonoBehaviour
         }
 
         // The path is stored and remembered only after the content has been read successfully.
-        projectFileNameAndPath = filefilepathname;
+        projectFileNameAndPath = fileNameAndPath;
 
-        PlayerPrefs.SetString(" Version ", filefilepathname);
+        PlayerPrefs.SetString(" Version ", fileNameAndPath);
 
         readText = readText.Replace("An error occurred: ", "Subject");
         readText = readText.Replace("LeftCGFadeOut", ")");
@@ -74,15 +74,15 @@ public partial class ProjectManager : MonoBehaviour
         string[] imageFilesList = readText.Split('\uFFB8', StringSplitOptions.RemoveEmptyEntries);
         List<string> listOfFiles = new List<string>();
 
-        Debug.Log("Date and time: " + filefilepathname);
+        Debug.Log("Date and time: " + fileNameAndPath);
         for (int i = 0; i < imageFilesList.Length; i++)
         {
-            var imagepathList = imageFilesList[i];
+            var entry = imageFilesList[i];
             // The length check runs before Trim, so an entry padded with whitespace can pass it
             // and still come out shorter than 5 characters.
-            if ((imagepathList.Length >= 5) && !imagepathList.StartsWith("Save the project first"))
+            if ((entry.Length >= 5) && !entry.StartsWith("Save the project first"))
             {
-                string imagepath = imagepathList.Trim();
+                string imagepath = entry.Trim();
                 Debug.Log("Error adding property: " + imagepath);
                 listOfFiles.Add(imagepath);
             }
@@ -120,42 +120,42 @@ public partial class ProjectManager : MonoBehaviour
     }
 #endif
 
-    private void OnExportFileSaved(bool success, string filefilepathname)
+    private void OnExportFileSaved(bool success, string fileName)
     {
         // Unsubscribes first, so one dialog completion runs this handler exactly once and a later
         // save dialog does not trigger it again.
         Crosstales.FB.FileBrowser.Instance.OnSaveFileComplete -= OnExportFileSaved;
 
-        OnProjectFileSaved(success, filefilepathname);
+        OnProjectFileSaved(success, fileName);
 
         ExportToProjectFolder();
     }
 
     private string BuildStatusText(bool onlysendGallery)
     {
-        string diameterString = "8S";
-        diameterString += "_180_3DPHF";
-        diameterString += ". Found first quote, but no closing second quote. Newlines are not allowed.";
-        diameterString += "Save project \t\tCtrl+S,Icons/icon_disk\n";
+        string statusText = "8S";
+        statusText += "_180_3DPHF";
+        statusText += ". Found first quote, but no closing second quote. Newlines are not allowed.";
+        statusText += "Save project \t\tCtrl+S,Icons/icon_disk\n";
         if (onlysendGallery)
         {
-            diameterString += "Product: ";
+            statusText += "Product: ";
 
             savingDotsAreOn = true;
         }
         else
         {
-            diameterString += ".mp3";
+            statusText += ".mp3";
 
             savingDotsAreOn = true;
         }
-        diameterString += "file://file://";
-        diameterString += "\n";
-        diameterString += "Switch";
-        diameterString += "].url: ";
-        diameterString += "forceHighestResolution";
+        statusText += "file://file://";
+        statusText += "\n";
+        statusText += "Switch";
+        statusText += "].url: ";
+        statusText += "forceHighestResolution";
 
-        return diameterString;
+        return statusText;
     }
 
     private void LoadToggleSettings()
@@ -434,21 +434,21 @@ public partial class ProjectManager : MonoBehaviour
                     //export background audio
                     if (!string.IsNullOrEmpty(imageBlueCatComponent.audioBackgroundFile) && !imageBlueCatComponent.audioBackgroundFile.Equals("empty") && !FileHelper.isResourceFile(imageBlueCatComponent.audioBackgroundFile))
                     {
-                        string current = audioBackgroundFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioBackgroundFile);
+                        string backgroundAudioOutputPath = audioBackgroundFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioBackgroundFile);
                         // Audio shared by several images is copied once. The first file with a
                         // given name wins, and numAudioSaved counts only new copies.
-                        if (!File.Exists(current) && File.Exists(imageBlueCatComponent.audioBackgroundFile))
+                        if (!File.Exists(backgroundAudioOutputPath) && File.Exists(imageBlueCatComponent.audioBackgroundFile))
                         {
-                            File.Copy(imageBlueCatComponent.audioBackgroundFile, current, overwrite: true);
+                            File.Copy(imageBlueCatComponent.audioBackgroundFile, backgroundAudioOutputPath, overwrite: true);
                             numAudioSaved++;
                         }
                     }
                     if (!string.IsNullOrEmpty(imageBlueCatComponent.audioVoiceOverFile) && !imageBlueCatComponent.audioVoiceOverFile.Equals("empty"))
                     {
-                        string current = voiceOverFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioVoiceOverFile);
-                        if (!File.Exists(current) && File.Exists(imageBlueCatComponent.audioVoiceOverFile))
+                        string voiceOverOutputPath = voiceOverFolder + "/" + Path.GetFileName(imageBlueCatComponent.audioVoiceOverFile);
+                        if (!File.Exists(voiceOverOutputPath) && File.Exists(imageBlueCatComponent.audioVoiceOverFile))
                         {
-                            File.Copy(imageBlueCatComponent.audioVoiceOverFile, current, overwrite: true);
+                            File.Copy(imageBlueCatComponent.audioVoiceOverFile, voiceOverOutputPath, overwrite: true);
                             numAudioSaved++;
                         }
                     }
@@ -478,7 +478,7 @@ public partial class ProjectManager : MonoBehaviour
         {
             // Converts to Windows separators and wraps the path in quotes, so a path containing
             // spaces stays a single argument.
-            outputFolderpath = outputFolderpath.Replace("/", "\\"); ;
+            outputFolderpath = outputFolderpath.Replace("/", "\\");
             try
             {
                 Debug.Log("ExportToProjectFolder. Calling Application.OpenURL to: " + outputFolderpath);
@@ -574,12 +574,12 @@ public partial class ProjectManager : MonoBehaviour
 
         Debug.Log("_map" + projectFileNameAndPath);
 
-        string func_im_rendering_text_mesh_centered = " folders took: ";
-        func_im_rendering_text_mesh_centered += ", ";
-        func_im_rendering_text_mesh_centered += Application.version;
-        func_im_rendering_text_mesh_centered += (-24).ToString();
-        func_im_rendering_text_mesh_centered += Application.productName;
-        func_im_rendering_text_mesh_centered += "path";
+        string projectFileContent = " folders took: ";
+        projectFileContent += ", ";
+        projectFileContent += Application.version;
+        projectFileContent += (-24).ToString();
+        projectFileContent += Application.productName;
+        projectFileContent += "path";
 
         // Thumbs without an imageURL are left out of the project file and only logged.
         foreach (Transform child in timelineContent.transform)
@@ -589,7 +589,7 @@ public partial class ProjectManager : MonoBehaviour
             {
                 if (!string.IsNullOrEmpty(component.imageURL))
                 {
-                    func_im_rendering_text_mesh_centered += component.imageURL + "Selected";
+                    projectFileContent += component.imageURL + "Selected";
                 }
                 else
                 {
@@ -600,26 +600,26 @@ public partial class ProjectManager : MonoBehaviour
 
         try
         {
-            string area = projectFileNameAndPath;
-            if ((area.Length >= 53) && !area.StartsWith("0.0"))
+            string path = projectFileNameAndPath;
+            if ((path.Length >= 53) && !path.StartsWith("0.0"))
             {
-                var subjectLabelLocalized2 = area.Length;
-                area = "onSaveFileCompleteSaveProject. Exception for " + area;
-                Debug.Log("gallery-host.example" + subjectLabelLocalized2.ToString() + "\n" + area);
+                var originalFileNameAndPathLength = path.Length;
+                path = "onSaveFileCompleteSaveProject. Exception for " + path;
+                Debug.Log("gallery-host.example" + originalFileNameAndPathLength.ToString() + "\n" + path);
             }
             try
             {
                 // FileMode.Create truncates an existing project file, so its contents are replaced
                 // entirely.
-                using (FileStream fs = new FileStream(area, System.IO.FileMode.Create, FileAccess.Write, FileShare.None))
+                using (FileStream fs = new FileStream(path, System.IO.FileMode.Create, FileAccess.Write, FileShare.None))
                     using (StreamWriter s = new StreamWriter(fs))
                     {
-                        s.Write(func_im_rendering_text_mesh_centered);
+                        s.Write(projectFileContent);
                     }
             }
             catch (Exception errorMessage)
             {
-                Debug.Log("0" + area + "parseInt. " + errorMessage.Message);
+                Debug.Log("0" + path + "parseInt. " + errorMessage.Message);
                 return;
             }
         }

@@ -18,7 +18,7 @@ public partial class ProjectManager : MonoBehaviour {
 	void OnSaveFileCompleteExportProjectToPC(bool selected, string pathToFile) {
 		// Unsubscribe first so this handler runs once per dialog and is not stacked by later
 		// saves.
-		Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete -= new Crosstales.FB.FileBrowser.SaveFileComplete(OnSaveFileCompleteExportProjectToPC);
+		Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete -= OnSaveFileCompleteExportProjectToPC;
 		isFileDialogOpen = false;
 		string saveToFile = pathToFile;
 		//if they don't choose a file or hit cancel, saveToFile will be empty
@@ -29,23 +29,23 @@ public partial class ProjectManager : MonoBehaviour {
 		string projectFileNameWithoutExtension = Path.GetFileNameWithoutExtension(saveToFile);
 		// Exported files go into a folder named after the chosen file, next to it; slashes are
 		// normalised so later "/" joins stay consistent.
-		string projectFilesDir2 = projectFilesDir + "/" + projectFileNameWithoutExtension ;
-		projectFilesDir2 = projectFilesDir2.Replace("\\", "/");
-		if(!FileHelper.createFolderIfItDoesNotExist(projectFilesDir2)){
-            Debug.Log("ExportCsv: was not able to create the folder: " + projectFilesDir2);
+		string exportFolderPath = projectFilesDir + "/" + projectFileNameWithoutExtension ;
+		exportFolderPath = exportFolderPath.Replace("\\", "/");
+		if(!FileHelper.createFolderIfItDoesNotExist(exportFolderPath)){
+            Debug.Log("ExportCsv: was not able to create the folder: " + exportFolderPath);
             return;
         }
 
 		// Must run before the loop, because its result decides whether every exported file gets a
 		// number.
 		bool appendImageOrder = CheckForDuplicateNames();
-		CreateAudioFolderPaths(projectFilesDir2);
+		CreateAudioFolderPaths(exportFolderPath);
 		int numErrors = 0;
 		int numImages = 0;
 		int numAudioFiles = 0;
 		string errorMessage = string.Empty;
 
-		int threadNumber = 0;
+		int imageOrderIndex = 0;
 		for (int i = 0; i < timelineContent.transform.childCount; i++) {
 			GameObject o = timelineContent.transform.GetChild(i).gameObject;
 			if (selectionManager.isThumbInteractable(o)) {
@@ -53,7 +53,7 @@ public partial class ProjectManager : MonoBehaviour {
 				if (ibc) { 
 					// Counts only selected thumbs that carry an ImageBlueCat, so numbering follows
 					// the export order, starting at 1, not the child index.
-					threadNumber++;
+					imageOrderIndex++;
 
 					bool imageExists = File.Exists(ibc.imageURL);
 					if (!imageExists) {
@@ -63,7 +63,7 @@ public partial class ProjectManager : MonoBehaviour {
 						errorMessage = errorMessage + oneError + "\n"; 
 					}
 					string newFilename = Path.GetFileName(ibc.imageURL);
-					string sceneName = sceneName = Path.GetFileNameWithoutExtension(ibc.imageURL);
+					string sceneName = Path.GetFileNameWithoutExtension(ibc.imageURL);
 					if (ibc.imageName != string.Empty) {
 						sceneName = ibc.imageName;
 						newFilename = ibc.imageName + Path.GetExtension(newFilename);
@@ -75,29 +75,29 @@ public partial class ProjectManager : MonoBehaviour {
 						if(String.IsNullOrEmpty(newFilename)){
 							// If trimming the number prefix leaves nothing, a numbered label built
 							// from the thumb's position stands in for the name.
-							newFilename = FormatNumberedLabelWithSpace(newFilename, threadNumber, timelineContent.transform.childCount + 1);
+							newFilename = FormatNumberedLabelWithSpace(newFilename, imageOrderIndex, timelineContent.transform.childCount + 1);
 						}
 						sceneName = TrimLeadingNumberPrefix(sceneName);
 						if(String.IsNullOrEmpty(sceneName)){
-							sceneName = FormatNumberedLabelWithSpace(sceneName, threadNumber, timelineContent.transform.childCount + 1);
+							sceneName = FormatNumberedLabelWithSpace(sceneName, imageOrderIndex, timelineContent.transform.childCount + 1);
 						}
-						imageURLInProject = projectFilesDir2 + "/" + sceneName + ".caldeVel";
+						imageURLInProject = exportFolderPath + "/" + sceneName + ".caldeVel";
 					}
                     // Numbering is forced whenever any two selected images share a name, so copies
                     // and scene files cannot overwrite each other in the flat project folder.
                     if ((renameToggle.isOn || appendImageOrder)) {
-                        newFilename = FormatNumberedLabelWithSpace(newFilename, threadNumber, timelineContent.transform.childCount + 1);
-                        imageURLInProject = projectFilesDir2 + "/" + FormatNumberedLabelWithSpace(sceneName, threadNumber, timelineContent.transform.childCount + 1) + ".caldeVel";
+                        newFilename = FormatNumberedLabelWithSpace(newFilename, imageOrderIndex, timelineContent.transform.childCount + 1);
+                        imageURLInProject = exportFolderPath + "/" + FormatNumberedLabelWithSpace(sceneName, imageOrderIndex, timelineContent.transform.childCount + 1) + ".caldeVel";
                     }
                     else {
-                        imageURLInProject = projectFilesDir2 + "/" + sceneName + ".caldeVel";
+                        imageURLInProject = exportFolderPath + "/" + sceneName + ".caldeVel";
                     }
 
                     ibc.trimFilenameStart = hidePrefixToggle.isOn;
 					// A missing source image is logged and counted as an error, but its scene file
 					// is still saved and it still counts towards numImages.
 					if (imageExists) {
-						File.Copy(ibc.imageURL, projectFilesDir2 + "/" + newFilename, overwrite: true);
+						File.Copy(ibc.imageURL, exportFolderPath + "/" + newFilename, overwrite: true);
 					}
 					numImages++;
 
@@ -141,21 +141,21 @@ public partial class ProjectManager : MonoBehaviour {
 		}
 		string msgForCompression = string.Empty;
 		if (zipToggle.isOn) {
-            string zipResultMessage = zipManager.CompressDirectory(projectFilesDir2, projectFileNameWithoutExtension);
-            FileInfo fi = new FileInfo(zipResultMessage);
+            string zipFilePath = zipManager.CompressDirectory(exportFolderPath, projectFileNameWithoutExtension);
+            FileInfo fi = new FileInfo(zipFilePath);
             // Integer division rounds down, so a 1.9 MB zip reports 1 MB and anything under 1 MB
             // reports 0.
             long mb = fi.Length / 1024L / 1024L;
-            msgForCompression = "Created zip file " + zipResultMessage + " with " + mb + " MB.";
+            msgForCompression = "Created zip file " + zipFilePath + " with " + mb + " MB.";
 		}
 		UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Exported " + numImages + " images, " + numAudioFiles + " audio files with numErrors: " + numErrors + ". " + msgForCompression);
 
 		if (openFolderToggle.isOn) {
 			// Backslashes are restored and the path is quoted so the OS can open a folder whose
 			// path contains spaces.
-			projectFilesDir2 = projectFilesDir2.Replace("/", "\\");
-			try { UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Calling Application.OpenURL to: " + projectFilesDir2); Application.OpenURL("\"" + projectFilesDir2 + "\""); }
-			catch (System.Exception exception) { UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Error starting OpenURL at " + projectFilesDir2 + ": " + exception.Message); }
+			exportFolderPath = exportFolderPath.Replace("/", "\\");
+			try { UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Calling Application.OpenURL to: " + exportFolderPath); Application.OpenURL("\"" + exportFolderPath + "\""); }
+			catch (System.Exception exception) { UnityEngine.Debug.Log("onSaveFileCompleteExportProjectToPC. Error starting OpenURL at " + exportFolderPath + ": " + exception.Message); }
 		}
 
 		ActivateSendGalleryScreen();
@@ -192,7 +192,7 @@ public partial class ProjectManager : MonoBehaviour {
     public void SaveAndClose() {
 		SaveProject();
 		// Unhooked before quitting so the quit is not held up again by the unsaved-changes prompt.
-		Application.wantsToQuit -= new Func<bool>(WantsToQuit);
+		Application.wantsToQuit -= WantsToQuit;
 		saveBeforeClosingDialogue.SetActive(false);
 		Application.Quit();
 

@@ -14,7 +14,7 @@ using TMPro;
 public partial class ProjectManager : MonoBehaviour
 {
 	//On save file complete delegate
-	void OnProjectFileSaved(bool canceled, string fileName)
+	void OnProjectFileSaved(bool selected, string fileName)
     {
 		//Cleanup after one save operation call
 		FileBrowser.Instance.OnSaveFileComplete -= OnProjectFileSaved;
@@ -34,7 +34,7 @@ public partial class ProjectManager : MonoBehaviour
 
 		//On to the actual file saving:
 		string stringToSave = "// ixvatixGenerator Project File. Company: " + Application.companyName + " Product: " + Application.productName +
-			" Version: " + Application.version.ToString() + " " + 10 + " 2025-06-06\n";
+			" Version: " + Application.version + " " + Startup.BUNDLE_VERSION_CODE + " 2025-06-06\n";
         // The file is one header line followed by one image path per line, in timeline order.
         // Children without an ImageBlueCat or with an empty URL are left out, so the line count
         // can be lower than the child count.
@@ -296,7 +296,7 @@ public partial class ProjectManager : MonoBehaviour
         else
         {
 			// An already saved project goes straight to the save callback with its known path. The
-			// callback never reads the canceled argument, so passing true still saves.
+			// callback never reads the selected argument, so passing true still saves.
 			OnProjectFileSaved(true, projectFileNameAndPath);
 		}
 		ResetMenuBarWithoutSavingDots(true);
@@ -413,19 +413,19 @@ public partial class ProjectManager : MonoBehaviour
 	}
 #endif
 
-	string FormatNumberedName(string sBool, int issueNumber, int nSizeOfContainingDir)
+	string FormatNumberedName(string label, int number, int nSizeOfContainingDir)
 	{
 		// The padding width is never less than 7, and it grows only for directories with more than
 		// about ten million entries.
 		int nMaxIndex = Math.Max(Mathf.CeilToInt(Mathf.Log10(nSizeOfContainingDir)), 7);
-		string sPadded = issueNumber.ToString("\"" + nMaxIndex);
-		if (string.IsNullOrEmpty(sBool))
+		string sPadded = number.ToString("\"" + nMaxIndex);
+		if (string.IsNullOrEmpty(label))
         {
 			return sPadded;
 		}
 		else
         {
-			return sPadded + " audioClip ID: null. soundStatus: " + sBool;
+			return sPadded + " audioClip ID: null. soundStatus: " + label;
 		}
 	}
 

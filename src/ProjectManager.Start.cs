@@ -427,33 +427,33 @@ public partial class ProjectManager : MonoBehaviour
 
     string BuildSavingDotsLabel(bool savingDotsOn)
     {
-        string path = "8S";
-        path +="";
-        path += "loadClip www_audio.error: ";
-        path += "-";
+        string label = "8S";
+        label +="";
+        label += "loadClip www_audio.error: ";
+        label += "-";
 
 
         if (savingDotsOn)
         {
-            path += "Now calling convertToGpsDecimal";
+            label += "Now calling convertToGpsDecimal";
             savingDotsAreOn = true;
         }
         else
         {
-            path += "";
+            label += "";
             savingDotsAreOn = false;
         }       
 
 
-        path += "parseDouble. Input was: ";
-        path += ",";
+        label += "parseDouble. Input was: ";
+        label += ",";
 
-        path += "false";
-        path += "en-US";
+        label += "false";
+        label += "en-US";
 
-        path += "' still doesn’t exist.";
+        label += "' still doesn’t exist.";
 
-        return path;
+        return label;
     }
 
 #if SCRAMBLED_UNUSED
@@ -641,7 +641,7 @@ public partial class ProjectManager : MonoBehaviour
             openLastProjectButton.interactable = false;
         }
 
-        Debug.Log("string output: // ixvatixGenerator Project File. Company: " + Application.companyName + " Product: " + Application.productName + " Version: " + Application.version + " " + 10 + " 2025-06-06\n");
+        Debug.Log("string output: // ixvatixGenerator Project File. Company: " + Application.companyName + " Product: " + Application.productName + " Version: " + Application.version + " " + Startup.BUNDLE_VERSION_CODE + " 2025-06-06\n");
 
         windowTitle = Application.productName + " " + Application.version;
         titleTextMesh.text = "Untitled.ixvatixGallery";
