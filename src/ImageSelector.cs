@@ -59,15 +59,13 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             }
             else
             {
-                bool flag = images[i].gameObject.name == "Normal";
-                if (flag)
+                if (images[i].gameObject.name == "Normal")
                 {
                     images[i].enabled = true;
                 }
                 else
                 {
-                    bool flag2 = images[i].gameObject.name == "Disabled";
-                    if (flag2)
+                    if (images[i].gameObject.name == "Disabled")
                     {
                         bool enabled = images[i].enabled;
                         if (enabled)
@@ -81,8 +79,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                     }
                     else
                     {
-                        bool flag3 = images[i].gameObject.name == "Highlighted";
-                        if (flag3)
+                        if (images[i].gameObject.name == "Highlighted")
                         {
                             images[i].enabled = false;
                         }
@@ -102,15 +99,13 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             }
             else
             {
-                bool flag = images[i].gameObject.name == "Normal";
-                if (flag)
+                if (images[i].gameObject.name == "Normal")
                 {
                     images[i].enabled = false;
                 }
                 else
                 {
-                    bool flag2 = images[i].gameObject.name == "Disabled";
-                    if (flag2)
+                    if (images[i].gameObject.name == "Disabled")
                     {
                         bool enabled = images[i].enabled;
                         if (enabled)
@@ -124,8 +119,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                     }
                     else
                     {
-                        bool flag3 = images[i].gameObject.name == "Highlighted";
-                        if (flag3)
+                        if (images[i].gameObject.name == "Highlighted")
                         {
                             images[i].enabled = false;
                         }
@@ -146,12 +140,10 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void ThumbnailClicked(PointerEventData eventData)
     {
-        bool flag = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-        if (flag)
+        if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
         {
             ImageSelector.shiftPressed = true;
-            bool flag2 = !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl);
-            if (flag2)
+            if (!Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl))
             {
                 List<ImageBlueCat> previous = ImageSelector.currentlySelected.Where(c => c != null).ToList();
                 this.DeselectAll();
@@ -174,8 +166,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             }
             Debug.Log("OnSelect the sibling index of this object is " + this.transform.GetSiblingIndex().ToString() + ", shiftPressed is set to " + ImageSelector.shiftPressed.ToString());
         }
-        bool flag3 = !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed;
-        if (flag3)
+        if (!Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed)
         {
             Debug.Log("no control or shift was pressed in OnSelect");
         }
@@ -213,16 +204,14 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void OnClickDown()
     {
-        bool flag = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-        if (flag)
+        if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
         {
             ImageSelector.shiftPressed = true;
             this.AddAllImagesFromTo(this.transform.GetSiblingIndex());
         }
         // AddAllImagesFromTo may already have set this.selected. shiftPressed routes Shift-clicks
         // into the add branch, so they never toggle off.
-        bool flag2 = !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed;
-        if (flag2)
+        if (!Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed)
         {
             this.DeselectAll();
             this.selected = true;
@@ -230,8 +219,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         }
         else
         {
-            bool flag3 = !ImageSelector.shiftPressed && this.selected && ImageSelector.currentlySelected.Count > 1;
-            if (flag3)
+            if (!ImageSelector.shiftPressed && this.selected && ImageSelector.currentlySelected.Count > 1)
             {
                 ImageSelector.currentlySelected.Remove(base.gameObject.GetComponent<ImageBlueCat>());
                 this.Deselect();
@@ -269,8 +257,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     public void OnDrag(PointerEventData eventData)
     {
         ImageSelector.draggingThumbnails = true;
-        bool flag = !eventData.pointerDrag.gameObject.GetComponent<ImageSelector>().selected;
-        if (flag)
+        if (!eventData.pointerDrag.gameObject.GetComponent<ImageSelector>().selected)
         {
             this.OnClickDown();
         }
@@ -293,8 +280,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         for (int i = 0; i < gameObject.transform.parent.childCount; i++)
         {
             ImageSelector component = gameObject.transform.parent.GetChild(i).GetComponent<ImageSelector>();
-            bool flag = component != null && component.selected;
-            if (flag)
+            if (component != null && component.selected)
             {
                 gameObject = gameObject.transform.parent.GetChild(i).gameObject;
                 break;
@@ -330,16 +316,14 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             RectTransform component = base.transform.parent.GetChild(i).GetChild(11).GetComponent<RectTransform>();
             // Only the hovered thumbnail shows an indicator, and never the one being dragged.
             // Every other thumbnail has both indicators switched off.
-            bool flag = RectTransformUtility.RectangleContainsScreenPoint(component, Input.mousePosition) && component.parent.GetComponent<RectTransform>() != draggedRect;
-            if (flag)
+            if (RectTransformUtility.RectangleContainsScreenPoint(component, Input.mousePosition) && component.parent.GetComponent<RectTransform>() != draggedRect)
             {
                 // The mouse offset from the hit area's pivot, divided by its world scale. A
                 // negative x means the pointer is left of the pivot, so the left indicator is
                 // shown.
                 Vector2 a = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - new Vector2(component.position.x, component.position.y);
                 a = new Vector2(a.x / component.lossyScale.x, a.y / component.lossyScale.y);
-                bool flag2 = a.x < 0f;
-                if (flag2)
+                if (a.x < 0f)
                 {
                     base.transform.parent.transform.GetChild(i).transform.GetChild(9).GetComponent<RawImage>().enabled = true;
                     base.transform.parent.transform.GetChild(i).transform.GetChild(10).GetComponent<RawImage>().enabled = false;
@@ -360,8 +344,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
 
     public void ClickLastImage()
     {
-        bool flag = this.timelineContent.transform.childCount > 0;
-        if (flag)
+        if (this.timelineContent.transform.childCount > 0)
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
@@ -381,13 +364,11 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void ClickNextImage()
     {
-        bool flag = this.timelineContent.transform.childCount == 0;
-        if (!flag)
+        if (this.timelineContent.transform.childCount != 0)
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
-            bool flag2 = this.timelineContent.transform.childCount > base.gameObject.transform.GetSiblingIndex() + 1;
-            if (flag2)
+            if (this.timelineContent.transform.childCount > base.gameObject.transform.GetSiblingIndex() + 1)
             {
                 GameObject gameObject = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() + 1).gameObject;
                 gameObject.GetComponent<ImageSelector>().selected = true;
@@ -399,8 +380,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             }
             else
             {
-                bool flag3 = ImageSelector.wrapAround;
-                if (flag3)
+                if (ImageSelector.wrapAround)
                 {
                     GameObject gameObject2 = this.timelineContent.transform.GetChild(0).gameObject;
                     ImageSelector.currentlySelected.Add(gameObject2.GetComponent<ImageBlueCat>());
@@ -423,8 +403,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         GameObject gameObject = base.transform.parent.gameObject;
         for (int i = 0; i < gameObject.transform.childCount; i++)
         {
-            bool flag = gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && targetIndex < i;
-            if (flag)
+            if (gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && targetIndex < i)
             {
                 for (int j = targetIndex; j <= i; j++)
                 {
@@ -438,8 +417,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                 }
                 break;
             }
-            bool flag2 = gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < targetIndex;
-            if (flag2)
+            if (gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < targetIndex)
             {
                 int num = i;
                 int k;
@@ -496,8 +474,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             bool keyDown = Input.GetKeyDown(KeyCode.End) && !this.inputManager.anyInputFieldFocused();
             if (keyDown)
             {
-                bool flag3 = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-                if (flag3)
+                if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
                     this.AddAllImagesFromTo(this.timelineContent.transform.childCount - 1);
                     this.timelineScroll.value = 1f;
@@ -511,8 +488,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             bool keyDown2 = Input.GetKeyDown(KeyCode.Home) && !this.inputManager.anyInputFieldFocused();
             if (keyDown2)
             {
-                bool flag5 = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-                if (flag5)
+                if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
                     this.AddAllImagesFromTo(0);
                     this.timelineScroll.value = 0f;
@@ -523,14 +499,11 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                     this.timelineScroll.value = 0f;
                 }
             }
-            bool flag6 = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
-            if (flag6)
+            if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl))
             {
-                bool flag7 = Input.GetKeyDown(KeyCode.A);
-                if (flag7)
+                if (Input.GetKeyDown(KeyCode.A))
                 {
-                    bool flag8 = !this.inputManager.anyInputFieldFocused();
-                    if (flag8)
+                    if (!this.inputManager.anyInputFieldFocused())
                     {
                         Debug.Log("ctrl + A was pressed");
                         this.SelectAll();
@@ -540,8 +513,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             // Delete fires once per press. The per-instance flag stops repeats until the key is
             // released. The static frame number stops another instance that becomes selected later
             // in the same frame from closing images a second time.
-            bool flag9 = !this.pressedDelete && Input.GetKeyDown(KeyCode.Delete) && !this.inputManager.anyInputFieldFocused() && Time.frameCount != ImageSelector.lastDeleteFrame;
-            if (flag9)
+            if (!this.pressedDelete && Input.GetKeyDown(KeyCode.Delete) && !this.inputManager.anyInputFieldFocused() && Time.frameCount != ImageSelector.lastDeleteFrame)
             {
                 ImageSelector.lastDeleteFrame = Time.frameCount;
                 this.pressedDelete = true;
@@ -559,13 +531,11 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
 
     public void ClickPreviousImage()
     {
-        bool flag = this.timelineContent.transform.childCount == 0;
-        if (!flag)
+        if (this.timelineContent.transform.childCount != 0)
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
-            bool flag2 = base.gameObject.transform.GetSiblingIndex() - 1 >= 0;
-            if (flag2)
+            if (base.gameObject.transform.GetSiblingIndex() - 1 >= 0)
             {
                 GameObject gameObject = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() - 1).gameObject;
                 gameObject.GetComponent<ImageSelector>().selected = true;
@@ -576,8 +546,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             }
             else
             {
-                bool flag3 = ImageSelector.wrapAround;
-                if (flag3)
+                if (ImageSelector.wrapAround)
                 {
                     GameObject gameObject2 = this.timelineContent.transform.GetChild(this.timelineContent.transform.childCount - 1).gameObject;
                     ImageSelector.currentlySelected.Add(gameObject2.GetComponent<ImageBlueCat>());
@@ -595,8 +564,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
 
     public void ClickFirstImage()
     {
-        bool flag = this.timelineContent.transform.childCount > 0;
-        if (flag)
+        if (this.timelineContent.transform.childCount > 0)
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
@@ -618,8 +586,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         int siblingIndex = this.transform.GetSiblingIndex();
         for (int i = 0; i < gameObject.transform.childCount; i++)
         {
-            bool flag = gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && siblingIndex < i;
-            if (flag)
+            if (gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && siblingIndex < i)
             {
                 for (int j = siblingIndex; j <= i; j++)
                 {
@@ -631,8 +598,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                 }
                 break;
             }
-            bool flag2 = gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < siblingIndex;
-            if (flag2)
+            if (gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < siblingIndex)
             {
                 int num = i;
                 int k;
@@ -683,8 +649,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     {
         foreach (ImageBlueCat current in ImageSelector.currentlySelected)
         {
-            bool flag = current != null;
-            if (flag)
+            if (current != null)
             {
                 current.gameObject.GetComponent<ImageSelector>().Deselect();
             }
@@ -714,8 +679,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             list[j].SetSiblingIndex(j);
             i = j + 1;
         }
-        bool flag = list.FindIndex((Transform t) => t == thumbnail.transform) == -1;
-        if (flag)
+        if (list.FindIndex((Transform t) => t == thumbnail.transform) == -1)
         {
             Debug.LogError("Dragged thumbnail not found in the list");
         }
@@ -755,8 +719,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             // keeps them.
             for (int l = 0; l < list2.Count; l = num)
             {
-                bool flag2 = !list2[l].Equals(list[l]);
-                if (flag2)
+                if (!list2[l].Equals(list[l]))
                 {
                     this.thumbnailSorter.resetSortingCheckmarksAndBools();
                     break;
