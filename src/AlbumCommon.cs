@@ -6,44 +6,44 @@ using System.Reflection;
 
 public class AlbumCommon : MonoBehaviour
 {
-    public static string createStringWithDifferentExtension(string NCBFLCFHPNH, string IELOCNEGELJ)
+    public static string createStringWithDifferentExtension(string path, string newExtension)
     {
-        int position = NCBFLCFHPNH.LastIndexOf(@".");
+        int position = path.LastIndexOf(@".");
         // A dot at index 0 also counts as not found, so ".png" returns empty instead of
         // ".caldeVel".
         if (position < 1)
         {
-            UnityEngine.Debug.Log(MethodBase.GetCurrentMethod().Name + " error trying to find last . in input: " + NCBFLCFHPNH);
+            UnityEngine.Debug.Log(MethodBase.GetCurrentMethod().Name + " error trying to find last . in input: " + path);
             return ("");
         }
         else
         {
-            return (NCBFLCFHPNH.Substring(0, position + 1) + IELOCNEGELJ);
+            return (path.Substring(0, position + 1) + newExtension);
         }
     }
-    public static string extractPath(string NCBFLCFHPNH)
+    public static string extractPath(string path)
     {
-        NCBFLCFHPNH = NCBFLCFHPNH.Replace('\\', '/');
-        int position = NCBFLCFHPNH.LastIndexOf("/");
+        path = path.Replace('\\', '/');
+        int position = path.LastIndexOf("/");
         // Returns empty for a path whose only '/' is at the start, e.g. "/file.jpg".
         if (position < 1)
         {
-            UnityEngine.Debug.Log(MethodBase.GetCurrentMethod().Name + " error trying to find last / in input: " + NCBFLCFHPNH);
+            UnityEngine.Debug.Log(MethodBase.GetCurrentMethod().Name + " error trying to find last / in input: " + path);
             return ("");
         }
         else
         {
-            return (NCBFLCFHPNH.Substring(0, position));
+            return (path.Substring(0, position));
         }
     }
 
-    public static string createStringToThumbnail(string NCBFLCFHPNH, bool BBDMLNGNBFO = true)
+    public static string createStringToThumbnail(string path, bool logError = true)
     {
-        NCBFLCFHPNH = NCBFLCFHPNH.Replace('\\', '/');
-        int position = NCBFLCFHPNH.LastIndexOf("/");
+        path = path.Replace('\\', '/');
+        int position = path.LastIndexOf("/");
         if (position == -1)
         {
-            if (BBDMLNGNBFO)
+            if (logError)
             {
                 UnityEngine.Debug.Log(MethodBase.GetCurrentMethod().Name + " error. Last / not found");
             }
@@ -52,7 +52,7 @@ public class AlbumCommon : MonoBehaviour
 
         // Puts a "thumb/" folder between the directory and the file name, e.g. "a/b/img.png"
         // becomes "a/b/thumb/img.png".
-        string output = NCBFLCFHPNH.Insert(position + 1, @"thumb/");
+        string output = path.Insert(position + 1, @"thumb/");
 
         if (
             output.EndsWith(".jpg", true, System.Globalization.CultureInfo.InvariantCulture) ||
@@ -81,36 +81,36 @@ public class AlbumCommon : MonoBehaviour
         return (output);
 
     }
-    public static String createURLforMapProvided(string NCBFLCFHPNH)
+    public static String createURLforMapProvided(string path)
     {
         //Adds _map before .jpg or .gif in URL string
-        string extension = Path.GetExtension(NCBFLCFHPNH);
+        string extension = Path.GetExtension(path);
         // The dot is searched in the whole string, so "a.b/file" becomes "a_map.b/file" even
         // though the extension is empty.
-        int position = NCBFLCFHPNH.LastIndexOf(".");
+        int position = path.LastIndexOf(".");
         if (position <= 0)
         {
             return ("");
         }
         else
         {
-            return (NCBFLCFHPNH.Substring(0, position) + "_map" + extension);
+            return (path.Substring(0, position) + "_map" + extension);
         }
     }
     /// <summary>
     /// Unlike createStringToThumbnail, backslashes are not converted here, so a Windows-style path
     /// with no '/' returns empty.
     /// </summary>
-    public static string createStringToThumbnailMedium(String OIHDNNGEBMN)
+    public static string createStringToThumbnailMedium(String path)
     {
-        int position = OIHDNNGEBMN.LastIndexOf("/");
+        int position = path.LastIndexOf("/");
         if (position == -1)
         {
             UnityEngine.Debug.Log(MethodBase.GetCurrentMethod().Name + " error. Last / not found");
             return string.Empty;
         }
 
-        string output = OIHDNNGEBMN.Insert(position + 1, @"thumbMedium/");
+        string output = path.Insert(position + 1, @"thumbMedium/");
 
         if (
             output.EndsWith(".png", true, System.Globalization.CultureInfo.InvariantCulture) ||
@@ -125,19 +125,19 @@ public class AlbumCommon : MonoBehaviour
 
         return (output);
     }
-    public static string createStringToCaldeVelFile(string NCBFLCFHPNH)
+    public static string createStringToCaldeVelFile(string path)
     {
         //Replaces last extension with caldeVel (Which refers to the project file extension)
-        return createStringWithDifferentExtension(NCBFLCFHPNH, @"caldeVel");
+        return createStringWithDifferentExtension(path, @"caldeVel");
     }
     /// <summary>
     /// Splits on '/' only, yet trims Path.DirectorySeparatorChar; on Windows a trailing '/'
     /// survives and the result is an empty string.
     /// </summary>
-    public static string getFilenameFromFilenameWithPath(string NCBFLCFHPNH)
+    public static string getFilenameFromFilenameWithPath(string path)
     {
         //Since UnityEngine.Application.persistentDataPath return only path, we must get the indivudal name of it as last.
-        string[] sections = NCBFLCFHPNH.TrimEnd(Path.DirectorySeparatorChar).Split('/', StringSplitOptions.None);
+        string[] sections = path.TrimEnd(Path.DirectorySeparatorChar).Split('/', StringSplitOptions.None);
         string lastSection = sections.Last();
         return (lastSection);
     }
