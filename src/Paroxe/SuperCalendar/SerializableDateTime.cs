@@ -35,11 +35,11 @@ namespace Paroxe.SuperCalendar {
             // Parsing with the fixed en-US culture matches the save format, so assets read the
             // same on machines with other regional settings.
             if (!string.IsNullOrEmpty(this.m_ProxyDate))
-                this.m_DateTime = DateTime.Parse(this.m_ProxyDate, (IFormatProvider) new CultureInfo("en-US"));
+                this.m_DateTime = DateTime.Parse(this.m_ProxyDate, new CultureInfo("en-US"));
         }
 
         public void OnBeforeSerialize() {
-            this.m_ProxyDate = this.m_DateTime.ToString((IFormatProvider) new CultureInfo("en-US"));
+            this.m_ProxyDate = this.m_DateTime.ToString(new CultureInfo("en-US"));
         }
     }
 }
