@@ -52,7 +52,7 @@ namespace Paroxe.SuperCalendar.Internal
                 // pointer after the angle is reversed below.
                 Vector3 normalized = (base.transform.position - worldPoint).normalized;
                 float angle = Mathf.Atan2(normalized.y, normalized.x) * 57.29578f;
-                if ((double)angle < 0.0)
+                if (angle < 0.0)
                     angle = 360f + angle;
                 // Atan2 gives a counter-clockwise angle from +x, shifted into the range 0 to 360.
                 // It is then flipped to clockwise, and the added 90 degrees makes 0 point up.
@@ -81,20 +81,20 @@ namespace Paroxe.SuperCalendar.Internal
                     DateTime dateTime = this.m_Calendar.JPHDLBABMLB;
                     // The carry is applied first, so day, month and year roll over through
                     // AddHours. Only the minute field is then replaced with the hand's value.
-                    int year = dateTime.AddHours((double)carry).Year;
+                    int year = dateTime.AddHours(carry).Year;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int month = dateTime.AddHours((double)carry).Month;
+                    int month = dateTime.AddHours(carry).Month;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int day = dateTime.AddHours((double)carry).Day;
+                    int day = dateTime.AddHours(carry).Day;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int hour = dateTime.AddHours((double)carry).Hour;
+                    int hour = dateTime.AddHours(carry).Hour;
                     int minute = current;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int second = dateTime.AddHours((double)carry).Second;
+                    int second = dateTime.AddHours(carry).Second;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int millisecond = dateTime.AddHours((double)carry).Millisecond;
+                    int millisecond = dateTime.AddHours(carry).Millisecond;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    DateTimeKind kind = dateTime.AddHours((double)carry).Kind;
+                    DateTimeKind kind = dateTime.AddHours(carry).Kind;
                     DateTime newDateTime = new DateTime(year, month, day, hour, minute, second, millisecond, kind);
                     calendar.JPHDLBABMLB = newDateTime;
                 }
@@ -109,20 +109,20 @@ namespace Paroxe.SuperCalendar.Internal
                         carry = -1;
                     Calendar calendar = this.m_Calendar;
                     DateTime dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int year = dateTime.AddMinutes((double)carry).Year;
+                    int year = dateTime.AddMinutes(carry).Year;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int month = dateTime.AddMinutes((double)carry).Month;
+                    int month = dateTime.AddMinutes(carry).Month;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int day = dateTime.AddMinutes((double)carry).Day;
+                    int day = dateTime.AddMinutes(carry).Day;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int hour = dateTime.AddMinutes((double)carry).Hour;
+                    int hour = dateTime.AddMinutes(carry).Hour;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int minute = dateTime.AddMinutes((double)carry).Minute;
+                    int minute = dateTime.AddMinutes(carry).Minute;
                     int second = current;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    int millisecond = dateTime.AddMinutes((double)carry).Millisecond;
+                    int millisecond = dateTime.AddMinutes(carry).Millisecond;
                     dateTime = this.m_Calendar.JPHDLBABMLB;
-                    DateTimeKind kind = dateTime.AddMinutes((double)carry).Kind;
+                    DateTimeKind kind = dateTime.AddMinutes(carry).Kind;
                     DateTime newDateTime = new DateTime(year, month, day, hour, minute, second, millisecond, kind);
                     calendar.JPHDLBABMLB = newDateTime;
                 }
@@ -151,7 +151,7 @@ namespace Paroxe.SuperCalendar.Internal
                     int hourDelta = current - previous;
                     // The whole time is moved by the hour delta, so minutes and seconds are kept,
                     // and the date rolls over past midnight.
-                    this.m_Calendar.JPHDLBABMLB = new DateTime(this.m_Calendar.JPHDLBABMLB.AddHours((double)hourDelta).Year, this.m_Calendar.JPHDLBABMLB.AddHours((double)hourDelta).Month, this.m_Calendar.JPHDLBABMLB.AddHours((double)hourDelta).Day, this.m_Calendar.JPHDLBABMLB.AddHours((double)hourDelta).Hour, this.m_Calendar.JPHDLBABMLB.AddHours((double)hourDelta).Minute, this.m_Calendar.JPHDLBABMLB.AddHours((double)hourDelta).Second, this.m_Calendar.JPHDLBABMLB.AddHours((double)hourDelta).Millisecond, this.m_Calendar.JPHDLBABMLB.AddHours((double)hourDelta).Kind);
+                    this.m_Calendar.JPHDLBABMLB = new DateTime(this.m_Calendar.JPHDLBABMLB.AddHours(hourDelta).Year, this.m_Calendar.JPHDLBABMLB.AddHours(hourDelta).Month, this.m_Calendar.JPHDLBABMLB.AddHours(hourDelta).Day, this.m_Calendar.JPHDLBABMLB.AddHours(hourDelta).Hour, this.m_Calendar.JPHDLBABMLB.AddHours(hourDelta).Minute, this.m_Calendar.JPHDLBABMLB.AddHours(hourDelta).Second, this.m_Calendar.JPHDLBABMLB.AddHours(hourDelta).Millisecond, this.m_Calendar.JPHDLBABMLB.AddHours(hourDelta).Kind);
                 }
             }
         }
