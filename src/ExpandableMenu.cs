@@ -23,12 +23,12 @@ public class ExpandableMenu : MonoBehaviour
 	{
 		// Close only when the panel is showing and the click falls outside it; a click inside the
 		// panel leaves the menu open.
-		if ((Object)fileMenuPanel != (Object)null && fileMenuPanel.activeInHierarchy && !RectTransformUtility.RectangleContainsScreenPoint(fileMenuPanel.GetComponent<RectTransform>(), Input.mousePosition))
+		if (fileMenuPanel != null && fileMenuPanel.activeInHierarchy && !RectTransformUtility.RectangleContainsScreenPoint(fileMenuPanel.GetComponent<RectTransform>(), Input.mousePosition))
 		{
 			Button component = GetComponent<Button>();
 			// A click on this object's own button is ignored here so that ToggleFileMenu alone
 			// handles it, instead of closing and then reopening.
-			if ((Object)component != (Object)null && RectTransformUtility.RectangleContainsScreenPoint(component.GetComponent<RectTransform>(), Input.mousePosition))
+			if (component != null && RectTransformUtility.RectangleContainsScreenPoint(component.GetComponent<RectTransform>(), Input.mousePosition))
 			{
 				return;
 			}
@@ -57,7 +57,7 @@ public class ExpandableMenu : MonoBehaviour
 	private void RemoveGlobalClickListener()
 	{
 		GlobalClickListener component = Camera.main.gameObject.GetComponent<GlobalClickListener>();
-		if ((Object)component != (Object)null)
+		if (component != null)
 		{
 			// Destroy takes effect after the current frame, not immediately.
 			Object.Destroy(component);

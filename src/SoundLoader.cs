@@ -49,11 +49,11 @@ private SoundLoader.SoundEntry findOrAddSoundEntry (string searchUrl)
 
 private void setClipInImageList (AudioClip clip, ImageBlueCat imageBlueCat, bool backgroundAudio)
 {
-	if (!(bool)clip) {
+	if (!clip) {
 		Debug.Log ("setClipInImageList. clip is null");
 		return;
 	}
-	if (!(bool)imageBlueCat) {
+	if (!imageBlueCat) {
 		Debug.Log ("setClipInImageList. imageBlueCat is null");
 		return;
 	}
