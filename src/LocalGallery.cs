@@ -262,7 +262,7 @@ private void CreateTimelineThumbnail(string fileName, int index, bool insertMedi
      // The lambda below captures this local copy, so the status button always reports this
      // thumbnail's file.
      var fileNameC = fileName;
-     GameObject thumbObj = (GameObject)Instantiate(thumbnailPrefab, timelineContent.transform);
+     GameObject thumbObj = Instantiate(thumbnailPrefab, timelineContent.transform);
      // Places new thumbnails after the current selection, in batch order. When the selected item
      // is already last, the thumbnail stays at the end where Instantiate put it. The target index
      // is clamped to the last child, which already counts the new thumbnail.

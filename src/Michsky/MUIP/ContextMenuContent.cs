@@ -83,7 +83,7 @@ namespace Michsky.MUIP
                     // type; if no sub menu preset is set, that item is skipped without an error.
                     if (contexItems[i].subMenuItems.Count == 0)
                     {
-                        GameObject con = (GameObject)Instantiate(genericItemObj, new Vector3(0, 0, 0), Quaternion.identity);
+                        GameObject con = Instantiate(genericItemObj, new Vector3(0, 0, 0), Quaternion.identity);
                         con.transform.SetParent(itemParent, false);
 
                         if (contexItems[i].contextItemType == ContextItemType.Button)
@@ -114,7 +114,7 @@ namespace Michsky.MUIP
 
                     else if (contextManager.contextSubMenu != null && contexItems[i].subMenuItems.Count != 0)
                     {
-                        GameObject con = (GameObject)Instantiate(contextManager.contextSubMenu, new Vector3(0, 0, 0), Quaternion.identity);
+                        GameObject con = Instantiate(contextManager.contextSubMenu, new Vector3(0, 0, 0), Quaternion.identity);
                         con.transform.SetParent(itemParent, false);
 
                         ContextMenuSubMenu subMenu = con.GetComponent<ContextMenuSubMenu>();

@@ -106,7 +106,7 @@ namespace Brabefen.UI.MenuStripUI
 
             for (int i = 0; i < items.Count; i++)
             {
-                GameObject itemTemp = (GameObject)Instantiate(menuItemTemplate, content);
+                GameObject itemTemp = Instantiate(menuItemTemplate, content);
                 RectTransform itemRect = itemTemp.GetComponent<RectTransform>();
                 itemRect.anchorMin = new Vector2(0, 1);
                 itemRect.anchorMax = new Vector2(0, 1);
