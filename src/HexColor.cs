@@ -30,7 +30,7 @@ public class HexColor
         color32.r = byte.Parse(HexText.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
         color32.g = byte.Parse(HexText.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
         color32.b = byte.Parse(HexText.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
-        Color color = (Color)color32;
+        Color color = color32;
         color.a = Alpha;
         return color;
     }
@@ -51,7 +51,7 @@ public class HexColor
     public void SetHexFromColor42(Color color)
     {
         // Converting to Color32 rounds each channel to 0–255 before writing lowercase hex.
-        Color32 color32 = (Color32)color;
+        Color32 color32 = color;
         string red = (color32.r.ToString("x2"));
         string green = (color32.g.ToString("x2"));
         string blue = (color32.b.ToString("x2"));

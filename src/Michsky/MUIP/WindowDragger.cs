@@ -71,8 +71,8 @@ namespace Michsky.MUIP
             // The limits are where the panel's rect edges line up with the area's edges. For
             // example, an area rect min of (-400,-300) and a panel rect min of (-100,-50) let
             // localPosition go down to (-300,-250).
-            Vector3 minLimit = (Vector3)(canvasRectTransform.rect.min - rectTransform.rect.min);
-            Vector3 maxLimit = (Vector3)(canvasRectTransform.rect.max - rectTransform.rect.max);
+            Vector3 minLimit = canvasRectTransform.rect.min - rectTransform.rect.min;
+            Vector3 maxLimit = canvasRectTransform.rect.max - rectTransform.rect.max;
             pos.x = Mathf.Clamp(rectTransform.localPosition.x, minLimit.x, maxLimit.x);
             pos.y = Mathf.Clamp(rectTransform.localPosition.y, minLimit.y, maxLimit.y);
 
