@@ -26,20 +26,20 @@ public class CmykColor
 
 	public void SetFromRgb(Color color)
 	{
-		float num = Mathf.Max(Mathf.Max(color.r, color.g), color.b);
-		Key = 1f - num;
-		// Pure black has no hue, and dividing by num would be zero over zero, so the inks are set
+		float max = Mathf.Max(Mathf.Max(color.r, color.g), color.b);
+		Key = 1f - max;
+		// Pure black has no hue, and dividing by max would be zero over zero, so the inks are set
 		// to 0 and Key alone (1) carries the color.
-		if (num == 0f)
+		if (max == 0f)
 		{
 			Cyan = Magenta = Yellow = 0f;
 		}
 		else
 		{
-			// Example: RGB (0.5, 0.25, 0) gives num 0.5, Key 0.5, Cyan 0, Magenta 0.5, Yellow 1.
-			Cyan = (num - color.r) / num;
-			Magenta = (num - color.g) / num;
-			Yellow = (num - color.b) / num;
+			// Example: RGB (0.5, 0.25, 0) gives max 0.5, Key 0.5, Cyan 0, Magenta 0.5, Yellow 1.
+			Cyan = (max - color.r) / max;
+			Magenta = (max - color.g) / max;
+			Yellow = (max - color.b) / max;
 		}
 		Alpha = color.a;
 	}

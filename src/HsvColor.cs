@@ -26,40 +26,40 @@ public class HsvColor
 	}
 	public void SetFromRgbBase(Color color)
 	{
-		float num = Mathf.Min(Mathf.Min(color.r, color.g), color.b);
-		float num2 = Mathf.Max(Mathf.Max(color.r, color.g), color.b);
-		float num3 = num2 - num;
-		if (num3 == 0f)
+		float min = Mathf.Min(Mathf.Min(color.r, color.g), color.b);
+		float max = Mathf.Max(Mathf.Max(color.r, color.g), color.b);
+		float delta = max - min;
+		if (delta == 0f)
 		{
 			Hue = 0f;
 		}
-		else if (num2 == color.r)
+		else if (max == color.r)
 		{
 			// C# % keeps the sign, so magenta-ish input gives a negative hue here; e.g.
 			// r=1,g=0,b=0.5 yields -30, wrapped below to 330.
-			Hue = (color.g - color.b) / num3 % 6f * 60f;
+			Hue = (color.g - color.b) / delta % 6f * 60f;
 		}
-		else if (num2 == color.g)
+		else if (max == color.g)
 		{
-			Hue = ((color.b - color.r) / num3 + 2f) * 60f;
+			Hue = ((color.b - color.r) / delta + 2f) * 60f;
 		}
-		else if (num2 == color.b)
+		else if (max == color.b)
 		{
-			Hue = ((color.r - color.g) / num3 + 4f) * 60f;
+			Hue = ((color.r - color.g) / delta + 4f) * 60f;
 		}
 
 		// Folds negative or 360 results into [0,360).
 		Hue = Mathf.Repeat(Hue, 360f);
-		if (num2 == 0f)
+		if (max == 0f)
 		{
 			Saturation = 0f;
 		}
 		else
 		{
-			Saturation = num3 / num2;
+			Saturation = delta / max;
 		}
 
-		Value = num2;
+		Value = max;
 		Alpha = color.a;
 	}
 	public Color ToRgb17()
@@ -67,9 +67,9 @@ public class HsvColor
 		Color result;
 		result = default(Color);
 		result.a = Alpha;
-		float num = Value * Saturation;
-		float num2 = num * (1f - Mathf.Abs(Hue / 60f % 2f - 1f));
-		float num3 = Value - num;
+		float chroma = Value * Saturation;
+		float middle = chroma * (1f - Mathf.Abs(Hue / 60f % 2f - 1f));
+		float min = Value - chroma;
 		// Clamping allows exactly 360, which matches no branch below; it is treated as red. This
 		// writes back to the field.
 		if (Hue == 360f)
@@ -79,45 +79,45 @@ public class HsvColor
 
 		if (Hue < 60f)
 		{
-			result.r = num;
-			result.g = num2;
+			result.r = chroma;
+			result.g = middle;
 			result.b = 0f;
 		}
 		else if (Hue < 120f)
 		{
-			result.r = num2;
-			result.g = num;
+			result.r = middle;
+			result.g = chroma;
 			result.b = 0f;
 		}
 		else if (Hue < 180f)
 		{
 			result.r = 0f;
-			result.g = num;
-			result.b = num2;
+			result.g = chroma;
+			result.b = middle;
 		}
 		else if (Hue < 240f)
 		{
 			result.r = 0f;
-			result.g = num2;
-			result.b = num;
+			result.g = middle;
+			result.b = chroma;
 		}
 		else if (Hue < 300f)
 		{
-			result.r = num2;
+			result.r = middle;
 			result.g = 0f;
-			result.b = num;
+			result.b = chroma;
 		}
 		else if (Hue < 360f)
 		{
-			result.r = num;
+			result.r = chroma;
 			result.g = 0f;
-			result.b = num2;
+			result.b = middle;
 		}
 
 		// Lifts all channels by the minimum, value minus chroma.
-		result.r += num3;
-		result.g += num3;
-		result.b += num3;
+		result.r += min;
+		result.g += min;
+		result.b += min;
 		return result;
 	}
     public HsvColor(float hue, float saturation, float value)
