@@ -38,19 +38,19 @@ namespace ColorPickerUtil
                 if (this.colors.Count < this.buttons.Length)
                 {
                     this.colors.Add(this.sourceGraphic.color);
-                    int num = this.colors.Count - 1;
-                    this.buttons[num]
+                    int newIndex = this.colors.Count - 1;
+                    this.buttons[newIndex]
                         .SetColor(
                             this.sourceGraphic
                                 .color);
-                    this.buttons[num]
+                    this.buttons[newIndex]
                         .gameObject.SetActive(true);
                     return;
                 }
 
-                int num2 = this.colors.Count - 1;
-                this.colors[num2] = this.sourceGraphic.color;
-                this.buttons[num2]
+                int lastIndex = this.colors.Count - 1;
+                this.colors[lastIndex] = this.sourceGraphic.color;
+                this.buttons[lastIndex]
                     .SetColor(
                         this.sourceGraphic
                             .color);
@@ -148,9 +148,9 @@ namespace ColorPickerUtil
             {
                 if (this.colors.Count > 0)
                 {
-                    int num = this.colors.Count - 1;
+                    int lastIndex = this.colors.Count - 1;
                     this.colors.RemoveAt(this.colors.Count - 1);
-                    this.buttons[num].gameObject.SetActive(false);
+                    this.buttons[lastIndex].gameObject.SetActive(false);
                 }
 
                 return;
