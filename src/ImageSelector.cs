@@ -242,8 +242,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     {
         // A pointer release that ends a drag also raises a click. Skipping it stops a drag from
         // changing the selection.
-        bool dragging = eventData.dragging;
-        if (!dragging)
+        if (!eventData.dragging)
         {
             this.OnClickDown();
         }
@@ -425,8 +424,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                 // grows from the closest anchor and not the first one.
                 for (k = i; k < targetIndex; k++)
                 {
-                    bool selected = gameObject.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected;
-                    if (selected)
+                    if (gameObject.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected)
                     {
                         num = k;
                     }
@@ -457,22 +455,19 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             if (!ImageSelector.navigatedThisFrame && !this.inputManager.LrSwitchShouldBeDisabled() && !ImageSelector.disableArrowKeys)
             {
                 // Arrows act on key release, while Home, End, Ctrl+A and Delete act on press.
-                bool keyUp = Input.GetKeyUp(KeyCode.RightArrow);
-                if (keyUp)
+                if (Input.GetKeyUp(KeyCode.RightArrow))
                 {
                     this.ClickNextImage();
                 }
                 else
                 {
-                    bool keyUp2 = Input.GetKeyUp(KeyCode.LeftArrow);
-                    if (keyUp2)
+                    if (Input.GetKeyUp(KeyCode.LeftArrow))
                     {
                         this.ClickPreviousImage();
                     }
                 }
             }
-            bool keyDown = Input.GetKeyDown(KeyCode.End) && !this.inputManager.anyInputFieldFocused();
-            if (keyDown)
+            if (Input.GetKeyDown(KeyCode.End) && !this.inputManager.anyInputFieldFocused())
             {
                 if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
@@ -485,8 +480,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                     this.timelineScroll.value = 1f;
                 }
             }
-            bool keyDown2 = Input.GetKeyDown(KeyCode.Home) && !this.inputManager.anyInputFieldFocused();
-            if (keyDown2)
+            if (Input.GetKeyDown(KeyCode.Home) && !this.inputManager.anyInputFieldFocused())
             {
                 if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
@@ -520,8 +514,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                 Debug.Log("pressed Delete at frame " + Time.frameCount.ToString() + ", pressedDelete is " + this.pressedDelete.ToString() + ". I am " + base.gameObject.name + " with parent: " + base.gameObject.transform.parent.gameObject.name);
                 this.localGallery.selectionManager.closeSelectedImages();
             }
-            bool keyUp3 = Input.GetKeyUp(KeyCode.Delete);
-            if (keyUp3)
+            if (Input.GetKeyUp(KeyCode.Delete))
             {
                 Debug.Log("GetKeyUp of Delete was called, pressedDelete is switched back to false");
                 this.pressedDelete = false;
@@ -604,8 +597,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                 int k;
                 for (k = i; k <= siblingIndex; k++)
                 {
-                    bool selected = gameObject.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected;
-                    if (selected)
+                    if (gameObject.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected)
                     {
                         num = k;
                     }
