@@ -273,19 +273,19 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     public void OnEndDrag(PointerEventData eventData)
     {
         ImageSelector.draggingThumbnails = false;
-        GameObject gameObject = eventData.pointerDrag.gameObject;
+        GameObject thumbnail = eventData.pointerDrag.gameObject;
         // Swaps the drag source for the leftmost selected sibling, so MoveSibling always receives
         // a thumbnail that belongs to the current selection.
-        for (int i = 0; i < gameObject.transform.parent.childCount; i++)
+        for (int i = 0; i < thumbnail.transform.parent.childCount; i++)
         {
-            ImageSelector component = gameObject.transform.parent.GetChild(i).GetComponent<ImageSelector>();
+            ImageSelector component = thumbnail.transform.parent.GetChild(i).GetComponent<ImageSelector>();
             if (component != null && component.selected)
             {
-                gameObject = gameObject.transform.parent.GetChild(i).gameObject;
+                thumbnail = thumbnail.transform.parent.GetChild(i).gameObject;
                 break;
             }
         }
-        this.MoveSibling(gameObject, Input.mousePosition);
+        this.MoveSibling(thumbnail, Input.mousePosition);
         this.projectManager.SetUnsavedChangesTrue();
 
         // Hide the drop indicators on every thumbnail.
@@ -320,9 +320,9 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                 // The mouse offset from the hit area's pivot, divided by its world scale. A
                 // negative x means the pointer is left of the pivot, so the left indicator is
                 // shown.
-                Vector2 a = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - new Vector2(component.position.x, component.position.y);
-                a = new Vector2(a.x / component.lossyScale.x, a.y / component.lossyScale.y);
-                if (a.x < 0f)
+                Vector2 pointerOffset = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - new Vector2(component.position.x, component.position.y);
+                pointerOffset = new Vector2(pointerOffset.x / component.lossyScale.x, pointerOffset.y / component.lossyScale.y);
+                if (pointerOffset.x < 0f)
                 {
                     base.transform.parent.transform.GetChild(i).transform.GetChild(9).GetComponent<RawImage>().enabled = true;
                     base.transform.parent.transform.GetChild(i).transform.GetChild(10).GetComponent<RawImage>().enabled = false;
@@ -347,10 +347,10 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
-            GameObject gameObject = this.timelineContent.transform.GetChild(this.timelineContent.transform.childCount - 1).gameObject;
-            gameObject.GetComponent<ImageSelector>().selected = true;
-            ImageSelector.currentlySelected.Add(gameObject.GetComponent<ImageBlueCat>());
-            this.localGallery.clickedButton(gameObject.GetComponent<Button>(), gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+            GameObject lastThumbnail = this.timelineContent.transform.GetChild(this.timelineContent.transform.childCount - 1).gameObject;
+            lastThumbnail.GetComponent<ImageSelector>().selected = true;
+            ImageSelector.currentlySelected.Add(lastThumbnail.GetComponent<ImageBlueCat>());
+            this.localGallery.clickedButton(lastThumbnail.GetComponent<Button>(), lastThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
             this.timelineScroll.value = 1f; // Move scrollbar to the end
         }
     }
@@ -369,10 +369,10 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             this.DeselectAll();
             if (this.timelineContent.transform.childCount > base.gameObject.transform.GetSiblingIndex() + 1)
             {
-                GameObject gameObject = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() + 1).gameObject;
-                gameObject.GetComponent<ImageSelector>().selected = true;
-                ImageSelector.currentlySelected.Add(gameObject.GetComponent<ImageBlueCat>());
-                this.localGallery.clickedButton(gameObject.GetComponent<Button>(), gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+                GameObject nextThumbnail = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() + 1).gameObject;
+                nextThumbnail.GetComponent<ImageSelector>().selected = true;
+                ImageSelector.currentlySelected.Add(nextThumbnail.GetComponent<ImageBlueCat>());
+                this.localGallery.clickedButton(nextThumbnail.GetComponent<Button>(), nextThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
                 // Nudges the scrollbar by one item's share of the range. With 20 thumbnails that
                 // is 0.05 per step.
                 this.timelineScroll.value += 1f / this.timelineContent.transform.childCount; // Move scrollbar to the next item
@@ -381,9 +381,9 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             {
                 if (ImageSelector.wrapAround)
                 {
-                    GameObject gameObject2 = this.timelineContent.transform.GetChild(0).gameObject;
-                    ImageSelector.currentlySelected.Add(gameObject2.GetComponent<ImageBlueCat>());
-                    this.localGallery.clickedButton(gameObject2.GetComponent<Button>(), gameObject2.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+                    GameObject firstThumbnail = this.timelineContent.transform.GetChild(0).gameObject;
+                    ImageSelector.currentlySelected.Add(firstThumbnail.GetComponent<ImageBlueCat>());
+                    this.localGallery.clickedButton(firstThumbnail.GetComponent<Button>(), firstThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
                     this.timelineScroll.value = 0f; // Move scrollbar to the start
                 }
             }
@@ -399,45 +399,45 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void AddAllImagesFromTo(int targetIndex)
     {
-        GameObject gameObject = base.transform.parent.gameObject;
-        for (int i = 0; i < gameObject.transform.childCount; i++)
+        GameObject timeline = base.transform.parent.gameObject;
+        for (int i = 0; i < timeline.transform.childCount; i++)
         {
-            if (gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && targetIndex < i)
+            if (timeline.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && targetIndex < i)
             {
                 for (int j = targetIndex; j <= i; j++)
                 {
-                    ImageSelector.currentlySelected.Add(gameObject.transform.GetChild(j).gameObject.GetComponent<ImageBlueCat>());
-                    gameObject.transform.GetChild(j).gameObject.GetComponent<ImageSelector>().selected = true;
+                    ImageSelector.currentlySelected.Add(timeline.transform.GetChild(j).gameObject.GetComponent<ImageBlueCat>());
+                    timeline.transform.GetChild(j).gameObject.GetComponent<ImageSelector>().selected = true;
                     // Marks the thumbnail handling the input as selected, even though the loop
                     // updates other siblings.
                     this.selected = true;
-                    Image[] componentsInChildren = gameObject.transform.GetChild(j).gameObject.GetComponentsInChildren<Image>(true);
-                    this.ShowSelectedState(componentsInChildren);
+                    Image[] images = timeline.transform.GetChild(j).gameObject.GetComponentsInChildren<Image>(true);
+                    this.ShowSelectedState(images);
                 }
                 break;
             }
-            if (gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < targetIndex)
+            if (timeline.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < targetIndex)
             {
-                int num = i;
+                int anchorIndex = i;
                 int k;
                 // Finds the selected thumbnail nearest to the target from the left, so the range
                 // grows from the closest anchor and not the first one.
                 for (k = i; k < targetIndex; k++)
                 {
-                    if (gameObject.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected)
+                    if (timeline.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected)
                     {
-                        num = k;
+                        anchorIndex = k;
                     }
                 }
                 // k is reassigned inside the body, so this steps l by one up to and including
                 // targetIndex.
-                for (int l = num; l <= targetIndex; l = k)
+                for (int l = anchorIndex; l <= targetIndex; l = k)
                 {
-                    ImageSelector.currentlySelected.Add(gameObject.transform.GetChild(l).gameObject.GetComponent<ImageBlueCat>());
-                    gameObject.transform.GetChild(l).gameObject.GetComponent<ImageSelector>().selected = true;
+                    ImageSelector.currentlySelected.Add(timeline.transform.GetChild(l).gameObject.GetComponent<ImageBlueCat>());
+                    timeline.transform.GetChild(l).gameObject.GetComponent<ImageSelector>().selected = true;
                     this.selected = true;
-                    Image[] componentsInChildren2 = gameObject.transform.GetChild(l).gameObject.GetComponentsInChildren<Image>(true);
-                    this.ShowSelectedState(componentsInChildren2);
+                    Image[] images = timeline.transform.GetChild(l).gameObject.GetComponentsInChildren<Image>(true);
+                    this.ShowSelectedState(images);
                     k = l + 1;
                 }
                 break;
@@ -530,10 +530,10 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             this.DeselectAll();
             if (base.gameObject.transform.GetSiblingIndex() - 1 >= 0)
             {
-                GameObject gameObject = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() - 1).gameObject;
-                gameObject.GetComponent<ImageSelector>().selected = true;
-                ImageSelector.currentlySelected.Add(gameObject.GetComponent<ImageBlueCat>());
-                this.localGallery.clickedButton(gameObject.GetComponent<Button>(), gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+                GameObject previousThumbnail = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() - 1).gameObject;
+                previousThumbnail.GetComponent<ImageSelector>().selected = true;
+                ImageSelector.currentlySelected.Add(previousThumbnail.GetComponent<ImageBlueCat>());
+                this.localGallery.clickedButton(previousThumbnail.GetComponent<Button>(), previousThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
                 // With 20 thumbnails this moves the scrollbar back by 0.05.
                 this.timelineScroll.value -= 1f / this.timelineContent.transform.childCount; // Move scrollbar to the previous item
             }
@@ -541,9 +541,9 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             {
                 if (ImageSelector.wrapAround)
                 {
-                    GameObject gameObject2 = this.timelineContent.transform.GetChild(this.timelineContent.transform.childCount - 1).gameObject;
-                    ImageSelector.currentlySelected.Add(gameObject2.GetComponent<ImageBlueCat>());
-                    this.localGallery.clickedButton(gameObject2.GetComponent<Button>(), gameObject2.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+                    GameObject lastThumbnail = this.timelineContent.transform.GetChild(this.timelineContent.transform.childCount - 1).gameObject;
+                    ImageSelector.currentlySelected.Add(lastThumbnail.GetComponent<ImageBlueCat>());
+                    this.localGallery.clickedButton(lastThumbnail.GetComponent<Button>(), lastThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
                     this.timelineScroll.value = 1f; // Move scrollbar to the end
                 }
             }
@@ -561,10 +561,10 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
-            GameObject gameObject = this.timelineContent.transform.GetChild(0).gameObject;
-            gameObject.GetComponent<ImageSelector>().selected = true;
-            ImageSelector.currentlySelected.Add(gameObject.GetComponent<ImageBlueCat>());
-            this.localGallery.clickedButton(gameObject.GetComponent<Button>(), gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+            GameObject firstThumbnail = this.timelineContent.transform.GetChild(0).gameObject;
+            firstThumbnail.GetComponent<ImageSelector>().selected = true;
+            ImageSelector.currentlySelected.Add(firstThumbnail.GetComponent<ImageBlueCat>());
+            this.localGallery.clickedButton(firstThumbnail.GetComponent<Button>(), firstThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
             this.timelineScroll.value = 0f; // Move scrollbar to the start
         }
     }
@@ -575,40 +575,40 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void SelectFromClickedTo()
     {
-        GameObject gameObject = base.transform.parent.gameObject;
+        GameObject timeline = base.transform.parent.gameObject;
         int siblingIndex = this.transform.GetSiblingIndex();
-        for (int i = 0; i < gameObject.transform.childCount; i++)
+        for (int i = 0; i < timeline.transform.childCount; i++)
         {
-            if (gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && siblingIndex < i)
+            if (timeline.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && siblingIndex < i)
             {
                 for (int j = siblingIndex; j <= i; j++)
                 {
-                    ImageSelector.currentlySelected.Add(gameObject.transform.GetChild(j).gameObject.GetComponent<ImageBlueCat>());
-                    gameObject.transform.GetChild(j).gameObject.GetComponent<ImageSelector>().selected = true;
+                    ImageSelector.currentlySelected.Add(timeline.transform.GetChild(j).gameObject.GetComponent<ImageBlueCat>());
+                    timeline.transform.GetChild(j).gameObject.GetComponent<ImageSelector>().selected = true;
                     this.selected = true;
-                    Image[] componentsInChildren = gameObject.transform.GetChild(j).gameObject.GetComponentsInChildren<Image>(true);
-                    this.ShowSelectedState(componentsInChildren);
+                    Image[] images = timeline.transform.GetChild(j).gameObject.GetComponentsInChildren<Image>(true);
+                    this.ShowSelectedState(images);
                 }
                 break;
             }
-            if (gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < siblingIndex)
+            if (timeline.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < siblingIndex)
             {
-                int num = i;
+                int anchorIndex = i;
                 int k;
                 for (k = i; k <= siblingIndex; k++)
                 {
-                    if (gameObject.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected)
+                    if (timeline.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected)
                     {
-                        num = k;
+                        anchorIndex = k;
                     }
                 }
-                for (int l = num + 1; l <= siblingIndex; l = k)
+                for (int l = anchorIndex + 1; l <= siblingIndex; l = k)
                 {
-                    ImageSelector.currentlySelected.Add(gameObject.transform.GetChild(l).gameObject.GetComponent<ImageBlueCat>());
-                    gameObject.transform.GetChild(l).gameObject.GetComponent<ImageSelector>().selected = true;
+                    ImageSelector.currentlySelected.Add(timeline.transform.GetChild(l).gameObject.GetComponent<ImageBlueCat>());
+                    timeline.transform.GetChild(l).gameObject.GetComponent<ImageSelector>().selected = true;
                     this.selected = true;
-                    Image[] componentsInChildren2 = gameObject.transform.GetChild(l).gameObject.GetComponentsInChildren<Image>(true);
-                    this.ShowSelectedState(componentsInChildren2);
+                    Image[] images = timeline.transform.GetChild(l).gameObject.GetComponentsInChildren<Image>(true);
+                    this.ShowSelectedState(images);
                     k = l + 1;
                 }
                 break;
@@ -621,15 +621,15 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void SelectAll()
     {
-        GameObject gameObject = base.transform.parent.gameObject;
-        ImageBlueCat[] componentsInChildren = gameObject.GetComponentsInChildren<ImageBlueCat>();
-        foreach (ImageBlueCat gameObject2 in componentsInChildren)
+        GameObject timeline = base.transform.parent.gameObject;
+        ImageBlueCat[] imageBlueCats = timeline.GetComponentsInChildren<ImageBlueCat>();
+        foreach (ImageBlueCat imageBlueCat in imageBlueCats)
         {
-            ImageSelector.currentlySelected.Add(gameObject2);
-            gameObject2.gameObject.GetComponent<ImageSelector>().selected = true;
+            ImageSelector.currentlySelected.Add(imageBlueCat);
+            imageBlueCat.gameObject.GetComponent<ImageSelector>().selected = true;
             this.selected = true;
-            Image[] componentsInChildren2 = gameObject2.gameObject.GetComponentsInChildren<Image>(true);
-            this.ShowSelectedState(componentsInChildren2);
+            Image[] images = imageBlueCat.gameObject.GetComponentsInChildren<Image>(true);
+            this.ShowSelectedState(images);
         }
     }
 
@@ -654,12 +654,12 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         List<Transform> list = new List<Transform>();
         // Unsorted snapshot of the sibling order before the move, compared afterwards to tell
         // whether the order really changed.
-        List<Transform> list2 = new List<Transform>();
+        List<Transform> previousOrder = new List<Transform>();
         int i;
         for (i = 0; i < thumbnail.transform.parent.childCount; i++)
         {
             list.Add(thumbnail.transform.parent.GetChild(i));
-            list2.Add(thumbnail.transform.parent.GetChild(i));
+            previousOrder.Add(thumbnail.transform.parent.GetChild(i));
         }
         // Sorts children by their current on-screen x, so thumbnails shifted during the drag are
         // ranked where they were dropped rather than where the layout last placed them.
@@ -679,10 +679,10 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         {
             // Takes every selected thumbnail out in left-to-right order, so a multi-selection
             // keeps its relative order when it is dropped as one block.
-            List<Transform> list3 = (from t in list
-                                     where t.gameObject.GetComponent<ImageSelector>().selected
-                                     select t).ToList<Transform>();
-            foreach (Transform item in list3)
+            List<Transform> selectedThumbnails = (from t in list
+                                                  where t.gameObject.GetComponent<ImageSelector>().selected
+                                                  select t).ToList<Transform>();
+            foreach (Transform item in selectedThumbnails)
             {
                 list.Remove(item);
             }
@@ -699,7 +699,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             {
                 index = Mathf.Clamp(index, 0, list.Count);
             }
-            list.InsertRange(index, list3);
+            list.InsertRange(index, selectedThumbnails);
             int num;
             for (int k = 0; k < list.Count; k = num)
             {
@@ -709,9 +709,9 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             // Any position that differs from the snapshot means the user reordered by hand, so the
             // sorter's checkmarks and flags are reset once. A drop that leaves the order unchanged
             // keeps them.
-            for (int l = 0; l < list2.Count; l = num)
+            for (int l = 0; l < previousOrder.Count; l = num)
             {
-                if (!list2[l].Equals(list[l]))
+                if (!previousOrder[l].Equals(list[l]))
                 {
                     this.thumbnailSorter.resetSortingCheckmarksAndBools();
                     break;
