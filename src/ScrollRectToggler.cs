@@ -60,10 +60,10 @@ public class ScrollRectToggler : MonoBehaviour
                     // an earlier drag is cleared.
                     if (ImageSelector.currentlySelected.Contains(imageBlueCat))
                     {
-                        foreach (RawImage rmesh in this.transform.parent.GetChild(i).GetComponentsInChildren<RawImage>())
+                        foreach (RawImage rawImage in this.transform.parent.GetChild(i).GetComponentsInChildren<RawImage>())
                         {
-                            rmesh.material = onTopMaterial;
-                            rmesh.maskable = false;
+                            rawImage.material = onTopMaterial;
+                            rawImage.maskable = false;
                         }
 
                         foreach (MaskableGraphic image in this.transform.parent.GetChild(i).GetComponentsInChildren<Image>())
@@ -74,11 +74,11 @@ public class ScrollRectToggler : MonoBehaviour
                     }
                     else
                     {
-                        foreach (RawImage rmesh in this.transform.parent.GetChild(i).GetComponentsInChildren<RawImage>())
+                        foreach (RawImage rawImage in this.transform.parent.GetChild(i).GetComponentsInChildren<RawImage>())
                         {
                             // A null material makes the graphic fall back to its default material.
-                            rmesh.material = null;
-                            rmesh.maskable = true;
+                            rawImage.material = null;
+                            rawImage.maskable = true;
                         }
 
                         foreach (MaskableGraphic image in this.transform.parent.GetChild(i).GetComponentsInChildren<Image>())
@@ -95,10 +95,10 @@ public class ScrollRectToggler : MonoBehaviour
             // On drag end every sibling is reset, whether or not it has an ImageBlueCat.
             for (int i = 0; i < this.transform.parent.childCount; i++)
             {
-                foreach (RawImage rmesh in this.transform.parent.GetChild(i).GetComponentsInChildren<RawImage>())
+                foreach (RawImage rawImage in this.transform.parent.GetChild(i).GetComponentsInChildren<RawImage>())
                 {
-                    rmesh.material = null;
-                    rmesh.maskable = true;
+                    rawImage.material = null;
+                    rawImage.maskable = true;
                 }
 
                 foreach (MaskableGraphic image in this.transform.parent.GetChild(i).GetComponentsInChildren<Image>())
