@@ -253,11 +253,11 @@ namespace Brabefen.UI.MenuStripUI
 
             for (int i = 0; i < border.childCount; i++)
             {
-                Image t2 = border.GetChild(i).GetComponent<Image>();
+                Image borderImage = border.GetChild(i).GetComponent<Image>();
 
-                if (t2 != null)
+                if (borderImage != null)
                 {
-                    t2.color = theme.borderColor;
+                    borderImage.color = theme.borderColor;
                 }
             }
         }
@@ -268,7 +268,7 @@ namespace Brabefen.UI.MenuStripUI
             // when this menu starts; hasAddedMenu keeps it to one add.
             if (hasAddedMenu == false && MenuStripEventSystem.instance != null)
             {
-                MenuStripEventSystem.instance.menuUIs.Add(this); ;
+                MenuStripEventSystem.instance.menuUIs.Add(this);
                 hasAddedMenu = true;
             }
             
@@ -277,32 +277,32 @@ namespace Brabefen.UI.MenuStripUI
             // item exists, so a menu without one keeps searching each frame.
             if (ThumbnailButtons.closeProjectShouldBeEnabled == false && hasSearchedCloseProjectName == false)
             {
-                foreach (MenuStripItemUI item2 in itemUIs)
+                foreach (MenuStripItemUI item in itemUIs)
                 {
                     // Items are found by their displayed text, so renaming the entry in itemText
                     // stops it from being greyed out.
-                    if (item2.text.text == "Close project")
+                    if (item.text.text == "Close project")
                     {
-                        item2.itemData.isDisable = true;
+                        item.itemData.isDisable = true;
 
-                        if (item2.text != null)
+                        if (item.text != null)
                         {
-                            item2.text.color = item2.menuStripUI.theme.itemTheme.disableTextColor;
+                            item.text.color = item.menuStripUI.theme.itemTheme.disableTextColor;
                         }
 
-                        if (item2.textShortcut != null)
+                        if (item.textShortcut != null)
                         {
-                            item2.textShortcut.color = item2.menuStripUI.theme.itemTheme.disableTextColor;
+                            item.textShortcut.color = item.menuStripUI.theme.itemTheme.disableTextColor;
                         }
 
-                        if (item2.icon != null)
+                        if (item.icon != null)
                         {
-                            item2.icon.color = item2.menuStripUI.theme.itemTheme.disableTextColor;
+                            item.icon.color = item.menuStripUI.theme.itemTheme.disableTextColor;
                         }
 
-                        if (item2.arrow != null)
+                        if (item.arrow != null)
                         {
-                            item2.arrow.color = item2.menuStripUI.theme.itemTheme.disableTextColor;
+                            item.arrow.color = item.menuStripUI.theme.itemTheme.disableTextColor;
                         }
                         
                         hasSearchedCloseProjectName = true;
@@ -311,32 +311,32 @@ namespace Brabefen.UI.MenuStripUI
             }
             else if (ThumbnailButtons.closeProjectShouldBeEnabled == true && hasSearchedCloseProjectName == true)
             {
-                foreach (MenuStripItemUI item2 in itemUIs)
+                foreach (MenuStripItemUI item in itemUIs)
                 {
-                    if (item2.text.text == "Close project")
+                    if (item.text.text == "Close project")
                     {
-                        item2.itemData.isDisable = false;
+                        item.itemData.isDisable = false;
 
-                        if (item2.text != null)
+                        if (item.text != null)
                         {
-                            item2.text.color = item2.menuStripUI.theme.itemTheme.normalTextColor;
+                            item.text.color = item.menuStripUI.theme.itemTheme.normalTextColor;
                         }
 
-                        if (item2.textShortcut != null)
+                        if (item.textShortcut != null)
                         {
-                            item2.textShortcut.color = item2.menuStripUI.theme.itemTheme.normalTextColor;
+                            item.textShortcut.color = item.menuStripUI.theme.itemTheme.normalTextColor;
                         }
 
-                        if (item2.arrow != null)
+                        if (item.arrow != null)
                         {
-                            item2.arrow.color = item2.menuStripUI.theme.itemTheme.normalTextColor;
+                            item.arrow.color = item.menuStripUI.theme.itemTheme.normalTextColor;
                         }
 
-                        if (item2.icon != null)
+                        if (item.icon != null)
                         {
                             // Icons go back to plain white rather than to a theme colour, which
                             // leaves the sprite's own colours showing.
-                            item2.icon.color = Color.white;
+                            item.icon.color = Color.white;
                         }
 
                         hasSearchedCloseProjectName = false;
@@ -346,32 +346,32 @@ namespace Brabefen.UI.MenuStripUI
 
             if (ExportButton.shouldExportBeEnabled == false && hasSearchedR360ExportName == false)
             {
-                foreach (MenuStripItemUI item3 in itemUIs)
+                foreach (MenuStripItemUI item in itemUIs)
                 {
                     // As with "Close project", the match is on the exact label, including the
                     // three dots.
-                    if (item3.text.text == "Export...")
+                    if (item.text.text == "Export...")
                     {
-                        item3.itemData.isDisable = true;
+                        item.itemData.isDisable = true;
 
-                        if (item3.text != null)
+                        if (item.text != null)
                         {
-                            item3.text.color = item3.menuStripUI.theme.itemTheme.disableTextColor;
+                            item.text.color = item.menuStripUI.theme.itemTheme.disableTextColor;
                         }
 
-                        if (item3.textShortcut != null)
+                        if (item.textShortcut != null)
                         {
-                            item3.textShortcut.color = item3.menuStripUI.theme.itemTheme.disableTextColor;
+                            item.textShortcut.color = item.menuStripUI.theme.itemTheme.disableTextColor;
                         }
 
-                        if (item3.icon != null)
+                        if (item.icon != null)
                         {
-                            item3.icon.color = item3.menuStripUI.theme.itemTheme.disableTextColor;
+                            item.icon.color = item.menuStripUI.theme.itemTheme.disableTextColor;
                         }
 
-                        if (item3.arrow != null)
+                        if (item.arrow != null)
                         {
-                            item3.arrow.color = item3.menuStripUI.theme.itemTheme.disableTextColor;
+                            item.arrow.color = item.menuStripUI.theme.itemTheme.disableTextColor;
                         }
                         
                         hasSearchedR360ExportName = true;
@@ -380,30 +380,30 @@ namespace Brabefen.UI.MenuStripUI
             }
             else if (ExportButton.shouldExportBeEnabled == true && hasSearchedR360ExportName == true)
             {
-                foreach (MenuStripItemUI item3 in itemUIs)
+                foreach (MenuStripItemUI item in itemUIs)
                 {
-                    if (item3.text.text == "Export...")
+                    if (item.text.text == "Export...")
                     {
-                        item3.itemData.isDisable = false;
+                        item.itemData.isDisable = false;
 
-                        if (item3.text != null)
+                        if (item.text != null)
                         {
-                            item3.text.color = item3.menuStripUI.theme.itemTheme.normalTextColor;
+                            item.text.color = item.menuStripUI.theme.itemTheme.normalTextColor;
                         }
 
-                        if (item3.textShortcut != null)
+                        if (item.textShortcut != null)
                         {
-                            item3.textShortcut.color = item3.menuStripUI.theme.itemTheme.normalTextColor;
+                            item.textShortcut.color = item.menuStripUI.theme.itemTheme.normalTextColor;
                         }
 
-                        if (item3.arrow != null)
+                        if (item.arrow != null)
                         {
-                            item3.arrow.color = item3.menuStripUI.theme.itemTheme.normalTextColor;
+                            item.arrow.color = item.menuStripUI.theme.itemTheme.normalTextColor;
                         }
 
-                        if (item3.icon != null)
+                        if (item.icon != null)
                         {
-                            item3.icon.color = Color.white;
+                            item.icon.color = Color.white;
                         }
 
                         hasSearchedR360ExportName = false;
