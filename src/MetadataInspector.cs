@@ -77,26 +77,26 @@ public class MetadataInspector : MonoBehaviour
     /// <summary>
     /// Converts the latitude (first argument) and longitude (third argument) strings to signed
     /// decimal degrees. The second and fourth arguments are the latitude and longitude references.
-    /// The result goes into fGPS (latitude) and fGPSRef (longitude).
+    /// The result goes into decimalLatitude and decimalLongitude.
     /// </summary>
-    private void processGPSDegreesString(string strGPSCoords, string spaceString, string strGPSReference, string keyString, ref float fGPS, ref float fGPSRef) {
+    private void processGPSDegreesString(string latitude, string latitudeRef, string longitude, string longitudeRef, ref float decimalLatitude, ref float decimalLongitude) {
         bool logThis = false;
         // An all-zero latitude returns early and leaves both outputs as they were, so an image
         // without a real fix does not overwrite earlier values.
-        if (strGPSCoords == "0° 0' 0\"") {
+        if (latitude == "0° 0' 0\"") {
             return;
         }
         if (logThis) {
-            Debug.Log("convertToGpsDecimal called with latitude: " + strGPSCoords + " latRef: " + spaceString + " longitude: " + strGPSReference + " longRef: " + keyString);
+            Debug.Log("convertToGpsDecimal called with latitude: " + latitude + " latRef: " + latitudeRef + " longitude: " + longitude + " longRef: " + longitudeRef);
         }
         double fLatDecimal = 0;
         double fLatMinutes = 0;
         double fLatSeconds = 0;
-        strGPSCoords = strGPSCoords.Replace(',', '.');
-        strGPSCoords = strGPSCoords.TrimEnd('"');
+        latitude = latitude.Replace(',', '.');
+        latitude = latitude.TrimEnd('"');
         char[] delimchars = {'°', '\'' };
         try {
-            string[] pieces = strGPSCoords.Split(delimchars);
+            string[] pieces = latitude.Split(delimchars);
             // If the string does not split into three pieces, degrees, minutes and seconds stay 0.
             // A parse failure partway through keeps the pieces already parsed.
             if (pieces.Length == 3) {
@@ -106,18 +106,18 @@ public class MetadataInspector : MonoBehaviour
             }
         } catch (Exception e) {
             if (logThis) {
-                Debug.Log("convertToGpsDecimal. Split string " + strGPSCoords + " " + e.Message);
+                Debug.Log("convertToGpsDecimal. Split string " + latitude + " " + e.Message);
             }
         }
 
         double fLongDecimal = 0;
         double fLongMinutes = 0;
         double fLongSeconds = 0;
-        strGPSReference = strGPSReference.Replace(',', '.');
-        strGPSReference = strGPSReference.TrimEnd('"');
+        longitude = longitude.Replace(',', '.');
+        longitude = longitude.TrimEnd('"');
 
         try {
-            string[] pieces = strGPSReference.Split(delimchars);
+            string[] pieces = longitude.Split(delimchars);
             if (pieces.Length == 3) {
                 fLongDecimal = double.Parse(pieces[0], System.Globalization.CultureInfo.InvariantCulture);
                 fLongMinutes = double.Parse(pieces[1], System.Globalization.CultureInfo.InvariantCulture);
@@ -125,7 +125,7 @@ public class MetadataInspector : MonoBehaviour
             }
         } catch (Exception e) {
             if (logThis) {
-                Debug.Log("convertToGpsDecimal. Split string " + strGPSReference + " " + e.Message);
+                Debug.Log("convertToGpsDecimal. Split string " + longitude + " " + e.Message);
             }
         }
 
@@ -135,17 +135,17 @@ public class MetadataInspector : MonoBehaviour
         double fLatReturn = Math.Abs(fLatDecimal) + fLatMinutes / 60 + fLatSeconds / 3600;
         // Only S or s makes latitude negative. Any other reference, including null, leaves it
         // positive.
-        if (spaceString == "S" || spaceString == "s") fLatReturn = fLatReturn * (-1);
+        if (latitudeRef == "S" || latitudeRef == "s") fLatReturn = fLatReturn * (-1);
 
         double fLongReturn = Math.Abs(fLongDecimal) + fLongMinutes / 60 + fLongSeconds / 3600;
         // Only W or w makes longitude negative.
-        if (keyString == "W" || keyString == "w") fLongReturn = fLongReturn * (-1);
+        if (longitudeRef == "W" || longitudeRef == "w") fLongReturn = fLongReturn * (-1);
 
-        fGPS = (float)fLatReturn;
-        fGPSRef = (float)fLongReturn;
+        decimalLatitude = (float)fLatReturn;
+        decimalLongitude = (float)fLongReturn;
 
         if (logThis) {
-            Debug.Log("convertToGpsDecimal output decimalLat: " + fGPS.ToString(System.Globalization.CultureInfo.InvariantCulture) + " decimalLong: " + fGPSRef.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            Debug.Log("convertToGpsDecimal output decimalLat: " + decimalLatitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + " decimalLong: " + decimalLongitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
     }
     /// <summary>
