@@ -303,7 +303,7 @@ namespace Brabefen.UI.MenuStripUI
         /// <summary>
         /// 刷新菜单分割线尺寸
         /// </summary>
-        void RefreshSplitPanelSize(RectTransform split, float num)
+        void RefreshSplitPanelSize(RectTransform split, float rowOffset)
         {
             //菜单布局
             if (menuStripUI.theme.isShowIcon) //如果当前菜单显示图标
@@ -313,16 +313,16 @@ namespace Brabefen.UI.MenuStripUI
                 // width of 166.
                 split.sizeDelta = new Vector2(panel.rect.width - 4 - menuStripUI.theme.iconBarWidth, 1);
 
-                // num is 0 or 1, so the two dividers sit on adjacent pixel rows. This lets
+                // rowOffset is 0 or 1, so the two dividers sit on adjacent pixel rows. This lets
                 // splitColor1 and splitColor2 form a two-tone line half an item height below the
                 // panel centre.
-                split.localPosition = new Vector3(panel.rect.width - 2, panel.rect.height / -2 - menuStripUI.theme.itemTheme.itemHeight / 2 + num, 0);
+                split.localPosition = new Vector3(panel.rect.width - 2, panel.rect.height / -2 - menuStripUI.theme.itemTheme.itemHeight / 2 + rowOffset, 0);
             }
             else //如果当前菜单不显示图标
             {
                 split.sizeDelta = new Vector2(panel.rect.width - 4, 1);
 
-                split.localPosition = new Vector3(panel.rect.width - 2, panel.rect.height / -2 - menuStripUI.theme.itemTheme.itemHeight / 2 + num, 0);
+                split.localPosition = new Vector3(panel.rect.width - 2, panel.rect.height / -2 - menuStripUI.theme.itemTheme.itemHeight / 2 + rowOffset, 0);
             }
         }
         #endregion
