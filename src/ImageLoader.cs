@@ -115,14 +115,12 @@ public static void ensureCachedPathsExist(string url)
 
 public static string getCurrentFolder(string url, string folder, string subFolder)
         {
-            string temp = System.IO.Directory.GetCurrentDirectory().Replace(@"\", @"/");
-            return temp;
+            return System.IO.Directory.GetCurrentDirectory().Replace(@"\", @"/");
         }
 
 public static string getCurrentFolder(string folder, string subFolder)
         {
-            string temp = System.IO.Directory.GetCurrentDirectory().Replace(@"\", @"/");
-            return temp;
+            return System.IO.Directory.GetCurrentDirectory().Replace(@"\", @"/");
         }
 
 public static string type2str(int type)
