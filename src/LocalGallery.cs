@@ -103,7 +103,7 @@ public static readonly List<string> supportedVideoExtensions = new List<string>{
  /// Appends the name while count is between 1 and 5. At 6 it appends a single "..." and from 7 on
  /// it changes nothing.
  /// </summary>
- private void AddStringNewLineAfter5Max30Max(string fileName, int count, ref string fileNames)
+ private void AppendFileNameUpToFive(string fileName, int count, ref string fileNames)
  {
      if (count <= 5)
      {
@@ -146,7 +146,7 @@ void Start()
    if (Time.frameCount > 5 && !albumParsed)
    {
     albumParsed = true;
-    LocalLocalLoad();
+    ParseRootAlbum();
    }
     CheckIfWindowResized();
  }
@@ -438,11 +438,11 @@ public void CreateTimelineThumbnails(string[] images, bool insertMediaAfterSelec
         {
             // Called with the running count of each kind of skip, so only the first five names of
             // each kind are listed. The sixth adds "..." and later ones add nothing.
-            AddStringNewLineAfter5Max30Max(images[i], skippedFilesCountExists, ref existingFileNames);
+            AppendFileNameUpToFive(images[i], skippedFilesCountExists, ref existingFileNames);
         }
         else if (skipCurrentFile)
         {
-            AddStringNewLineAfter5Max30Max(images[i], skippedFilesCountMissingFiles, ref skippedFilesNames);
+            AppendFileNameUpToFive(images[i], skippedFilesCountMissingFiles, ref skippedFilesNames);
         }
         else
         {
@@ -848,7 +848,7 @@ private IEnumerator loadImage(string url, RawImage imageToPutTextureIn, ImageBlu
     numLoadingImages--;
 }
 
-private void LocalLocalLoad()
+private void ParseRootAlbum()
 {
     Debug.Log("LocalGallery. Calling rootAlbum.Parse() for " + path);
     rootPath.Parse();
