@@ -59,15 +59,13 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             }
             else
             {
-                bool flag = images[i].gameObject.name == "Normal";
-                if (flag)
+                if (images[i].gameObject.name == "Normal")
                 {
                     images[i].enabled = true;
                 }
                 else
                 {
-                    bool flag2 = images[i].gameObject.name == "Disabled";
-                    if (flag2)
+                    if (images[i].gameObject.name == "Disabled")
                     {
                         bool enabled = images[i].enabled;
                         if (enabled)
@@ -81,8 +79,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                     }
                     else
                     {
-                        bool flag3 = images[i].gameObject.name == "Highlighted";
-                        if (flag3)
+                        if (images[i].gameObject.name == "Highlighted")
                         {
                             images[i].enabled = false;
                         }
@@ -102,15 +99,13 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             }
             else
             {
-                bool flag = images[i].gameObject.name == "Normal";
-                if (flag)
+                if (images[i].gameObject.name == "Normal")
                 {
                     images[i].enabled = false;
                 }
                 else
                 {
-                    bool flag2 = images[i].gameObject.name == "Disabled";
-                    if (flag2)
+                    if (images[i].gameObject.name == "Disabled")
                     {
                         bool enabled = images[i].enabled;
                         if (enabled)
@@ -124,8 +119,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                     }
                     else
                     {
-                        bool flag3 = images[i].gameObject.name == "Highlighted";
-                        if (flag3)
+                        if (images[i].gameObject.name == "Highlighted")
                         {
                             images[i].enabled = false;
                         }
@@ -146,12 +140,10 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void ThumbnailClicked(PointerEventData eventData)
     {
-        bool flag = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-        if (flag)
+        if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
         {
             ImageSelector.shiftPressed = true;
-            bool flag2 = !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl);
-            if (flag2)
+            if (!Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl))
             {
                 List<ImageBlueCat> previous = ImageSelector.currentlySelected.Where(c => c != null).ToList();
                 this.DeselectAll();
@@ -174,8 +166,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             }
             Debug.Log("OnSelect the sibling index of this object is " + this.transform.GetSiblingIndex().ToString() + ", shiftPressed is set to " + ImageSelector.shiftPressed.ToString());
         }
-        bool flag3 = !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed;
-        if (flag3)
+        if (!Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed)
         {
             Debug.Log("no control or shift was pressed in OnSelect");
         }
@@ -213,16 +204,14 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void OnClickDown()
     {
-        bool flag = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-        if (flag)
+        if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
         {
             ImageSelector.shiftPressed = true;
             this.AddAllImagesFromTo(this.transform.GetSiblingIndex());
         }
         // AddAllImagesFromTo may already have set this.selected. shiftPressed routes Shift-clicks
         // into the add branch, so they never toggle off.
-        bool flag2 = !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed;
-        if (flag2)
+        if (!Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed)
         {
             this.DeselectAll();
             this.selected = true;
@@ -230,8 +219,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         }
         else
         {
-            bool flag3 = !ImageSelector.shiftPressed && this.selected && ImageSelector.currentlySelected.Count > 1;
-            if (flag3)
+            if (!ImageSelector.shiftPressed && this.selected && ImageSelector.currentlySelected.Count > 1)
             {
                 ImageSelector.currentlySelected.Remove(base.gameObject.GetComponent<ImageBlueCat>());
                 this.Deselect();
@@ -254,8 +242,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     {
         // A pointer release that ends a drag also raises a click. Skipping it stops a drag from
         // changing the selection.
-        bool dragging = eventData.dragging;
-        if (!dragging)
+        if (!eventData.dragging)
         {
             this.OnClickDown();
         }
@@ -269,8 +256,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     public void OnDrag(PointerEventData eventData)
     {
         ImageSelector.draggingThumbnails = true;
-        bool flag = !eventData.pointerDrag.gameObject.GetComponent<ImageSelector>().selected;
-        if (flag)
+        if (!eventData.pointerDrag.gameObject.GetComponent<ImageSelector>().selected)
         {
             this.OnClickDown();
         }
@@ -287,20 +273,19 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     public void OnEndDrag(PointerEventData eventData)
     {
         ImageSelector.draggingThumbnails = false;
-        GameObject gameObject = eventData.pointerDrag.gameObject;
+        GameObject thumbnail = eventData.pointerDrag.gameObject;
         // Swaps the drag source for the leftmost selected sibling, so MoveSibling always receives
         // a thumbnail that belongs to the current selection.
-        for (int i = 0; i < gameObject.transform.parent.childCount; i++)
+        for (int i = 0; i < thumbnail.transform.parent.childCount; i++)
         {
-            ImageSelector component = gameObject.transform.parent.GetChild(i).GetComponent<ImageSelector>();
-            bool flag = component != null && component.selected;
-            if (flag)
+            ImageSelector component = thumbnail.transform.parent.GetChild(i).GetComponent<ImageSelector>();
+            if (component != null && component.selected)
             {
-                gameObject = gameObject.transform.parent.GetChild(i).gameObject;
+                thumbnail = thumbnail.transform.parent.GetChild(i).gameObject;
                 break;
             }
         }
-        this.MoveSibling(gameObject, Input.mousePosition);
+        this.MoveSibling(thumbnail, Input.mousePosition);
         this.projectManager.SetUnsavedChangesTrue();
 
         // Hide the drop indicators on every thumbnail.
@@ -330,16 +315,14 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             RectTransform component = base.transform.parent.GetChild(i).GetChild(11).GetComponent<RectTransform>();
             // Only the hovered thumbnail shows an indicator, and never the one being dragged.
             // Every other thumbnail has both indicators switched off.
-            bool flag = RectTransformUtility.RectangleContainsScreenPoint(component, Input.mousePosition) && component.parent.GetComponent<RectTransform>() != draggedRect;
-            if (flag)
+            if (RectTransformUtility.RectangleContainsScreenPoint(component, Input.mousePosition) && component.parent.GetComponent<RectTransform>() != draggedRect)
             {
                 // The mouse offset from the hit area's pivot, divided by its world scale. A
                 // negative x means the pointer is left of the pivot, so the left indicator is
                 // shown.
-                Vector2 a = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - new Vector2(component.position.x, component.position.y);
-                a = new Vector2(a.x / component.lossyScale.x, a.y / component.lossyScale.y);
-                bool flag2 = a.x < 0f;
-                if (flag2)
+                Vector2 pointerOffset = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - new Vector2(component.position.x, component.position.y);
+                pointerOffset = new Vector2(pointerOffset.x / component.lossyScale.x, pointerOffset.y / component.lossyScale.y);
+                if (pointerOffset.x < 0f)
                 {
                     base.transform.parent.transform.GetChild(i).transform.GetChild(9).GetComponent<RawImage>().enabled = true;
                     base.transform.parent.transform.GetChild(i).transform.GetChild(10).GetComponent<RawImage>().enabled = false;
@@ -360,15 +343,14 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
 
     public void ClickLastImage()
     {
-        bool flag = this.timelineContent.transform.childCount > 0;
-        if (flag)
+        if (this.timelineContent.transform.childCount > 0)
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
-            GameObject gameObject = this.timelineContent.transform.GetChild(this.timelineContent.transform.childCount - 1).gameObject;
-            gameObject.GetComponent<ImageSelector>().selected = true;
-            ImageSelector.currentlySelected.Add(gameObject.GetComponent<ImageBlueCat>());
-            this.localGallery.clickedButton(gameObject.GetComponent<Button>(), gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+            GameObject lastThumbnail = this.timelineContent.transform.GetChild(this.timelineContent.transform.childCount - 1).gameObject;
+            lastThumbnail.GetComponent<ImageSelector>().selected = true;
+            ImageSelector.currentlySelected.Add(lastThumbnail.GetComponent<ImageBlueCat>());
+            this.localGallery.clickedButton(lastThumbnail.GetComponent<Button>(), lastThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
             this.timelineScroll.value = 1f; // Move scrollbar to the end
         }
     }
@@ -381,30 +363,27 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void ClickNextImage()
     {
-        bool flag = this.timelineContent.transform.childCount == 0;
-        if (!flag)
+        if (this.timelineContent.transform.childCount != 0)
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
-            bool flag2 = this.timelineContent.transform.childCount > base.gameObject.transform.GetSiblingIndex() + 1;
-            if (flag2)
+            if (this.timelineContent.transform.childCount > base.gameObject.transform.GetSiblingIndex() + 1)
             {
-                GameObject gameObject = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() + 1).gameObject;
-                gameObject.GetComponent<ImageSelector>().selected = true;
-                ImageSelector.currentlySelected.Add(gameObject.GetComponent<ImageBlueCat>());
-                this.localGallery.clickedButton(gameObject.GetComponent<Button>(), gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+                GameObject nextThumbnail = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() + 1).gameObject;
+                nextThumbnail.GetComponent<ImageSelector>().selected = true;
+                ImageSelector.currentlySelected.Add(nextThumbnail.GetComponent<ImageBlueCat>());
+                this.localGallery.clickedButton(nextThumbnail.GetComponent<Button>(), nextThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
                 // Nudges the scrollbar by one item's share of the range. With 20 thumbnails that
                 // is 0.05 per step.
                 this.timelineScroll.value += 1f / this.timelineContent.transform.childCount; // Move scrollbar to the next item
             }
             else
             {
-                bool flag3 = ImageSelector.wrapAround;
-                if (flag3)
+                if (ImageSelector.wrapAround)
                 {
-                    GameObject gameObject2 = this.timelineContent.transform.GetChild(0).gameObject;
-                    ImageSelector.currentlySelected.Add(gameObject2.GetComponent<ImageBlueCat>());
-                    this.localGallery.clickedButton(gameObject2.GetComponent<Button>(), gameObject2.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+                    GameObject firstThumbnail = this.timelineContent.transform.GetChild(0).gameObject;
+                    ImageSelector.currentlySelected.Add(firstThumbnail.GetComponent<ImageBlueCat>());
+                    this.localGallery.clickedButton(firstThumbnail.GetComponent<Button>(), firstThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
                     this.timelineScroll.value = 0f; // Move scrollbar to the start
                 }
             }
@@ -420,48 +399,45 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void AddAllImagesFromTo(int targetIndex)
     {
-        GameObject gameObject = base.transform.parent.gameObject;
-        for (int i = 0; i < gameObject.transform.childCount; i++)
+        GameObject timeline = base.transform.parent.gameObject;
+        for (int i = 0; i < timeline.transform.childCount; i++)
         {
-            bool flag = gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && targetIndex < i;
-            if (flag)
+            if (timeline.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && targetIndex < i)
             {
                 for (int j = targetIndex; j <= i; j++)
                 {
-                    ImageSelector.currentlySelected.Add(gameObject.transform.GetChild(j).gameObject.GetComponent<ImageBlueCat>());
-                    gameObject.transform.GetChild(j).gameObject.GetComponent<ImageSelector>().selected = true;
+                    ImageSelector.currentlySelected.Add(timeline.transform.GetChild(j).gameObject.GetComponent<ImageBlueCat>());
+                    timeline.transform.GetChild(j).gameObject.GetComponent<ImageSelector>().selected = true;
                     // Marks the thumbnail handling the input as selected, even though the loop
                     // updates other siblings.
                     this.selected = true;
-                    Image[] componentsInChildren = gameObject.transform.GetChild(j).gameObject.GetComponentsInChildren<Image>(true);
-                    this.ShowSelectedState(componentsInChildren);
+                    Image[] images = timeline.transform.GetChild(j).gameObject.GetComponentsInChildren<Image>(true);
+                    this.ShowSelectedState(images);
                 }
                 break;
             }
-            bool flag2 = gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < targetIndex;
-            if (flag2)
+            if (timeline.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < targetIndex)
             {
-                int num = i;
+                int anchorIndex = i;
                 int k;
                 // Finds the selected thumbnail nearest to the target from the left, so the range
                 // grows from the closest anchor and not the first one.
                 for (k = i; k < targetIndex; k++)
                 {
-                    bool selected = gameObject.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected;
-                    if (selected)
+                    if (timeline.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected)
                     {
-                        num = k;
+                        anchorIndex = k;
                     }
                 }
                 // k is reassigned inside the body, so this steps l by one up to and including
                 // targetIndex.
-                for (int l = num; l <= targetIndex; l = k)
+                for (int l = anchorIndex; l <= targetIndex; l = k)
                 {
-                    ImageSelector.currentlySelected.Add(gameObject.transform.GetChild(l).gameObject.GetComponent<ImageBlueCat>());
-                    gameObject.transform.GetChild(l).gameObject.GetComponent<ImageSelector>().selected = true;
+                    ImageSelector.currentlySelected.Add(timeline.transform.GetChild(l).gameObject.GetComponent<ImageBlueCat>());
+                    timeline.transform.GetChild(l).gameObject.GetComponent<ImageSelector>().selected = true;
                     this.selected = true;
-                    Image[] componentsInChildren2 = gameObject.transform.GetChild(l).gameObject.GetComponentsInChildren<Image>(true);
-                    this.ShowSelectedState(componentsInChildren2);
+                    Image[] images = timeline.transform.GetChild(l).gameObject.GetComponentsInChildren<Image>(true);
+                    this.ShowSelectedState(images);
                     k = l + 1;
                 }
                 break;
@@ -479,25 +455,21 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             if (!ImageSelector.navigatedThisFrame && !this.inputManager.LrSwitchShouldBeDisabled() && !ImageSelector.disableArrowKeys)
             {
                 // Arrows act on key release, while Home, End, Ctrl+A and Delete act on press.
-                bool keyUp = Input.GetKeyUp(KeyCode.RightArrow);
-                if (keyUp)
+                if (Input.GetKeyUp(KeyCode.RightArrow))
                 {
                     this.ClickNextImage();
                 }
                 else
                 {
-                    bool keyUp2 = Input.GetKeyUp(KeyCode.LeftArrow);
-                    if (keyUp2)
+                    if (Input.GetKeyUp(KeyCode.LeftArrow))
                     {
                         this.ClickPreviousImage();
                     }
                 }
             }
-            bool keyDown = Input.GetKeyDown(KeyCode.End) && !this.inputManager.anyInputFieldFocused();
-            if (keyDown)
+            if (Input.GetKeyDown(KeyCode.End) && !this.inputManager.anyInputFieldFocused())
             {
-                bool flag3 = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-                if (flag3)
+                if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
                     this.AddAllImagesFromTo(this.timelineContent.transform.childCount - 1);
                     this.timelineScroll.value = 1f;
@@ -508,11 +480,9 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                     this.timelineScroll.value = 1f;
                 }
             }
-            bool keyDown2 = Input.GetKeyDown(KeyCode.Home) && !this.inputManager.anyInputFieldFocused();
-            if (keyDown2)
+            if (Input.GetKeyDown(KeyCode.Home) && !this.inputManager.anyInputFieldFocused())
             {
-                bool flag5 = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-                if (flag5)
+                if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
                     this.AddAllImagesFromTo(0);
                     this.timelineScroll.value = 0f;
@@ -523,14 +493,11 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
                     this.timelineScroll.value = 0f;
                 }
             }
-            bool flag6 = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
-            if (flag6)
+            if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl))
             {
-                bool flag7 = Input.GetKeyDown(KeyCode.A);
-                if (flag7)
+                if (Input.GetKeyDown(KeyCode.A))
                 {
-                    bool flag8 = !this.inputManager.anyInputFieldFocused();
-                    if (flag8)
+                    if (!this.inputManager.anyInputFieldFocused())
                     {
                         Debug.Log("ctrl + A was pressed");
                         this.SelectAll();
@@ -540,16 +507,14 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             // Delete fires once per press. The per-instance flag stops repeats until the key is
             // released. The static frame number stops another instance that becomes selected later
             // in the same frame from closing images a second time.
-            bool flag9 = !this.pressedDelete && Input.GetKeyDown(KeyCode.Delete) && !this.inputManager.anyInputFieldFocused() && Time.frameCount != ImageSelector.lastDeleteFrame;
-            if (flag9)
+            if (!this.pressedDelete && Input.GetKeyDown(KeyCode.Delete) && !this.inputManager.anyInputFieldFocused() && Time.frameCount != ImageSelector.lastDeleteFrame)
             {
                 ImageSelector.lastDeleteFrame = Time.frameCount;
                 this.pressedDelete = true;
                 Debug.Log("pressed Delete at frame " + Time.frameCount.ToString() + ", pressedDelete is " + this.pressedDelete.ToString() + ". I am " + base.gameObject.name + " with parent: " + base.gameObject.transform.parent.gameObject.name);
                 this.localGallery.selectionManager.closeSelectedImages();
             }
-            bool keyUp3 = Input.GetKeyUp(KeyCode.Delete);
-            if (keyUp3)
+            if (Input.GetKeyUp(KeyCode.Delete))
             {
                 Debug.Log("GetKeyUp of Delete was called, pressedDelete is switched back to false");
                 this.pressedDelete = false;
@@ -559,29 +524,26 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
 
     public void ClickPreviousImage()
     {
-        bool flag = this.timelineContent.transform.childCount == 0;
-        if (!flag)
+        if (this.timelineContent.transform.childCount != 0)
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
-            bool flag2 = base.gameObject.transform.GetSiblingIndex() - 1 >= 0;
-            if (flag2)
+            if (base.gameObject.transform.GetSiblingIndex() - 1 >= 0)
             {
-                GameObject gameObject = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() - 1).gameObject;
-                gameObject.GetComponent<ImageSelector>().selected = true;
-                ImageSelector.currentlySelected.Add(gameObject.GetComponent<ImageBlueCat>());
-                this.localGallery.clickedButton(gameObject.GetComponent<Button>(), gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+                GameObject previousThumbnail = this.timelineContent.transform.GetChild(base.gameObject.transform.GetSiblingIndex() - 1).gameObject;
+                previousThumbnail.GetComponent<ImageSelector>().selected = true;
+                ImageSelector.currentlySelected.Add(previousThumbnail.GetComponent<ImageBlueCat>());
+                this.localGallery.clickedButton(previousThumbnail.GetComponent<Button>(), previousThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
                 // With 20 thumbnails this moves the scrollbar back by 0.05.
                 this.timelineScroll.value -= 1f / this.timelineContent.transform.childCount; // Move scrollbar to the previous item
             }
             else
             {
-                bool flag3 = ImageSelector.wrapAround;
-                if (flag3)
+                if (ImageSelector.wrapAround)
                 {
-                    GameObject gameObject2 = this.timelineContent.transform.GetChild(this.timelineContent.transform.childCount - 1).gameObject;
-                    ImageSelector.currentlySelected.Add(gameObject2.GetComponent<ImageBlueCat>());
-                    this.localGallery.clickedButton(gameObject2.GetComponent<Button>(), gameObject2.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+                    GameObject lastThumbnail = this.timelineContent.transform.GetChild(this.timelineContent.transform.childCount - 1).gameObject;
+                    ImageSelector.currentlySelected.Add(lastThumbnail.GetComponent<ImageBlueCat>());
+                    this.localGallery.clickedButton(lastThumbnail.GetComponent<Button>(), lastThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
                     this.timelineScroll.value = 1f; // Move scrollbar to the end
                 }
             }
@@ -595,15 +557,14 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
 
     public void ClickFirstImage()
     {
-        bool flag = this.timelineContent.transform.childCount > 0;
-        if (flag)
+        if (this.timelineContent.transform.childCount > 0)
         {
             ImageSelector.navigatedThisFrame = true;
             this.DeselectAll();
-            GameObject gameObject = this.timelineContent.transform.GetChild(0).gameObject;
-            gameObject.GetComponent<ImageSelector>().selected = true;
-            ImageSelector.currentlySelected.Add(gameObject.GetComponent<ImageBlueCat>());
-            this.localGallery.clickedButton(gameObject.GetComponent<Button>(), gameObject.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
+            GameObject firstThumbnail = this.timelineContent.transform.GetChild(0).gameObject;
+            firstThumbnail.GetComponent<ImageSelector>().selected = true;
+            ImageSelector.currentlySelected.Add(firstThumbnail.GetComponent<ImageBlueCat>());
+            this.localGallery.clickedButton(firstThumbnail.GetComponent<Button>(), firstThumbnail.GetComponent<ImageBlueCat>().imageURL.Replace("\\", "/"));
             this.timelineScroll.value = 0f; // Move scrollbar to the start
         }
     }
@@ -614,43 +575,40 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void SelectFromClickedTo()
     {
-        GameObject gameObject = base.transform.parent.gameObject;
+        GameObject timeline = base.transform.parent.gameObject;
         int siblingIndex = this.transform.GetSiblingIndex();
-        for (int i = 0; i < gameObject.transform.childCount; i++)
+        for (int i = 0; i < timeline.transform.childCount; i++)
         {
-            bool flag = gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && siblingIndex < i;
-            if (flag)
+            if (timeline.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && siblingIndex < i)
             {
                 for (int j = siblingIndex; j <= i; j++)
                 {
-                    ImageSelector.currentlySelected.Add(gameObject.transform.GetChild(j).gameObject.GetComponent<ImageBlueCat>());
-                    gameObject.transform.GetChild(j).gameObject.GetComponent<ImageSelector>().selected = true;
+                    ImageSelector.currentlySelected.Add(timeline.transform.GetChild(j).gameObject.GetComponent<ImageBlueCat>());
+                    timeline.transform.GetChild(j).gameObject.GetComponent<ImageSelector>().selected = true;
                     this.selected = true;
-                    Image[] componentsInChildren = gameObject.transform.GetChild(j).gameObject.GetComponentsInChildren<Image>(true);
-                    this.ShowSelectedState(componentsInChildren);
+                    Image[] images = timeline.transform.GetChild(j).gameObject.GetComponentsInChildren<Image>(true);
+                    this.ShowSelectedState(images);
                 }
                 break;
             }
-            bool flag2 = gameObject.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < siblingIndex;
-            if (flag2)
+            if (timeline.transform.GetChild(i).gameObject.GetComponent<ImageSelector>().selected && i < siblingIndex)
             {
-                int num = i;
+                int anchorIndex = i;
                 int k;
                 for (k = i; k <= siblingIndex; k++)
                 {
-                    bool selected = gameObject.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected;
-                    if (selected)
+                    if (timeline.transform.GetChild(k).gameObject.GetComponent<ImageSelector>().selected)
                     {
-                        num = k;
+                        anchorIndex = k;
                     }
                 }
-                for (int l = num + 1; l <= siblingIndex; l = k)
+                for (int l = anchorIndex + 1; l <= siblingIndex; l = k)
                 {
-                    ImageSelector.currentlySelected.Add(gameObject.transform.GetChild(l).gameObject.GetComponent<ImageBlueCat>());
-                    gameObject.transform.GetChild(l).gameObject.GetComponent<ImageSelector>().selected = true;
+                    ImageSelector.currentlySelected.Add(timeline.transform.GetChild(l).gameObject.GetComponent<ImageBlueCat>());
+                    timeline.transform.GetChild(l).gameObject.GetComponent<ImageSelector>().selected = true;
                     this.selected = true;
-                    Image[] componentsInChildren2 = gameObject.transform.GetChild(l).gameObject.GetComponentsInChildren<Image>(true);
-                    this.ShowSelectedState(componentsInChildren2);
+                    Image[] images = timeline.transform.GetChild(l).gameObject.GetComponentsInChildren<Image>(true);
+                    this.ShowSelectedState(images);
                     k = l + 1;
                 }
                 break;
@@ -663,15 +621,15 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     /// </summary>
     public void SelectAll()
     {
-        GameObject gameObject = base.transform.parent.gameObject;
-        ImageBlueCat[] componentsInChildren = gameObject.GetComponentsInChildren<ImageBlueCat>();
-        foreach (ImageBlueCat gameObject2 in componentsInChildren)
+        GameObject timeline = base.transform.parent.gameObject;
+        ImageBlueCat[] imageBlueCats = timeline.GetComponentsInChildren<ImageBlueCat>();
+        foreach (ImageBlueCat imageBlueCat in imageBlueCats)
         {
-            ImageSelector.currentlySelected.Add(gameObject2);
-            gameObject2.gameObject.GetComponent<ImageSelector>().selected = true;
+            ImageSelector.currentlySelected.Add(imageBlueCat);
+            imageBlueCat.gameObject.GetComponent<ImageSelector>().selected = true;
             this.selected = true;
-            Image[] componentsInChildren2 = gameObject2.gameObject.GetComponentsInChildren<Image>(true);
-            this.ShowSelectedState(componentsInChildren2);
+            Image[] images = imageBlueCat.gameObject.GetComponentsInChildren<Image>(true);
+            this.ShowSelectedState(images);
         }
     }
 
@@ -683,8 +641,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
     {
         foreach (ImageBlueCat current in ImageSelector.currentlySelected)
         {
-            bool flag = current != null;
-            if (flag)
+            if (current != null)
             {
                 current.gameObject.GetComponent<ImageSelector>().Deselect();
             }
@@ -697,12 +654,12 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         List<Transform> list = new List<Transform>();
         // Unsorted snapshot of the sibling order before the move, compared afterwards to tell
         // whether the order really changed.
-        List<Transform> list2 = new List<Transform>();
+        List<Transform> previousOrder = new List<Transform>();
         int i;
         for (i = 0; i < thumbnail.transform.parent.childCount; i++)
         {
             list.Add(thumbnail.transform.parent.GetChild(i));
-            list2.Add(thumbnail.transform.parent.GetChild(i));
+            previousOrder.Add(thumbnail.transform.parent.GetChild(i));
         }
         // Sorts children by their current on-screen x, so thumbnails shifted during the drag are
         // ranked where they were dropped rather than where the layout last placed them.
@@ -714,8 +671,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             list[j].SetSiblingIndex(j);
             i = j + 1;
         }
-        bool flag = list.FindIndex((Transform t) => t == thumbnail.transform) == -1;
-        if (flag)
+        if (list.FindIndex((Transform t) => t == thumbnail.transform) == -1)
         {
             Debug.LogError("Dragged thumbnail not found in the list");
         }
@@ -723,10 +679,10 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
         {
             // Takes every selected thumbnail out in left-to-right order, so a multi-selection
             // keeps its relative order when it is dropped as one block.
-            List<Transform> list3 = (from t in list
-                                     where t.gameObject.GetComponent<ImageSelector>().selected
-                                     select t).ToList<Transform>();
-            foreach (Transform item in list3)
+            List<Transform> selectedThumbnails = (from t in list
+                                                  where t.gameObject.GetComponent<ImageSelector>().selected
+                                                  select t).ToList<Transform>();
+            foreach (Transform item in selectedThumbnails)
             {
                 list.Remove(item);
             }
@@ -743,7 +699,7 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             {
                 index = Mathf.Clamp(index, 0, list.Count);
             }
-            list.InsertRange(index, list3);
+            list.InsertRange(index, selectedThumbnails);
             int num;
             for (int k = 0; k < list.Count; k = num)
             {
@@ -753,10 +709,9 @@ public class ImageSelector : MonoBehaviour, IPointerClickHandler, ISelectHandler
             // Any position that differs from the snapshot means the user reordered by hand, so the
             // sorter's checkmarks and flags are reset once. A drop that leaves the order unchanged
             // keeps them.
-            for (int l = 0; l < list2.Count; l = num)
+            for (int l = 0; l < previousOrder.Count; l = num)
             {
-                bool flag2 = !list2[l].Equals(list[l]);
-                if (flag2)
+                if (!previousOrder[l].Equals(list[l]))
                 {
                     this.thumbnailSorter.resetSortingCheckmarksAndBools();
                     break;
