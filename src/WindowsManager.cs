@@ -79,12 +79,15 @@ public class WindowsManager : MonoBehaviour {
             }
         }
 
-        // These are the last windowed size and mode that ToggleWindowMode restores when leaving
+        // The size is taken only while windowed: it is what ToggleWindowMode restores when leaving
         // full screen.
         if (width != LastWidth || height != LastHeight || WasFullScreen != Screen.fullScreen)
         {
-            LastWidth = width;
-            LastHeight = height;
+            if (!Screen.fullScreen)
+            {
+                LastWidth = width;
+                LastHeight = height;
+            }
             WasFullScreen = Screen.fullScreen;
         }
     }

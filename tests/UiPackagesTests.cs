@@ -100,6 +100,10 @@ public class UiPackagesTests
         using var app = new App();
         string output = app.Run("show WindowsManager.debugTextMesh", "click WindowsManager.ToggleWindowMode", "show WindowsManager.WasFullScreen",
             "click WindowsManager.ToggleWindowMode", "show WindowsManager.WasFullScreen");
+        // A window smaller than the screen gets its size back on leaving full screen.
+        Screen.SetResolution(1400, 900, false);
+        app.Run("frames 1", "click WindowsManager.ToggleWindowMode", "click WindowsManager.ToggleWindowMode");
+        Assert.Equal((1400, 900, false), (Screen.width, Screen.height, Screen.fullScreen));
         Screen.SetResolution(1000, 600, false);
         app.Run("frames 1");
 
