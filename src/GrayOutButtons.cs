@@ -174,13 +174,12 @@ public class GrayOutButtons : MonoBehaviour
         {
             try
             {
-                // float.Parse uses the current culture here, so "12.5" and "12,5" are read
-                // differently depending on system settings.
+                // Read as invariant, as the field is filled, whatever the system's culture.
                 imageBlueCat.gpsLatLongAltitude = new Vector3(imageBlueCat.gpsLatLongAltitude.x,imageBlueCat.gpsLatLongAltitude.y,
-                                                                float.Parse(altitudeInputField.text));
+                                                                float.Parse(altitudeInputField.text, CultureInfo.InvariantCulture));
                 imageBlueCat.gpsLongLatAltitude  = new Vector3(imageBlueCat.gpsLongLatAltitude.x,
                                                                 imageBlueCat.gpsLongLatAltitude.y,
-                                                                float.Parse(altitudeInputField.text));
+                                                                float.Parse(altitudeInputField.text, CultureInfo.InvariantCulture));
             }
             catch
             {
@@ -1020,9 +1019,9 @@ public class GrayOutButtons : MonoBehaviour
             try
             {
                 imageBlueCat.gpsLatLongAltitude = new Vector3(imageBlueCat.gpsLatLongAltitude.x,
-                                                                float.Parse(LongitudeInputField.text),
+                                                                float.Parse(LongitudeInputField.text, CultureInfo.InvariantCulture),
                                                                 imageBlueCat.gpsLatLongAltitude.z);
-                imageBlueCat.gpsLongLatAltitude = new Vector3(float.Parse(LongitudeInputField.text),
+                imageBlueCat.gpsLongLatAltitude = new Vector3(float.Parse(LongitudeInputField.text, CultureInfo.InvariantCulture),
                                                                 imageBlueCat.gpsLongLatAltitude.y,
                                                                 imageBlueCat.gpsLongLatAltitude.z);
             }
@@ -1673,10 +1672,10 @@ public class GrayOutButtons : MonoBehaviour
         {
             try
             {
-                imageBlueCat.gpsLatLongAltitude = new Vector3(float.Parse(LatitudeInputField.text),imageBlueCat.gpsLatLongAltitude.y, 
+                imageBlueCat.gpsLatLongAltitude = new Vector3(float.Parse(LatitudeInputField.text, CultureInfo.InvariantCulture),imageBlueCat.gpsLatLongAltitude.y, 
                                                                 imageBlueCat.gpsLatLongAltitude.z);
                 imageBlueCat.gpsLongLatAltitude = new Vector3(imageBlueCat.gpsLongLatAltitude.x,
-                                                                float.Parse(LatitudeInputField.text),
+                                                                float.Parse(LatitudeInputField.text, CultureInfo.InvariantCulture),
                                                                 imageBlueCat.gpsLongLatAltitude.z);
             }
             catch

@@ -124,15 +124,21 @@ public class SettingsPanelTests : IDisposable
     [Fact]
     public void GpsWithDecimalsIsCopiedPastedOpenedAndKept()
     {
-        using (var app = new App())
+        // Typed (at the end for both images) on a system whose decimal separator is a comma: the fields hold dot text all the same.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
         {
+            using var app = new App();
             Import(app);
             string output = app.Run("type GrayOutButtons.LatitudeInputField 52.5", "type GrayOutButtons.LongitudeInputField -0.125",
                 "type GrayOutButtons.altitudeInputField 35.70", "click GrayOutButtons.openInBrowser", "click GPSPasteManager.copyButton",
-                "select 1", "click GPSPasteManager.pasteButton", "type GrayOutButtons.altitudeInputField 12.25");
+                "select 1", "click GPSPasteManager.pasteButton", "type GrayOutButtons.altitudeInputField 12.25",
+                "select 0", "select 1 ctrl", "type GrayOutButtons.LatitudeInputField 52.5", "type GrayOutButtons.LongitudeInputField -0.125");
             Assert.Contains("OpenURL: https://www.google.com/maps?q=N52.500000,W0.125000", output);
             Save(app);
         }
+        finally { CultureInfo.CurrentCulture = culture; }
 
         string reopened = Reopen(Shows("LatitudeInputField", "LongitudeInputField", "altitudeInputField").Split('\n')
             .Concat(new[] { "select 1" }).Concat(Shows("LatitudeInputField", "LongitudeInputField", "altitudeInputField").Split('\n')).ToArray());
