@@ -361,8 +361,6 @@ namespace Brabefen.UI.MenuStripUI
             //检测快捷键
             switch (itemData.shortcutKey)
             {
-                // Extra modifiers are not checked. A Ctrl item also fires while Ctrl+Shift is
-                // held, and a Shift item also fires while Ctrl+Shift is held.
                 case MenuStripItemData.ShortcutModifier.Alt:
                     //如果检测到了Alt键
                     if (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt))
@@ -404,6 +402,15 @@ namespace Brabefen.UI.MenuStripUI
                         }
                     }
                     break;
+            }
+
+            // A modifier held beyond the item's own makes another shortcut: a Ctrl+S item ignores Ctrl+Shift+S.
+            int heldModifiers = ((Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt)) ? 1 : 0)
+                + ((Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift)) ? 1 : 0)
+                + ((Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl)) ? 1 : 0);
+            if (heldModifiers > (itemData.shortcutKey == MenuStripItemData.ShortcutModifier.Ctrl_Alt || itemData.shortcutKey == MenuStripItemData.ShortcutModifier.Ctrl_Shift ? 2 : 1))
+            {
+                shortcutKey = false;
             }
 
             if (shortcutKey)
